@@ -1,0 +1,168 @@
+using System;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using System.Data;
+using System.Data.OleDb;
+using Oracle.ManagedDataAccess.Types;
+using BLL;
+using System.Data.SqlClient;
+using Oracle.ManagedDataAccess.Client;
+using Microsoft.Win32;
+using System.Text.RegularExpressions;
+using System.Diagnostics;
+using System.Reflection;
+
+namespace Inspection
+{
+  public class Inspectionofbooksofaccounts : BllDisposable
+  {
+    public DataTable getCashBankRegister(
+      DateTime tdStartDate,
+      DateTime tdEndDate,
+      Ldcommon.ldclasslibrary loLdcommon)
+    {
+      string csqlstmt = string.Empty;
+      DataTable loDatatable;
+      string correctname;
+
+      try
+      {
+        if (loLdcommon.gcConn.State != ConnectionState.Open)
+        {
+          loLdcommon.gcErrormessage = "Database Connection is closed !";
+          return (DataTable) null;
+        }
+        if (Environment.Is64BitOperatingSystem)
+        {
+          if (!Environment.Is64BitProcess)
+          {
+            loLdcommon.gcErrormessage = "Pls open the application on 64 BIT Mode / login ID !";
+            if (loLdcommon.gcConn.State == ConnectionState.Open)
+              loLdcommon.gcConn.Close();
+            return (DataTable) null;
+          }
+        }
+        loDatatable = new DataTable();
+        string str = csqlstmt + "Select row_id,CONTACTS.TITLE,CONTACTS.FIRSTNAME,CONTACTS.LASTNAME,CASHSHEET.INSTRUMENTNUMBER, CASHSHEET.PAYMENTMODECOD,";
+        csqlstmt = str + " CASHSHEET.VOUCHERTYPE,CASHSHEET.CORPORATEBRANCH,CASHSHEET.AGREEMENTID,CASHSHEET.SELLERLEDGERCODE,CASHSHEET.TYPE,round(CASHSHEET.AMOUNT,2) AMOUNT,";
+        csqlstmt += "             CASHSHEET.SESSIONSHIFT,CASHSHEET.RECORDNAME,CASHSHEET.APPLICATIONOTHERTYPE,CASHSHEET.PAYMENTDATE, CASHSHEET.VOUCHERNUMBER,CASHSHEET.ACCOUNTDATE";
+        csqlstmt += "             ,CASHSHEET.PARTYPIC,CASHSHEET.UPDATETABLE,CASHSHEET.ACKNO,CASHSHEET.AGREEMENTDATE,CASHSHEET.FIRMNUMBER,CASHSHEET.FINANCIALYEAR,CASHSHEET.STATUS, CASHSHEET.USERCODE,";
+        csqlstmt += "             CASHSHEET.ENTRYDATE,CASHSHEET.ROWID,CASHSHEET.PAYMENTCALLEDBY,CASHSHEET.EXTFIELD01,CASHSHEET.EXTFIELD02,CASHSHEET.EXTFIELD03,CASHSHEET.EXTFIELD04,CASHSHEET.EXTFIELD05,CASHSHEET.ELECTRONICPAYMENT,CASHSHEET.MANAUALINVOICECODE,";
+        csqlstmt += "             CONTACTS.CIN, CASHSHEET.CHEQUEDATE,DATA.FIELDNAME VOUCHERTYPENAME,NVL(CASHSHEET.VOUCHERNARRATION,' ') VOUCHERNARRATION,NVL(CASHSHEET.ACHAMOUNT,0)ACHAMOUNT, ";
+        csqlstmt += "             NVL(CASHSHEET.TDSAMOUNT,0) TDSAMOUNT,NVL(CASHSHEET.NETAMOUNT,0) NETAMOUNT,CASHSHEET.invoicecode,CASHSHEET.invoicedesc,CASHSHEET.CONTACTCODE,CASHSHEET.ACKDATE,CASHSHEET.SAPDOCUMENTNO,NVL(CASHSHEET.REFTRANID,NVL(CASHSHEET.APPLICATIONNO,0))REFTRANSID   ";
+        csqlstmt += "             from CASHSHEET,DATA,CONTACTS";
+        csqlstmt += " Where CASHSHEET.PAYMENTMODECOD in ('B','C') And CASHSHEET.STATUS <> 0";
+        csqlstmt += " And CASHSHEET.FIRMNUMBER = :firmnumber ";
+        csqlstmt = csqlstmt + " And CASHSHEET.FINANCIALYEAR = " + loLdcommon.gnFinancialyear.ToString() + " ";
+        csqlstmt += " And CASHSHEET.TYPE <> 'L'";
+        csqlstmt = csqlstmt + " And CASHSHEET.ACCOUNTDATE >= to_date('" + tdStartDate.ToString("dd.MMM.yyyy") + "','dd.MON.yyyy') and CASHSHEET.ACCOUNTDATE <= to_date('" + tdEndDate.ToString("dd.MMM.yyyy") + "','dd.MON.yyyy') ";
+        str = csqlstmt + "            And CASHSHEET.ACKDATE  >= to_date('" + tdStartDate.ToString("dd.MMM.yyyy") + "','dd.MON.yyyy') and CASHSHEET.ACKDATE  <= to_date('" + tdEndDate.ToString("dd.MMM.yyyy") + "','dd.MON.yyyy') ";
+        csqlstmt = str + "             And CASHSHEET.RECORDNAME = DATA.CODE(+) ";
+        csqlstmt += " and cashsheet.type not in ('B','V') ";
+        csqlstmt += "             and cashsheet.rowid not in ";
+        csqlstmt += "                                        (select adjustedwith from cashsheet ";
+        csqlstmt += "                                            where cashsheet.firmnumber = :firmnumber ";
+        csqlstmt = csqlstmt + "                                            and cashsheet.financialyear =  " + loLdcommon.gnFinancialyear.ToString() + " ";
+        csqlstmt = csqlstmt + "                                            And cashsheet.ACKDATE  >= to_date('" + tdStartDate.ToString("dd.MMM.yyyy") + "','dd.MON.yyyy') and cashsheet.ACKDATE  <= to_date('" + tdEndDate.ToString("dd.MMM.yyyy") + "','dd.MON.yyyy') ";
+        csqlstmt += "                                            and cashsheet.adjustedwith is not null and cashsheet.status <> 0 ";
+        str = csqlstmt + "                                         )" + " And CASHSHEET.CONTACTCODE = CONTACTS.CODE";
+        csqlstmt = str + " ORDER BY 2,21,12,7,16";
+
+        loLdcommon.moDataadapter = new OracleDataAdapter(csqlstmt, loLdcommon.gcConn);
+        loLdcommon.moDataadapter.SelectCommand.BindByName = true;
+        loLdcommon.moDataadapter.SelectCommand.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
+        int num = (int) loLdcommon.moDataadapter.Fill(loDatatable);
+        correctname = string.Empty;
+        for (int index = 0; index <= loDatatable.Rows.Count - 1; ++index)
+        {
+          if (Convert.ToInt16(loDatatable.Rows[index]["CASHSHEET/2/1"]) == (short) 1)
+          {
+            correctname = this.fnCorrectname(Convert.ToString(loDatatable.Rows[index]["CONTACTS/2/1"]), (short) 1, loLdcommon);
+            loDatatable.Rows[index]["CONTACTS/2/1"] = (object) correctname;
+          }
+        }
+        loDatatable.AcceptChanges();
+        loLdcommon.gcErrormessage = "Row Count = " + loDatatable.Rows.Count.ToString();
+        if (loLdcommon.gcConn.State == ConnectionState.Open)
+          loLdcommon.gcConn.Close();
+        csqlstmt = (string) null;
+        return loDatatable;
+      }
+      catch (Exception ex)
+      {
+        int result = 0;
+        if (Regex.IsMatch(ex.StackTrace, "line ([0-9]+)"))
+        {
+          Match match = Regex.Match(ex.StackTrace, "line ([0-9]+)");
+          if (match.Index > 0)
+            result = Convert.ToInt32(match.Groups[1].Value);
+        }
+        loLdcommon.gcErrormessage = "Error -" + ex.Message + Environment.NewLine + "Error Location -" + MethodBase.GetCurrentMethod().Name + " Error Line No-" + result.ToString();
+        if (loLdcommon.gcConn.State == ConnectionState.Open)
+          loLdcommon.gcConn.Close();
+        loLdcommon.WriteToErrorLog("Methodname : " + MethodBase.GetCurrentMethod().Name, ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid + loLdcommon.gcLoginipaddress, csqlstmt);
+        return (DataTable) null;
+      }
+      finally
+      {
+        if (loLdcommon.moDataadapter != null)
+          loLdcommon.moDataadapter.Dispose();
+        loLdcommon.moDataadapter = (OracleDataAdapter) null;
+        if (loLdcommon.gcConn != null)
+          loLdcommon.gcConn.Dispose();
+        loLdcommon.gcConn = (OracleConnection) null;
+      }
+    }
+
+    private string fnCorrectname(
+      string lcstring,
+      int llConvertToPropercase,
+      Ldcommon.ldclasslibrary loLdcommon)
+    {
+      try
+      {
+        string lcResult = (string) null;
+        int lnIndex;
+        if (!string.IsNullOrWhiteSpace(lcstring))
+        {
+          string lcAlphabet = "ABCØDEFGHIJKLMNOPQRSTUVWXYZÀÄÅÆÇ ÈÉËÌÍÎÏÑÒÓÔØÖÚÙÜŸÑÃÕİŠÜÇÀßäáâãæÍçèéêëẽìíîðïñłœöòøóôóùúûýỹýÿŶĆËĞÎÏİÓÖÑŐØÖŠŚÜÜŰØŶŽZzÀÄÅÆÇÈÉÊßÄÅÆÇÈÉÊÄÅÆÇÈÉÊÄÅÆÇÈÉÊÄÅÆÇÈÉÊÄÅÆÇÈÉÊËÌÍÎÏÑÒÓÔËÌÍÎÏÑÒÓÔËÌÍÎÏÑÒÓÔËÌÍÎÏÑÒÓÔËÌÍÎÏÑÒÓÔÕÖÚÙÛØËÌÍÎÏÑÒÓÔÕÿŤÙÚÛ”';Đ’ǾǼĎďßäáâãæÍçèéêëẽìíîðïñłœöòøóôóùúûýỹýÿŶŹŻÄÅÆÇÈÉÊËẼÌÍÎÏÑÒÓÔØÕÖŹÙÚÛLl";
+          string lcLookup = "ABCDEFGHIJKLMNOPQRSTUVWXYZQYèéêQRTSAAAaaEIIOEUUŸYåägogê OIâaäáâãæÍçèéêëẽìíîðïñłœöòøóôóùúûýỹýÿZzSsşhLQÏÖIç ÏÖIÇ A a IÖI LüáYçèéêëẽìíîðïñłœöòøóôóùúûýỹýÿŶŹŻÄÅÆÇÈÉÊËẼÌÍÎÏÑÒÓÔØÕÖŹÙÚÛSs”' ĐS’ǾǼĎďSS Ll";
+          int lnKeyPosition = Strings.InStr(lcAlphabet, lcstring.Substring(0, 1), CompareMethod.Binary);
+          lcAlphabet += lcAlphabet;
+          if (lnKeyPosition > 0)
+            lcAlphabet = lcAlphabet.Substring(lnKeyPosition - 1, 59);
+          lcResult = "";
+          int lnLength = Strings.Len(lcstring) - 1;
+          for (lnIndex = 1; lnIndex <= lnLength; ++lnIndex)
+          {
+            string lcChar = Strings.UCase(lcstring.Substring(lnIndex, 1));
+            int lnPosition = Strings.InStr(lcLookup, lcChar, CompareMethod.Binary);
+            string lcMapped;
+            if (lnPosition != 0)
+              lcMapped = lcAlphabet.Substring(lnPosition - 1, 1);
+            else
+              lcMapped = lcChar;
+            lcResult += lcMapped;
+          }
+          lcResult = Strings.StrConv(lcResult, VbStrConv.ProperCase, 0);
+        }
+        return lcResult;
+      }
+      catch (Exception ex)
+      {
+        int result = 0;
+        if (Regex.IsMatch(ex.StackTrace, "line ([0-9]+)"))
+        {
+          Match match = Regex.Match(ex.StackTrace, "line ([0-9]+)");
+          if (match.Index > 0)
+            result = Convert.ToInt32(match.Groups[1].Value);
+        }
+        loLdcommon.gcErrormessage = "Error -" + ex.Message + Environment.NewLine + "Error Location -" + MethodBase.GetCurrentMethod().Name + " Error Line No-" + result.ToString();
+        if (loLdcommon.gcConn.State == ConnectionState.Open)
+          loLdcommon.gcConn.Close();
+        loLdcommon.WriteToErrorLog("Methodname : fnCorrectname", ex.StackTrace, loLdcommon.gcErrormessage, "", "", "");
+        return (string) null;
+      }
+    }
+  }
+}
