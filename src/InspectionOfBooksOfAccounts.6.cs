@@ -21,7 +21,7 @@ namespace Inspection
  /// Derives from BLL.BllDisposable and keeps no state of its own; all inputs and outputs pass
  /// through the Ldcommon.ldclasslibrary argument.
  /// </summary>
- public class Inspectionofbooksofaccounts : BLL.BllDisposable
+ public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
     {
   /// <summary>
   /// Returns the summary table, or null on any failure; in that case the reason is in
@@ -173,7 +173,7 @@ namespace Inspection
         
  // The outer query adds up the union rows per office description and sub-branch code. The branch
  // description is looked up from refsubbrho using the smallest sub-branch code in each group.
- loSQL = " select (select rlbr_descs from refsubbrho where firmnumber=:firmnumber  "; 
+ loSQL = " select (select rlbr_desc from refsubbrho where firmnumber=:firmnumber  "; 
  loSQL = loSQL + " and on_subbrhono=min(t.on_subbrhono)) br_desc,t.regd_offc_desc r_o_name,t.on_subbrhono,   ";
  loSQL = loSQL + " sum(t.non_tra_dea_vou) non_tra_dea_vou,  sum(t.non_bal_sheet_tr_lo_vou) non_bal_sheet_tr_lo_vou,sum(t.non_bal_sheet_tr_lo_vou_amt) non_bal_sheet_tr_lo_vou_amt,  ";
  loSQL = loSQL + " sum(t.no_of_five_lak_cash_ent) no_of_five_lak_cash_ent,    sum(t.no_of_five_lak_cash_ent_amt) no_of_five_lak_cash_ent_amt,   ";
@@ -203,7 +203,7 @@ namespace Inspection
  loSQL = loSQL + " from (";
  // The first part yields one all-zero row for each ONROLEDTR entry in the range. This lets an
  // office with ledger entries but no demat counters still appear in the result, with zero totals.
- loSQL = loSQL + "  select b.rlbr_desc br_desc ,on_brh_desc regd_offc_desc, on_dealerbrhono  on_subbrhono,  firmnumber , 0 non_tra_dea_vou,0 non_bal_sheet_tr_lo_vou,  "; 
+ loSQL = loSQL + "  select b.rlbr_desc br_desc ,on_brh_desc regd_offc_desc, on_dealerbrhono  on_subbrhono,  onroledtr.firmnumber , 0 non_tra_dea_vou,0 non_bal_sheet_tr_lo_vou,  "; 
  loSQL = loSQL + " 0 non_bal_sheet_tr_lo_vou_amt ,0 no_of_five_lak_cash_ent,0 no_of_five_lak_cash_ent_amt,  0 no_of_two_lak_loans_disb, "; 
  loSQL = loSQL + " 0 no_of_two_lak_loans_disb_amt,0 one_same_pers_dif_comp,0 dep_anometry_trans,  0 dep_anometry_trans_amt,  "; 
  loSQL = loSQL + " 0 lar_num_dep_in_a_day,0 lar_amt_dep_in_a_day,  0 non_sent_ack_bank,  0 dep_anometry_trans_other_rel ,  0 samedebcredamt ,  "; 
@@ -214,11 +214,11 @@ namespace Inspection
  // The dates are formatted as dd-MMM-yyyy using the current culture's month abbreviations, and
  // To_date parses them with DD-MON-YYYY. BETWEEN includes both end days.
  loSQL = loSQL + " between To_date('" + tdStartdate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') And  To_date('" + tdEnddate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY')  "; 
- loSQL = loSQL + lcSubbranchhosql + "";
+ loSQL = loSQL + lcSubbranchhosql.Replace("dealermaster.on_subbrhono", "onroledtr.on_dealerbrhono") + "";
  loSQL = loSQL + " union all ";
  // The second part supplies the actual counters, summed per branch from dematonroledtr over its
  // trans_date range.
- loSQL = loSQL + " select b.rlbr_desc br_desc,on_demt_brh_desc regd_offc_desc, on_demtsubbrhono  on_subbrhono, firmnumber ,sum(non_tra_dea_vou) non_tra_dea_vou,  ";
+ loSQL = loSQL + " select b.rlbr_desc br_desc,on_demt_brh_desc regd_offc_desc, on_demtsubbrhono  on_subbrhono, dematonroledtr.firmnumber ,sum(non_tra_dea_vou) non_tra_dea_vou,  ";
  loSQL = loSQL + " sum(non_bal_sheet_tr_lo_vou) non_bal_sheet_tr_lo_vou,   ";
  loSQL = loSQL + " sum(non_bal_sheet_tr_lo_vou_amt) non_bal_sheet_tr_lo_vou_amt,  ";
  loSQL = loSQL + " sum(no_of_five_lak_cash_ent) no_of_five_lak_cash_ent,  ";
@@ -256,7 +256,7 @@ namespace Inspection
  loSQL = loSQL + " between To_date('" + tdStartdate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') And  To_date('" + tdEnddate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY')  ";
  // The same sub-branch filter is reused here with the column name rewritten to the demat table's
  // sub-branch column.
- loSQL = loSQL + lcSubbranchhosql.Replace("dealermaster.on_subbrhono", "dematonroledtr.on_demtsubbrhono") + " group by b.rlbr_desc ,on_demt_brh_desc, on_demtsubbrhono , firmnumber ";
+ loSQL = loSQL + lcSubbranchhosql.Replace("dealermaster.on_subbrhono", "dematonroledtr.on_demtsubbrhono") + " group by b.rlbr_desc ,on_demt_brh_desc, on_demtsubbrhono , dematonroledtr.firmnumber ";
  loSQL = loSQL + " )t";
  loSQL = loSQL + "  group by t.regd_offc_desc,t.on_subbrhono ";
       

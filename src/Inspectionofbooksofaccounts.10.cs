@@ -14,14 +14,13 @@ using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Linq;
 using System.Data;
-using System.Data.SqlClient;
 namespace Inspection
 {
     /// <summary>
     /// Holds a single reporting method on top of BllDisposable; it keeps no state of its own, and
     /// everything it reads or changes lives on the ldclasslibrary argument.
     /// </summary>
-    public class Inspectionofbooksofaccounts : BllDisposable
+    public partial class Inspectionofbooksofaccounts : BllDisposable
     {
         /// <summary>
         /// Get the top 25 span margin ledger records for the given period

@@ -5,7 +5,7 @@ using System.Reflection;
 
 namespace Inspection
 {
-	public class Inspectionofbooksofaccounts : BLL.BllDisposable
+	public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
 	{
 		
 		
@@ -572,11 +572,6 @@ namespace Inspection
 				loLdcommon.gcConn.Dispose();
 				loLdcommon.gcConn = null;
 			}
-		}
-		
-		private static string EscapeSqlLiteral(string tcValue)
-		{
-			return tcValue == null ? null : tcValue.Replace("'", "''");
 		}
 		
 	}

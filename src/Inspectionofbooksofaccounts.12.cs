@@ -9,7 +9,7 @@ using Microsoft.VisualBasic;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts : BLL.BllDisposable
+    public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
     {
 
         public System.Data.DataTable getturnoverofcommoditymembers(System.DateTime tdStartdate, System.DateTime tdEnddate, Ldcommon.ldclasslibrary loLdcommon)

@@ -12,15 +12,12 @@ using System;
 using System.Diagnostics;
 using System.Data;
 using System.Linq;
-using System.Data.SqlClient;
-using System.Data.OleDb;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
 using VB = Microsoft.VisualBasic;
 using Microsoft.VisualBasic;
 using System.Reflection;
 using BLL;
-using initconnect;
 using Ldcommon;
 using Microsoft.Win32;
 using System.Data.Common;
@@ -32,7 +29,7 @@ namespace Inspection
     /// Keeps no state of its own; everything a call reads or changes lives on the ldclasslibrary
     /// argument.
     /// </summary>
-    public class Inspectionofbooksofaccounts : BllDisposable
+    public partial class Inspectionofbooksofaccounts : BllDisposable
     {
         /// <summary>
         /// Doubles every single quote so a value can sit inside a quoted SQL literal, e.g. O'Neil

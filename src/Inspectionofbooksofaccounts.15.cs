@@ -5,7 +5,7 @@ using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using Resources;
 namespace Inspection;
-public class Inspectionofbooksofaccounts : BLL.BllDisposable
+public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
 {
     public DataTable getBusinessvolume(int tnEntiredates, DateTime tdStartdate, DateTime tdEnddate, string tcExchangefilter, string tcProductfilter, Ldcommon.ldclasslibrary loLdcommon)
     {

@@ -23,7 +23,7 @@ namespace Inspection
     /// adapter, arrives on the Ldcommon argument, and every outcome goes back through that object
     /// or the return value.
     /// </summary>
-    public class Inspectionofbooksofaccounts : BllDisposable
+    public partial class Inspectionofbooksofaccounts : BllDisposable
     {
         /// <summary>
         /// Doubles every single quote so a value keeps its quotes inside a quoted SQL literal; for

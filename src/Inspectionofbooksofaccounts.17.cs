@@ -8,7 +8,7 @@ using Resources;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts : BllDisposable
+    public partial class Inspectionofbooksofaccounts : BllDisposable
     {
         public DataTable getMonthlyTradingvolume(int tnEntiredates, DateTime tdStartdate, DateTime tdEnddate, string tcExchangefilter, Ldcommon.ldclasslibrary loLdcommon)
         {

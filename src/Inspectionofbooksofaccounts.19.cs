@@ -11,7 +11,7 @@ using Resources;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts : BLL.BllDisposable
+    public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
     {
         public DataTable getUpfrontmargin(int tnEntiredates, DateTime tdStartdate, DateTime tdEnddate, string tcExchangefilter, ldclasslibrary loLdcommon, string tcClientFilter, string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname)
         {

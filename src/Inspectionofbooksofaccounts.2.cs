@@ -22,7 +22,7 @@ namespace Inspection
     /// Keeps no state of its own; the method below reads and writes only the ldclasslibrary object
     /// passed to it.
     /// </summary>
-    public class Inspectionofbooksofaccounts : BLL.BllDisposable
+    public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
     {
         /// <summary>
         /// On success it returns the table and sets gcErrormessage to "MF00|" plus the row count.

@@ -23,7 +23,7 @@ namespace Inspection
     /// Holds no fields of its own; everything the report needs, including the connection and the
     /// message returned to the caller, travels in the ldclasslibrary argument.
     /// </summary>
-    public class Inspectionofbooksofaccounts : BllDisposable
+    public partial class Inspectionofbooksofaccounts : BllDisposable
     {
         /// <summary>
         /// Returns the filled table, or null when the connection is not open, the process is 32-bit
@@ -701,16 +701,6 @@ namespace Inspection
                     loLdcommon.gcConn.Dispose();
                 loLdcommon.gcConn = null;
             }
-        }
-
-        /// <summary>
-        /// Prepares a value for placing inside single quotes by doubling each apostrophe, so O'Neil
-        /// becomes O''Neil. Null is returned as null, and concatenating null adds nothing to the
-        /// query.
-        /// </summary>
-        private static String EscapeLiteral(String tcValue)
-        {
-            return tcValue == null ? null : tcValue.Replace("'", "''");
         }
 
     }

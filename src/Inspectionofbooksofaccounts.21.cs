@@ -21,17 +21,8 @@ namespace Inspection
     /// <summary>
     /// Keeps no state of its own. Each call reads and changes only the Ldcommon instance passed in.
     /// </summary>
-    public class Inspectionofbooksofaccounts : BLL.BllDisposable
+    public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
     {
-        /// <summary>
-        /// Doubles each single quote so the value can be placed inside a quoted SQL literal; for
-        /// example O'Neil becomes O''Neil. A null input returns null, and concatenating null adds
-        /// nothing to the query text.
-        /// </summary>
-        private static string EscapeLiteral(string value)
-        {
-            return value?.Replace("'", "''");
-        }
         /// <summary>
         /// Returns the filled table, or null when the connection is not open, the process bitness
         /// does not match, or any exception occurs; in each case gcErrormessage holds the reason.

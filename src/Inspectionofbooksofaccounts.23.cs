@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Data;
-using System.Data.OleDb;
 using BLL;
 using Oracle.ManagedDataAccess.Client;
 using System.Text.RegularExpressions;
@@ -10,7 +9,7 @@ using Resources;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts : BLL.BllDisposable
+    public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
     {
         public DataTable benholding(Ldcommon.ldclasslibrary loLdcommon, DateTime tdTransactiondate, int tnPledgetminus1,
                                      String tcExchangeOperation, int tnIncludeOwnPoaccount, int tnNewformat, String tcExchangecode,

@@ -2,10 +2,7 @@ using System;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System.Data;
-using System.Data.OleDb;
-using Oracle.ManagedDataAccess.Types;
 using BLL;
-using System.Data.SqlClient;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Win32;
 using System.Text.RegularExpressions;
@@ -14,7 +11,7 @@ using System.Reflection;
 
 namespace Inspection
 {
-  public class Inspectionofbooksofaccounts : BllDisposable
+  public partial class Inspectionofbooksofaccounts : BllDisposable
   {
     public DataTable getCashBankRegister(
       DateTime tdStartDate,

@@ -7,11 +7,11 @@ using Ldcommon;
 using LdAddon;
 using BLL;
 using Oracle.ManagedDataAccess.Client;
-using Oracle.ManagedDataAccess.Types;
+using Resources;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts: BllDisposable 
+    public partial class Inspectionofbooksofaccounts: BllDisposable 
     {
         public string benfileexport(Ldcommon.ldclasslibrary loLdcommon, string tcFilepath, string tcXmlfilename, DateTime tdTransactiondate, out string tcExportfile, string tcOperation, string tcExchangecode, LdAddon.ldclasslibrary loLdAddon, int tnOldformat,out string tcCmExportFile,out string tcClearExportfile)
         {
@@ -25,13 +25,13 @@ namespace Inspection
                 string lcFilepath = string.Empty;
                 if (loLdcommon.gcConn.State != ConnectionState.Open)
                 {
-                    loLdcommon.gcErrormessage = oMsg.GetMsg(1);
+                    loLdcommon.gcErrormessage = StringTable.GetString(1);
                     return null;
                 }
 
                 if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
                 {
-                    loLdcommon.gcErrormessage = oMsg.GetMsg(205);
+                    loLdcommon.gcErrormessage = StringTable.GetString(205);
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                         loLdcommon.gcConn.Close();
                     return null;
@@ -39,7 +39,7 @@ namespace Inspection
 
                 if (!File.Exists(tcXmlfilename))
                 {
-                    loLdcommon.gcErrormessage = oMsg.GetMsg(390685) + tcXmlfilename.Trim() + oMsg.GetMsg(390730);
+                    loLdcommon.gcErrormessage = StringTable.GetString(390685) + tcXmlfilename.Trim() + StringTable.GetString(390730);
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                         loLdcommon.gcConn.Close();
                     if (loData != null)
@@ -61,17 +61,17 @@ namespace Inspection
                 DataTable loDatafirm = new DataTable();
                 String lcSql = string.Empty;
 
-                lcSql = oMsg.GetMsg(390763);
-                lcSql = lcSql + oMsg.GetMsg(390854);
-                lcSql = lcSql + oMsg.GetMsg(390941) + loLdcommon.gcFirmnumber + oMsg.GetMsg(391028);
-                lcSql = lcSql + oMsg.GetMsg(391041) + loLdcommon.gcFinancialyear + oMsg.GetMsg(386);
+                lcSql = StringTable.GetString(390763);
+                lcSql = lcSql + StringTable.GetString(390854);
+                lcSql = lcSql + StringTable.GetString(390941) + loLdcommon.gcFirmnumber + StringTable.GetString(391028);
+                lcSql = lcSql + StringTable.GetString(391041) + loLdcommon.gcFinancialyear + StringTable.GetString(386);
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSql, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(loDatafirm);
 
                 if (loDatafirm.Rows.Count == 0)
                 {
-                    loLdcommon.gcErrormessage = oMsg.GetMsg(391108); 
+                    loLdcommon.gcErrormessage = StringTable.GetString(391108); 
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                         loLdcommon.gcConn.Close();
                     
@@ -91,16 +91,16 @@ namespace Inspection
                     return null;
                 }
 
-                String lcCustvendcode = Convert.ToString(loDatafirm.Rows[0][oMsg.GetMsg(391191)]);
+                String lcCustvendcode = Convert.ToString(loDatafirm.Rows[0][StringTable.GetString(391191)]);
 
-                String lcWhere = oMsg.GetMsg(391206) + tcExchangecode + oMsg.GetMsg(391291) + loLdcommon.gcFinancialyear + oMsg.GetMsg(386);
+                String lcWhere = StringTable.GetString(391206) + tcExchangecode + StringTable.GetString(391291) + loLdcommon.gcFinancialyear + StringTable.GetString(386);
 
                 short lnWithcompanycode = 1;
                 String lcNoofzero = string.Empty;
                 DataTable loDt = new DataTable();
-                loDt = loLdAddon.getExchangeparameter(lnWithcompanycode, 1, lcWhere, lcNoofzero, oMsg.GetMsg(391366), oMsg.GetMsg(391379), tcExchangecode, "", loLdcommon);
+                loDt = loLdAddon.getExchangeparameter(lnWithcompanycode, 1, lcWhere, lcNoofzero, StringTable.GetString(391366), StringTable.GetString(391379), tcExchangecode, "", loLdcommon);
 
-                if (loLdcommon.gcErrormessage.Substring(0, 2)!= oMsg.GetMsg(391392))
+                if (loLdcommon.gcErrormessage.Substring(0, 2)!= StringTable.GetString(391392))
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                         loLdcommon.gcConn.Close();
@@ -132,52 +132,52 @@ namespace Inspection
                 StreamWriter Sw = null;
                 if (tnOldformat == 1)
                 {
-                    if (tcOperation.Trim() == oMsg.GetMsg(332300))
-                        lcExportfile = lcFilepath + oMsg.GetMsg(391397) + lcCustvendcode.Trim() + oMsg.GetMsg(391400) + tdTransactiondate.ToString(oMsg.GetMsg(391409)) + oMsg.GetMsg(391426);
+                    if (tcOperation.Trim() == StringTable.GetString(332300))
+                        lcExportfile = lcFilepath + StringTable.GetString(391397) + lcCustvendcode.Trim() + StringTable.GetString(391400) + tdTransactiondate.ToString(StringTable.GetString(391409)) + StringTable.GetString(391426);
                     else
-                        lcExportfile = lcFilepath + oMsg.GetMsg(391397) + lcCustvendcode.Trim() + oMsg.GetMsg(391400) + tdTransactiondate.ToString(oMsg.GetMsg(391409)) + oMsg.GetMsg(391435);
+                        lcExportfile = lcFilepath + StringTable.GetString(391397) + lcCustvendcode.Trim() + StringTable.GetString(391400) + tdTransactiondate.ToString(StringTable.GetString(391409)) + StringTable.GetString(391435);
                     
                     Sw = new StreamWriter(lcExportfile);
-                    if (tcOperation.Trim() == oMsg.GetMsg(332300) || tcOperation.Trim() == oMsg.GetMsg(391450))
-                        Sw.WriteLine(oMsg.GetMsg(391453));
+                    if (tcOperation.Trim() == StringTable.GetString(332300) || tcOperation.Trim() == StringTable.GetString(391450))
+                        Sw.WriteLine(StringTable.GetString(391453));
                     else
-                        Sw.WriteLine(oMsg.GetMsg(391849));
+                        Sw.WriteLine(StringTable.GetString(391849));
                     
                     for (int lnCnt = 0; lnCnt <= loData.Rows.Count - 1; lnCnt++)
                     {
-                        if (tcOperation.Trim() == oMsg.GetMsg(391450))
-                            Sw.WriteLine(lcCustvendcode.Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392231)]).Trim() + oMsg.GetMsg(160062) + (Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != oMsg.GetMsg(392281) ? oMsg.GetMsg(392286) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim() + oMsg.GetMsg(392286) :  Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim()) + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392289)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392314)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392341)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392364)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392385)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392404)]).Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392431)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392462)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392479)]).ToString().Trim() + oMsg.GetMsg(392498));
-                        else  if (tcOperation.Trim() == oMsg.GetMsg(332300) )
-                            Sw.WriteLine(lcCustvendcode.Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392231)]).Trim() + oMsg.GetMsg(160062) + (Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != oMsg.GetMsg(392281) ? oMsg.GetMsg(392286) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim() + oMsg.GetMsg(392286) : Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim()) + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392289)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392314)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392341)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392364)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392385)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392404)]).Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392431)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392462)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392479)]).ToString().Trim() + oMsg.GetMsg(392498));
+                        if (tcOperation.Trim() == StringTable.GetString(391450))
+                            Sw.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) + (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ? StringTable.GetString(392286) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) :  Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim() + StringTable.GetString(392498));
+                        else  if (tcOperation.Trim() == StringTable.GetString(332300) )
+                            Sw.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) + (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ? StringTable.GetString(392286) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) : Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim() + StringTable.GetString(392498));
                         else
-                            Sw.WriteLine(oMsg.GetMsg(392286) + lcCustvendcode.Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392231)]).Trim() + oMsg.GetMsg(392503) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim() + oMsg.GetMsg(392508) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392289)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392314)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392341)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392364)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392385)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392513)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392404)]).Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392431)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392462)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392479)]).ToString().Trim());
+                            Sw.WriteLine(StringTable.GetString(392286) + lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(392503) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392508) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392513)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim());
                     }
                     
 
                 }
                 else
                 {
-                    if (tcOperation.Trim() == oMsg.GetMsg(332300))
-                        lcExportfile = lcFilepath + oMsg.GetMsg(391397) + lcCustvendcode.Trim() + oMsg.GetMsg(391400) + tdTransactiondate.ToString(oMsg.GetMsg(391409)) + oMsg.GetMsg(391435);
+                    if (tcOperation.Trim() == StringTable.GetString(332300))
+                        lcExportfile = lcFilepath + StringTable.GetString(391397) + lcCustvendcode.Trim() + StringTable.GetString(391400) + tdTransactiondate.ToString(StringTable.GetString(391409)) + StringTable.GetString(391435);
                     else
-                        lcExportfile = lcFilepath + oMsg.GetMsg(391397) + lcCustvendcode.Trim() + oMsg.GetMsg(391400) + tdTransactiondate.ToString(oMsg.GetMsg(391409)) + oMsg.GetMsg(391435);
+                        lcExportfile = lcFilepath + StringTable.GetString(391397) + lcCustvendcode.Trim() + StringTable.GetString(391400) + tdTransactiondate.ToString(StringTable.GetString(391409)) + StringTable.GetString(391435);
 
                     Sw = new StreamWriter(lcExportfile);
-                    if (tcOperation.Trim() == oMsg.GetMsg(332300) || tcOperation.Trim() == oMsg.GetMsg(391450))
-                        Sw.WriteLine(oMsg.GetMsg(392532));
+                    if (tcOperation.Trim() == StringTable.GetString(332300) || tcOperation.Trim() == StringTable.GetString(391450))
+                        Sw.WriteLine(StringTable.GetString(392532));
                     else
-                        Sw.WriteLine(oMsg.GetMsg(392532));
+                        Sw.WriteLine(StringTable.GetString(392532));
                     
                     for (int lnCnt = 0; lnCnt <= loData.Rows.Count - 1; lnCnt++)
                     {
-                        if (Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392289)]).Trim() != oMsg.GetMsg(392998))
+                        if (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() != StringTable.GetString(392998))
                         {
-                            if (tcOperation.Trim() == oMsg.GetMsg(391450))
-                                Sw.WriteLine(lcCustvendcode.Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392231)]).Trim() + oMsg.GetMsg(160062) + (Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != oMsg.GetMsg(392281) ? oMsg.GetMsg(392286) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim() + oMsg.GetMsg(392286) : Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim()) + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392289)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392314)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392341)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392364)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392385)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392404)]).Trim() + oMsg.GetMsg(393017) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392431)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392462)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392479)]).ToString().Trim());
-                            else if (tcOperation.Trim() == oMsg.GetMsg(332300))
-                                Sw.WriteLine(lcCustvendcode.Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392231)]).Trim() + oMsg.GetMsg(160062) +  (Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != oMsg.GetMsg(392281) ? oMsg.GetMsg(392286) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim() + oMsg.GetMsg(392286) : Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim()) + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392289)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392314)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392341)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392364)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392385)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392404)]).Trim() + oMsg.GetMsg(393017) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392431)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392462)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392479)]).ToString().Trim());
+                            if (tcOperation.Trim() == StringTable.GetString(391450))
+                                Sw.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) + (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ? StringTable.GetString(392286) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) : Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(393017) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim());
+                            else if (tcOperation.Trim() == StringTable.GetString(332300))
+                                Sw.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) +  (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ? StringTable.GetString(392286) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) : Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(393017) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim());
                             else
-                                Sw.WriteLine(lcCustvendcode.Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392231)]).Trim() + oMsg.GetMsg(392503) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392264)]).Trim() + oMsg.GetMsg(392508) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392289)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392314)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392341)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392364)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392385)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392513)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lnCnt][oMsg.GetMsg(392404)]).Trim() + oMsg.GetMsg(393032) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392431)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392462)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lnCnt][oMsg.GetMsg(392479)]).ToString().Trim());
+                                Sw.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(392503) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392508) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392513)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(393032) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim());
                         }
                     }
                     
@@ -188,14 +188,14 @@ namespace Inspection
 
                 tcExportfile = lcExportfile;
                   //CM file 
-                lcExportfile = lcFilepath + oMsg.GetMsg(391397) + lcCustvendcode.Trim() + oMsg.GetMsg(393041) + tdTransactiondate.ToString(oMsg.GetMsg(391409)) + oMsg.GetMsg(393064);
+                lcExportfile = lcFilepath + StringTable.GetString(391397) + lcCustvendcode.Trim() + StringTable.GetString(393041) + tdTransactiondate.ToString(StringTable.GetString(391409)) + StringTable.GetString(393064);
                 Sw = new StreamWriter(lcExportfile);
 
-                Sw.WriteLine(oMsg.GetMsg(393071));
+                Sw.WriteLine(StringTable.GetString(393071));
                 for (int lncntr = 0; lncntr <= loData.Rows.Count -1; lncntr++)
                 {
-                    if (Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392289)]).Trim() == oMsg.GetMsg(393431))
-                        Sw.WriteLine((Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != oMsg.GetMsg(392281) ?oMsg.GetMsg(392286) + Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392264)]).Trim() + oMsg.GetMsg(392286) :Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392264)]).Trim()) + oMsg.GetMsg(393446) + Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392314)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392341)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392364)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392385)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392404)]).Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lncntr][oMsg.GetMsg(392431)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lncntr][oMsg.GetMsg(392462)]).ToString().Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lncntr][oMsg.GetMsg(392479)]).ToString().Trim() + oMsg.GetMsg(392498));
+                    if (Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392289)]).Trim() == StringTable.GetString(393431))
+                        Sw.WriteLine((Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ?StringTable.GetString(392286) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) :Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(393446) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lncntr][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lncntr][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lncntr][StringTable.GetString(392479)]).ToString().Trim() + StringTable.GetString(392498));
                 }
 
                 if (Sw != null)
@@ -209,9 +209,9 @@ namespace Inspection
                 DataTable loDatafirmclear= new DataTable();
                 lcSql = string.Empty;
                
-                lcSql = lcSql + oMsg.GetMsg(393465);
-                lcSql = lcSql + oMsg.GetMsg(393641);
-                lcSql = lcSql + oMsg.GetMsg(393730) +  loLdcommon.gcFirmnumber + oMsg.GetMsg(386);
+                lcSql = lcSql + StringTable.GetString(393465);
+                lcSql = lcSql + StringTable.GetString(393641);
+                lcSql = lcSql + StringTable.GetString(393730) +  loLdcommon.gcFirmnumber + StringTable.GetString(386);
 
                 loLdcommon.moDataadapter= new OracleDataAdapter(lcSql, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(loDatafirmclear);
@@ -221,7 +221,7 @@ namespace Inspection
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                         loLdcommon.gcConn.Close();
 
-                    loLdcommon.gcErrormessage = oMsg.GetMsg(393813);
+                    loLdcommon.gcErrormessage = StringTable.GetString(393813);
                     if (Sw != null)
                        Sw.Dispose();
                     if (loData != null)
@@ -256,14 +256,14 @@ namespace Inspection
                 }
 
 
-                lcExportfile = lcFilepath + oMsg.GetMsg(391397) + lcCustvendcode.Trim() + oMsg.GetMsg(393957) + tdTransactiondate.ToString(oMsg.GetMsg(391409)) + oMsg.GetMsg(393064);
+                lcExportfile = lcFilepath + StringTable.GetString(391397) + lcCustvendcode.Trim() + StringTable.GetString(393957) + tdTransactiondate.ToString(StringTable.GetString(391409)) + StringTable.GetString(393064);
                 Sw = new StreamWriter(lcExportfile);
 
-                Sw.WriteLine(oMsg.GetMsg(394000));
+                Sw.WriteLine(StringTable.GetString(394000));
                 for (int lncntr = 0; lncntr <= loData.Rows.Count -1; lncntr++)
                 {
-                    if (Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392289)]).Trim() == oMsg.GetMsg(394486) || Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392289)]).Trim() == oMsg.GetMsg(392998))
-                        Sw.WriteLine(Convert.ToString(loDt.Rows[0][oMsg.GetMsg(394495)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loDt.Rows[0][oMsg.GetMsg(394516)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392231)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loDt.Rows[0][oMsg.GetMsg(394533)]).Trim() + oMsg.GetMsg(394560) + Convert.ToString(loDatafirmclear.Rows[0][oMsg.GetMsg(394573)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loDt.Rows[0][oMsg.GetMsg(394592)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392314)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392364)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392385)]).Trim() + oMsg.GetMsg(160062) + Convert.ToString(loData.Rows[lncntr][oMsg.GetMsg(392404)]).Trim() + oMsg.GetMsg(160062) + Convert.ToDouble(loData.Rows[lncntr][oMsg.GetMsg(392479)]).ToString().Trim() + oMsg.GetMsg(392498));
+                    if (Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392289)]).Trim() == StringTable.GetString(394486) || Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392289)]).Trim() == StringTable.GetString(392998))
+                        Sw.WriteLine(Convert.ToString(loDt.Rows[0][StringTable.GetString(394495)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loDt.Rows[0][StringTable.GetString(394516)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loDt.Rows[0][StringTable.GetString(394533)]).Trim() + StringTable.GetString(394560) + Convert.ToString(loDatafirmclear.Rows[0][StringTable.GetString(394573)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loDt.Rows[0][StringTable.GetString(394592)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lncntr][StringTable.GetString(392479)]).ToString().Trim() + StringTable.GetString(392498));
                 }
                 if (Sw != null)
                     Sw.Close();
@@ -300,19 +300,19 @@ namespace Inspection
                     loDatafirm = null;
                 }
 
-                return oMsg.GetMsg(13626);
+                return StringTable.GetString(13626);
             }
             catch (Exception lo_Err)
             {
                 int lnRetVal = 0;
 
 
-                if (Regex.IsMatch(lo_Err.StackTrace, oMsg.GetMsg(13633)))
+                if (Regex.IsMatch(lo_Err.StackTrace, StringTable.GetString(13633)))
                 {
-                    if (Regex.Match(lo_Err.StackTrace, oMsg.GetMsg(13633)).Index > 0)
-                        lnRetVal = Convert.ToInt32(lo_Err.StackTrace.Substring((lo_Err.StackTrace.IndexOf(oMsg.GetMsg(13644), 0)) + 6));
+                    if (Regex.Match(lo_Err.StackTrace, StringTable.GetString(13633)).Index > 0)
+                        lnRetVal = Convert.ToInt32(lo_Err.StackTrace.Substring((lo_Err.StackTrace.IndexOf(StringTable.GetString(13644), 0)) + 6));
                 }
-                loLdcommon.gcErrormessage = oMsg.GetMsg(13657) + lo_Err.Message + Environment.NewLine + oMsg.GetMsg(13704) + MethodBase.GetCurrentMethod().Name + oMsg.GetMsg(13723) + lnRetVal.ToString();
+                loLdcommon.gcErrormessage = StringTable.GetString(13657) + lo_Err.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + lnRetVal.ToString();
                 loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, lo_Err.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid, "");
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                     loLdcommon.gcConn.Close();

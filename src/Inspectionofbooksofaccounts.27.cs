@@ -9,7 +9,7 @@ using Path = System.IO.Path;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts : BllDisposable
+    public partial class Inspectionofbooksofaccounts : BllDisposable
     {
         public string benzerofileexport(ldclasslibrary loLdcommon, string tcFilepath, string tcXmlfilename, DateTime tdTransactiondate, out string tcExportfile, string tcOperation, string tcExchangecode, LdAddon.ldclasslibrary loLdAddon)
         {

@@ -5,7 +5,7 @@ using System.Data;
 
 namespace Inspection
 {
-	public class Inspectionofbooksofaccounts : BllDisposable
+	public partial class Inspectionofbooksofaccounts : BllDisposable
 	{
 		public DataTable getregisterofsecurities(ldclasslibrary loLdcommon, DateTime tdStartDate, DateTime tdEndDate, string tcStartclientcode, string tcEndclientcode, string tcClientfilter, int tnEntireProduct, string tcProductfilter)
 		{
@@ -22,13 +22,13 @@ namespace Inspection
 				if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
 				{
 					loLdcommon.gcErrormessage = "Can't Run in 64 Bit Operating System....";
-					loLdcommon.gcErrormessage += values.VbCrLf;
+					loLdcommon.gcErrormessage += Microsoft.VisualBasic.Constants.vbCrLf;
 					loLdcommon.gcErrormessage += "    ";
 					loLdcommon.gcErrormessage += "PELSARA Can't Run in 64 bit mode because it is a 32 bit application, please contact";
-					loLdcommon.gcErrormessage += values.VbCrLf;
+					loLdcommon.gcErrormessage += Microsoft.VisualBasic.Constants.vbCrLf;
 					loLdcommon.gcErrormessage += "    ";
 					loLdcommon.gcErrormessage += "your support representitive and tell them to change the project properties and set platform";
-					loLdcommon.gcErrormessage += values.VbCrLf;
+					loLdcommon.gcErrormessage += Microsoft.VisualBasic.Constants.vbCrLf;
 					loLdcommon.gcErrormessage += "    ";
 					loLdcommon.gcErrormessage += "setting to x86 or do it yourself if you have access";
 					if (loLdcommon.gcConn.State == ConnectionState.Open)

@@ -8,14 +8,12 @@ using System.Text.RegularExpressions;
 using Ldcommon;
 using BLL;
 using Resources;
-using System.Data.OleDb;
 using Oracle.ManagedDataAccess.Client;
-using Oracle.ManagedDataAccess.Types;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 namespace Inspection
 {
-	public class Inspectionofbooksofaccounts : BllDisposable
+	public partial class Inspectionofbooksofaccounts : BllDisposable
 	{
 		public DataTable getcldetailswithdpandbank(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
 		{

@@ -1,13 +1,11 @@
 using System;
 using System.Data;
-using System.Data.OleDb;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.IO;
 using Oracle.ManagedDataAccess.Client;
-using initconnect;
 using Ldcommon;
 
 namespace Inspection

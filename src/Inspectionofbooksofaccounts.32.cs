@@ -2,12 +2,11 @@ using System;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.VisualBasic;
-using Oracle.ManagedDataAccess.Types;
 using BLL;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts : BllDisposable
+    public partial class Inspectionofbooksofaccounts : BllDisposable
     {
         public DataTable bankbalancesummary(Ldcommon.ldclasslibrary loLdcommon,DateTime tdEnddate)
         {

@@ -10,7 +10,7 @@ using System.Text.RegularExpressions;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts : BllDisposable
+    public partial class Inspectionofbooksofaccounts : BllDisposable
     {
         public DataTable getTradeinformation(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon,
         int tnAngleselection)

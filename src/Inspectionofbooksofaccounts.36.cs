@@ -24,7 +24,7 @@ namespace Inspection
     /// Holds only the query method and a quoting helper. All state it reads or writes lives on the
     /// ldclasslibrary object passed in, so the class keeps no fields of its own.
     /// </summary>
-    public class Inspectionofbooksofaccounts : BLL.BllDisposable
+    public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
     {
         /// <summary>
         /// To retrieve the client balance amount.

@@ -8,7 +8,7 @@ using Resources;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts : BLL.BllDisposable
+    public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
     {
         public DataTable getUccmodificationinformation(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon, Int32 tnAngleselection)
         {

@@ -10,7 +10,7 @@ using Resources;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts : BLL.BllDisposable
+    public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
     {
         public DataSet getSegmentwisedet(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon, bool tbcashsegment, bool tbderivativesegment)
         {

@@ -12,7 +12,7 @@ using Resources;
 
 namespace Inspection
 {
-	public class Inspectionofbooksofaccounts: BLL.BllDisposable
+	public partial class Inspectionofbooksofaccounts: BLL.BllDisposable
 	{
 		#region Public Methods
 		public DataTable getTop25Commodity(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
@@ -220,11 +220,6 @@ namespace Inspection
 		}
 		#endregion
 
-		// Doubles single quotes so a value stays inside its SQL string literal
-		private static string SqlQuote(string tcValue)
-		{
-			return tcValue == null ? null : tcValue.Replace("'", "''");
-		}
 	}
 	
 }

@@ -10,7 +10,7 @@ using Resources;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts : BLL.BllDisposable
+    public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
     {
         public DataTable getTop25Clients(DateTime tdStartdate, DateTime tdEnddate, Ldcommon.ldclasslibrary loLdcommon)
         {

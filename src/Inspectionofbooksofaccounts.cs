@@ -28,7 +28,7 @@ namespace Inspection
     /// Exposes one query method and holds no state of its own, so everything a call needs lives on
     /// the ldclasslibrary argument.
     /// </summary>
-    public class Inspectionofbooksofaccounts : BllDisposable
+    public partial class Inspectionofbooksofaccounts : BllDisposable
 
     {
         // This is the default constructor

@@ -1,14 +1,13 @@
 using System;
 using System.Linq;
 using System.Data;
-using System.Data.SqlClient;
-using ldcommon;
+using Ldcommon;
 using System.Text.RegularExpressions;
 using Microsoft.VisualBasic;
 using Oracle.ManagedDataAccess.Client;
 namespace Inspection
 {
-   public class Inspectionofbooksofaccounts: BLL.BllDisposable
+   public partial class Inspectionofbooksofaccounts: BLL.BllDisposable
    {
                public System.Data.DataTable getSebiTurnTab(Int32 tnEntiredates, DateTime tdStartdate, DateTime tdEnddate, string tcExchangefilter, Ldcommon.ldclasslibrary loLdcommon, Int32 tnIncludePreviousyear)
                {
