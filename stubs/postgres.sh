@@ -26,7 +26,9 @@ if ! "$bin/pg_isready" -q -h 127.0.0.1 -p "$port"; then
 fi
 sql() { PGOPTIONS="-c client_min_messages=warning" "$bin/psql" -h 127.0.0.1 -p "$port" -U postgres -v ON_ERROR_STOP=1 -q "$@"; }
 sql -d postgres -c "DROP DATABASE IF EXISTS inspection WITH (FORCE)" -c "CREATE DATABASE inspection"
+# Oracle's two-argument REGEXP_REPLACE removes every match; orafce has only the longer forms.
 sql -d inspection -c "CREATE EXTENSION orafce" \
+  -c "CREATE FUNCTION oracle.regexp_replace(text, text) RETURNS text LANGUAGE sql IMMUTABLE AS \$\$SELECT oracle.regexp_replace(\$1, \$2, '')\$\$" \
   -c "ALTER DATABASE inspection SET search_path = public, oracle, pg_catalog"
 sql -d inspection -f "$root/db/schema.sql"
 echo "Host=127.0.0.1;Port=$port;Username=postgres;Database=inspection"
