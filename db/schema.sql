@@ -56,3 +56,17 @@ CREATE TABLE dematonroledtr (
     paied_up_cap_of_com             numeric,
     remarks                         numeric
 );
+
+-- bankbalancesummary
+CREATE TABLE financial_dtl (
+    firmnumber   varchar(10) NOT NULL,
+    year         numeric,
+    account_code varchar(20),
+    filetype     varchar(10),
+    day          date,
+    opening      numeric,
+    c            numeric,
+    d            numeric,
+    closing      numeric,
+    totalamount  varchar(30)
+);

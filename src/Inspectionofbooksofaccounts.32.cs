@@ -260,7 +260,7 @@ namespace Inspection
                 #region Closing Balance
                 lcSql += @" UNION ALL SELECT
                 ";
-                lcSql += @" 'CLOSING BALANCE'AS A,
+                lcSql += @" NULL AS A,
                 ";
                 lcSql += @" 0 WITHDRAWAL,
                 ";
