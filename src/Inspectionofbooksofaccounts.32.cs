@@ -39,22 +39,22 @@ namespace Inspection
 
                 //--Day-wise
                 DateTime ldSubstractDate = tdEnddate.AddDays(-5);
-                int SubstractDate = Convert.ToInt32(ldSubstractDate.ToString("dd"));
+                string SubstractDate = ldSubstractDate.ToString("dd");
 
                 DateTime ldSubstractDate4 = tdEnddate.AddDays(-4);
-                int SubstractDate4 = Convert.ToInt32(ldSubstractDate4.ToString("dd"));
+                string SubstractDate4 = ldSubstractDate4.ToString("dd");
 
                 DateTime ldSubstractDate3 = tdEnddate.AddDays(-3);
-                int SubstractDate3 = Convert.ToInt32(ldSubstractDate3.ToString("dd"));
+                string SubstractDate3 = ldSubstractDate3.ToString("dd");
 
                 DateTime ldSubstractDate2 = tdEnddate.AddDays(-2);
-                int SubstractDate2 = Convert.ToInt32(ldSubstractDate2.ToString("dd"));
+                string SubstractDate2 = ldSubstractDate2.ToString("dd");
 
                 DateTime ldSubstractDate1 = tdEnddate.AddDays(-1);
-                int SubstractDate1 = Convert.ToInt32(ldSubstractDate1.ToString("dd"));
+                string SubstractDate1 = ldSubstractDate1.ToString("dd");
 
                 DateTime ldSubstractDate0 = tdEnddate;
-                int SubstractDate0 = Convert.ToInt32(ldSubstractDate0.ToString("dd"));
+                string SubstractDate0 = ldSubstractDate0.ToString("dd");
 
                 #endregion Date settings
 
