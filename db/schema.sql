@@ -56,3 +56,57 @@ CREATE TABLE dematonroledtr (
     paied_up_cap_of_com             numeric,
     remarks                         numeric
 );
+
+-- getSebiTurnTab
+CREATE TABLE sebi_turn (
+    firm_no varchar(10) NOT NULL, exchange varchar(10), segment varchar(20), scrip_cd varchar(20),
+    series varchar(10), contractno varchar(20), trade_no varchar(30), order_no varchar(30),
+    subbroker varchar(20), scrip_code varchar(20), trade_date date, trade_time varchar(10),
+    confirmed varchar(1), sett_no varchar(20), sett_type varchar(10), party_code varchar(20),
+    party_name varchar(100), gross_amount numeric, marketrate numeric, actualrate numeric,
+    actualqty numeric, marketqty numeric, scrip_name varchar(100), expirydate date,
+    broker_currency varchar(10), other_curr_rate numeric, exchange_currency varchar(10),
+    trade_amount numeric, brokapplied varchar(10), brokerage1 numeric, brokerage2 numeric,
+    notional_price numeric, notional_loss numeric, traded_sett_no varchar(20), trader_code varchar(20),
+    client_type varchar(10), client_type_desc varchar(100), acct_cd_type varchar(10),
+    settlementtype varchar(10), settlement_desc varchar(100), ossettlementtype varchar(10),
+    systemorder varchar(30), quote_rate numeric, settlementvalue numeric, category varchar(10),
+    categorydesc varchar(100), participant_code varchar(20), participant_name varchar(100),
+    product varchar(10), product_desc varchar(100), buy_sell varchar(1), instrument_type varchar(10),
+    option_type varchar(2), strike_price numeric, allocg_order_no varchar(30), branch_code varchar(20),
+    dealer_code varchar(20), enteredby varchar(30), trader varchar(30), party_group varchar(20),
+    party_group_desc varchar(100), beneficiaryid varchar(30), beneficiaryname varchar(100),
+    client_attribute varchar(10), client_attr_desc varchar(100), cm_trade_no varchar(30),
+    ctcl_id varchar(20), allocgtrade_no varchar(30), com_value numeric, cm_procl_fees numeric,
+    cm_other_charge numeric, cm_sebi_tax numeric, cm_stt numeric, cm_stax numeric,
+    ex_service_rate numeric, cm_edu_cess numeric, cm_higher_edcess numeric,
+    cm_in_clearing_chrg numeric, common_process_user varchar(30), cm_brok_nbrok numeric,
+    cm_tradetime date, user_id varchar(30), arbitarage_trade_flag varchar(10), tmark_new varchar(10),
+    flag varchar(10), creation_date date, last_mod_date date, cm_enterdate date
+);
+CREATE TABLE sebi_turn_hst (LIKE sebi_turn);
+CREATE TABLE sebi_turn_combine_hst (LIKE sebi_turn);
+CREATE TABLE arbit_flag (exchange varchar(10), arbit_flag varchar(10), descrip varchar(100));
+CREATE TABLE client1 (cl_code varchar(20), cl_type varchar(10));
+CREATE TABLE client2 (party_code varchar(20));
+CREATE TABLE client3 (party_code varchar(20), cl_code varchar(20));
+CREATE TABLE client4 (party_code varchar(20), regulatory_authority varchar(10));
+CREATE TABLE client4b (party_code varchar(20));
+CREATE TABLE client17 (
+    exchange varchar(10), segment varchar(20), party_code varchar(20), version_no numeric,
+    regulatory_authority varchar(10)
+);
+CREATE TABLE exchorseg (
+    exch varchar(10), segment varchar(20), type varchar(10), allowedsegments varchar(10),
+    party_name varchar(100)
+);
+CREATE TABLE sub_broker (sub_broker varchar(20), sub_broker_name varchar(100));
+CREATE TABLE appcode (
+    record_type varchar(10), prgm_head_code varchar(30), descrip varchar(100),
+    settlement_desc varchar(100)
+);
+CREATE TABLE branch (branch_code varchar(20), branch_desc varchar(100));
+CREATE TABLE entreq_log (client_code varchar(20));
+CREATE TABLE client_attributes (client_attr varchar(10), client_attr_desc varchar(100));
+CREATE SCHEMA rms;
+CREATE TABLE rms.tratp (firm_no varchar(10), tradeno varchar(30));

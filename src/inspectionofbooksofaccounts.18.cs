@@ -135,7 +135,7 @@ namespace Inspection
                   loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, loLdcommon.gcConn);
                   loLdcommon.moDataadapter.Fill(loCheckDatatable);
                   Boolean llConsolidate = false;
-                  llConsolidate =  loCheckDatatable.Rows.Count == 0 ? true : false;
+                  llConsolidate =  Convert.ToInt64(loCheckDatatable.Rows[0][0]) == 0 ? true : false;
 
                   lcQuery = string.Empty;
                   lcQuery += "SELECT A.EXCHANGE, NVL(A.SEGMENT,'') AS SEGMENT, A.SCRIP_CD, NVL(A.SERIES,'') AS SERIES, ";
@@ -156,7 +156,7 @@ namespace Inspection
                   lcQuery += "B.DESCRIP AS ARBIT_FLAG_DESC, B100.PARTY_NAME AS exchangename, B400.CLIENT_ATTR_DESC AS clientattrdesc, '' AS BROAPPLIED, ";
                   lcQuery += "F.SETTLEMENT_DESC AS ossetdesc, G.DESCRIP AS partydesc,H.VERSION_NO, to_char(A.CREATION_DATE,'dd-Mon-yyyy') as CONTRACT_ENTRYDATE, ";
                   lcQuery += "to_char(A.LAST_MOD_DATE,'dd-Mon-yyyy') as LASTMODIFYDATE, ";
-                  lcQuery += "to_char(A.CM_ENTERDATE,'dd-Mon-yyyy hh:mm') as CM_ENTERDATE ";
+                  lcQuery += "to_char(A.CM_ENTERDATE,'dd-Mon-yyyy hh:mi') as CM_ENTERDATE ";
                   lcQuery += " FROM SEBI_TURN A ";
                   lcQuery += " INNER JOIN ARBIT_FLAG B ON A.EXCHANGE = B.EXCHANGE AND A.ARBITARAGE_TRADE_FLAG = B.ARBIT_FLAG LEFT OUTER JOIN CLIENT3 C8 ON (A.PARTY_CODE = C8.PARTY_CODE) ";
                   lcQuery += " LEFT OUTER JOIN CLIENT1 C9 ON (C8.CL_CODE = C9.CL_CODE) LEFT OUTER JOIN CLIENT2 C10 ON (C8.PARTY_CODE = C10.PARTY_CODE) ";
@@ -197,7 +197,7 @@ namespace Inspection
                   lcQuery += " A.INSTRUMENT_TYPE AS INSTRUMENT, A.settlement_desc AS sesclientdesc, B.DESCRIP AS ARBIT_FLAG_DESC, B100.PARTY_NAME AS exchangename,";
                   lcQuery += " B400.CLIENT_ATTR_DESC AS clientattrdesc, '' AS BROAPPLIED, F.SETTLEMENT_DESC AS ossetdesc, G.DESCRIP AS partydesc,H.VERSION_NO,";
                   lcQuery += " to_char(A.CREATION_DATE,'dd-Mon-yyyy') as CONTRACT_ENTRYDATE, to_char(A.LAST_MOD_DATE,'dd-Mon-yyyy') as LASTMODIFYDATE, ";
-                  lcQuery += " to_char(A.CM_ENTERDATE,'dd-Mon-yyyy hh:mm') as CM_ENTERDATE ";
+                  lcQuery += " to_char(A.CM_ENTERDATE,'dd-Mon-yyyy hh:mi') as CM_ENTERDATE ";
                   lcQuery += "FROM SEBI_TURN_HST A ";
                 lcQuery += "INNER JOIN ARBIT_FLAG B ON A.EXCHANGE = B.EXCHANGE AND A.ARBITARAGE_TRADE_FLAG = B.ARBIT_FLAG LEFT OUTER JOIN CLIENT3 C8 ON (A.PARTY_CODE = C8.PARTY_CODE) ";
                 lcQuery += "LEFT OUTER JOIN CLIENT1 C9 ON (C8.CL_CODE = C9.CL_CODE) LEFT OUTER JOIN CLIENT2 C10 ON (C8.PARTY_CODE = C10.PARTY_CODE) ";
@@ -241,7 +241,7 @@ namespace Inspection
                     lcQuery += " A.INSTRUMENT_TYPE AS INSTRUMENT, A.settlement_desc AS sesclientdesc, B.DESCRIP AS ARBIT_FLAG_DESC, B100.PARTY_NAME AS exchangename,";
                     lcQuery += " B400.CLIENT_ATTR_DESC AS clientattrdesc, '' AS BROAPPLIED, F.SETTLEMENT_DESC AS ossetdesc, G.DESCRIP AS partydesc,H.VERSION_NO,";
                     lcQuery += " to_char(A.CREATION_DATE,'dd-Mon-yyyy') as CONTRACT_ENTRYDATE, to_char(A.LAST_MOD_DATE,'dd-Mon-yyyy') as LASTMODIFYDATE, ";
-                    lcQuery += " to_char(A.CM_ENTERDATE,'dd-Mon-yyyy hh:mm') as CM_ENTERDATE ";
+                    lcQuery += " to_char(A.CM_ENTERDATE,'dd-Mon-yyyy hh:mi') as CM_ENTERDATE ";
                     if (llConsolidate == true)
                     {
                         lcQuery += "FROM SEBI_TURN_COMBINE_HST A ";
@@ -313,9 +313,9 @@ namespace Inspection
                 }
                finally
                {
-                  loLdcommon.moDataadapter.Dispose();
+                  loLdcommon.moDataadapter?.Dispose();
                   loLdcommon.moDataadapter = null;
-                  loLdcommon.gcConn.Dispose();
+                  loLdcommon.gcConn?.Dispose();
                   loLdcommon.gcConn = null;
                }
                }
