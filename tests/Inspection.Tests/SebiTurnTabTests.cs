@@ -77,12 +77,18 @@ namespace Inspection.Tests
         }
 
         [Fact]
-        public void ClosedConnectionGivesNullAndMessage()
+        public void ClosedConnectionOrBadFilterGivesNullAndMessage()
         {
             var loClosed = Database.Context(false);
             Assert.Null(new Inspectionofbooksofaccounts().getSebiTurnTab(0, gdStart, gdEnd, gcFilter, loClosed, 0));
             Assert.Equal("Database is not expected state.", loClosed.gcErrormessage);
             Assert.Null(loClosed.gcConn);
+
+            Seed();
+            var loBad = Database.Context();
+            Assert.Null(new Inspectionofbooksofaccounts().getSebiTurnTab(0, gdStart, gdEnd, "IN (", loBad, 0));
+            Assert.StartsWith("Error :", loBad.gcErrormessage);
+            Assert.Null(loBad.gcConn);
         }
     }
 }
