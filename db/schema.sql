@@ -56,3 +56,20 @@ CREATE TABLE dematonroledtr (
     paied_up_cap_of_com             numeric,
     remarks                         numeric
 );
+
+-- benzerofileexport
+CREATE TABLE pmswireparameter (
+    financialyear    varchar(10) NOT NULL,
+    pmtransferorcode varchar(20)
+);
+
+CREATE TABLE xpmstransferaddresss (
+    firmnumber varchar(10) NOT NULL,
+    address    varchar(200)
+);
+
+CREATE TABLE xpmsframwork (
+    _id           numeric,
+    exchangecode  varchar(10),
+    financialyear varchar(10)
+);

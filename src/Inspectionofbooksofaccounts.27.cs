@@ -100,9 +100,10 @@ namespace Inspection
                 }
                 lcExchangepath = string.Empty;
                 if (tcOperation.Trim() == "export")
-                    lcExchangepath = lcFilepath + "PMSBook" + lcTransorgcode.Trim() + "\\PMSBOOK" + tdTransactiondate.ToString("MMdd") + ".txt";
+                    lcExchangepath = lcFilepath + "PMSBook" + lcTransorgcode.Trim() + Path.DirectorySeparatorChar + "PMSBOOK" + tdTransactiondate.ToString("MMdd") + ".txt";
                 else
-                    lcExchangepath = lcFilepath + "PMSBook" + lcTransorgcode.Trim() + "\\PMSBOOK" + tdTransactiondate.ToString("MMdd") + ".csv";
+                    lcExchangepath = lcFilepath + "PMSBook" + lcTransorgcode.Trim() + Path.DirectorySeparatorChar + "PMSBOOK" + tdTransactiondate.ToString("MMdd") + ".csv";
+                Directory.CreateDirectory(Path.GetDirectoryName(lcExchangepath));
                 loTextstreamwriter = new StreamWriter(lcExchangepath);
                 loTextstreamwriter.WriteLine("P01,Pssmber,AccountCode,Amount,TransactionDate");
                 for (var i = 0; i <= (loResultsetdataset01.Rows.Count - 1); i++)
@@ -125,7 +126,7 @@ namespace Inspection
                 var liLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, "line"))
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)
-                        liLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        liLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @"line (\d+)", RegexOptions.RightToLeft).Groups[1].Value);
 // ReSharper disable PossibleNullReferenceException
                 loLdcommon.gcErrormessage = "??????????? " + ex.Message + System.Environment.NewLine +
                                             "??????????? Last function executed ( " + MethodBase.GetCurrentMethod().Name +
@@ -137,9 +138,9 @@ namespace Inspection
             }
             finally
             {
-                loLdcommon.moDataadapter.Dispose();
+                loLdcommon.moDataadapter?.Dispose();
                 loLdcommon.moDataadapter = null;
-                loLdcommon.gcConn.Dispose();
+                loLdcommon.gcConn?.Dispose();
                 loLdcommon.gcConn = null;
             }
             return (lcReturn);
@@ -204,7 +205,7 @@ namespace Inspection
                 var liLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, "line"))
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)
-                        liLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        liLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @"line (\d+)", RegexOptions.RightToLeft).Groups[1].Value);
                 // ReSharper disable PossibleNullReferenceException
                 loLdcommon.gcErrormessage = "??????????? " + ex.Message + Environment.NewLine +
                                             "??????????? Last function executed ( " + MethodBase.GetCurrentMethod().Name +
@@ -216,9 +217,9 @@ namespace Inspection
             }
             finally
             {
-                loLdcommon.moDataadapter.Dispose();
+                loLdcommon.moDataadapter?.Dispose();
                 loLdcommon.moDataadapter = null;
-                loLdcommon.gcConn.Dispose();
+                loLdcommon.gcConn?.Dispose();
                 loLdcommon.gcConn = null;
             }
             return (lcReturn);
