@@ -73,3 +73,20 @@ CREATE TABLE xpmsframwork (
     exchangecode  varchar(10),
     financialyear varchar(10)
 );
+
+-- ExportBank
+CREATE SCHEMA pisysbd;
+
+CREATE TABLE pisysbd.exchangecode (
+    code_type            varchar(10) NOT NULL,
+    code_value           varchar(10) NOT NULL,
+    exchange_federal     varchar(100),
+    exchange_employeecls varchar(100)
+);
+
+CREATE TABLE setupparameters (
+    firmnumber varchar(10) NOT NULL,
+    paramgroup numeric NOT NULL,
+    paramitem  numeric NOT NULL,
+    bnkcds04   varchar(20)
+);

@@ -65,6 +65,7 @@ namespace Inspection
                 string sExchange = "select exchange_federal, exchange_employeecls from pisysbd.exchangecode where code_type = '9' and code_value = '15' ";
                 loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(sExchange, loLdcommon.gcConn);
                 int nTotalrow = loLdcommon.moDataadapter.Fill(dtExchange);
+                dtExchange.Columns.Add("FILEPATH");
 
 
                 // 파일생성에 필요한 일자 
@@ -77,7 +78,7 @@ namespace Inspection
 
 
                 // ① 장부 
-                sFilename = sBankfilePath + "\\" + System.Convert.ToString(dtBankinfo.Rows[0]["BNKCDS04"]).Trim() + "_" + tdEnddate.ToString("yyyyMMdd") + "_00000000_BookOfAccounts_01600_B.txt";
+                sFilename = System.IO.Path.Combine(sBankfilePath, System.Convert.ToString(dtBankinfo.Rows[0]["BNKCDS04"]).Trim() + "_" + tdEnddate.ToString("yyyyMMdd") + "_00000000_BookOfAccounts_01600_B.txt");
                 System.Data.DataRow dr = dtExchange.NewRow();
                 dr["FILEPATH"] = sFilename;
                 dtExchange.Rows.Add(dr);
@@ -121,7 +122,7 @@ namespace Inspection
                 if (writer != null) writer.Close();
 
                 // ② 예금 
-                sFilename = sBankfilePath + "\\" + System.Convert.ToString(dtBankinfo.Rows[0]["BNKCDS04"]).Trim() + "_" + tdEnddate.ToString("yyyyMMdd") + "_00000000_BookOfAccounts_01600_C.txt";
+                sFilename = System.IO.Path.Combine(sBankfilePath, System.Convert.ToString(dtBankinfo.Rows[0]["BNKCDS04"]).Trim() + "_" + tdEnddate.ToString("yyyyMMdd") + "_00000000_BookOfAccounts_01600_C.txt");
                 dr = dtExchange.NewRow();
                 dr["FILEPATH"] = sFilename;
                 dtExchange.Rows.Add(dr);
@@ -162,7 +163,7 @@ namespace Inspection
                 if (writer != null) writer.Close();
 
                 // 잔액 
-                sFilename = sBankfilePath + "\\" + System.Convert.ToString(dtBankinfo.Rows[0]["BNKCDS04"]).Trim() + "_" + tdEnddate.ToString("yyyyMMdd") + "_00000000_BookOfAccounts_01600_D.txt";
+                sFilename = System.IO.Path.Combine(sBankfilePath, System.Convert.ToString(dtBankinfo.Rows[0]["BNKCDS04"]).Trim() + "_" + tdEnddate.ToString("yyyyMMdd") + "_00000000_BookOfAccounts_01600_D.txt");
                 dr = dtExchange.NewRow();
                 dr["FILEPATH"] = sFilename;
                 dtExchange.Rows.Add(dr);
@@ -192,7 +193,7 @@ namespace Inspection
                 if (writer != null) writer.Close();
 
                 // ③ 유가증권 
-                sFilename = sBankfilePath + "\\" + System.Convert.ToString(dtBankinfo.Rows[0]["BNKCDS04"]).Trim() + "_" + tdEnddate.ToString("yyyyMMdd") + "_00000000_BookOfAccounts_01600_E.txt";
+                sFilename = System.IO.Path.Combine(sBankfilePath, System.Convert.ToString(dtBankinfo.Rows[0]["BNKCDS04"]).Trim() + "_" + tdEnddate.ToString("yyyyMMdd") + "_00000000_BookOfAccounts_01600_E.txt");
                 dr = dtExchange.NewRow();
                 dr["FILEPATH"] = sFilename;
                 dtExchange.Rows.Add(dr);
@@ -232,7 +233,7 @@ namespace Inspection
 
                 if (writer != null) writer.Close();
 
-                sFilename = sBankfilePath + "\\" + System.Convert.ToString(dtBankinfo.Rows[0]["BNKCDS04"]).Trim() + "_" + tdEnddate.ToString("yyyyMMdd") + "_00000000_BookOfAccounts_01600_F.txt";
+                sFilename = System.IO.Path.Combine(sBankfilePath, System.Convert.ToString(dtBankinfo.Rows[0]["BNKCDS04"]).Trim() + "_" + tdEnddate.ToString("yyyyMMdd") + "_00000000_BookOfAccounts_01600_F.txt");
                 writer = new System.IO.StreamWriter(sFilename);
                 dr = dtExchange.NewRow();
                 dr["FILEPATH"] = sFilename;
@@ -292,7 +293,7 @@ namespace Inspection
                     var mc = System.Text.RegularExpressions.Regex.Match(ex.StackTrace, ".cs:line");
                     if (mc.Index > 0)
                     {
-                        nLine = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(".cs:line", 0) + 6));
+                        nLine = System.Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"\.cs:line (\d+)", System.Text.RegularExpressions.RegexOptions.RightToLeft).Groups[1].Value);
                     }
                 }
 
