@@ -124,3 +124,37 @@ CREATE TABLE entreq_log (client_code varchar(20));
 CREATE TABLE client_attributes (client_attr varchar(10), client_attr_desc varchar(100));
 CREATE SCHEMA rms;
 CREATE TABLE rms.tratp (firm_no varchar(10), tradeno varchar(30));
+
+-- benzerofileexport
+CREATE TABLE pmswireparameter (
+    financialyear    varchar(10) NOT NULL,
+    pmtransferorcode varchar(20)
+);
+
+CREATE TABLE xpmstransferaddresss (
+    firmnumber varchar(10) NOT NULL,
+    address    varchar(200)
+);
+
+CREATE TABLE xpmsframwork (
+    _id           numeric,
+    exchangecode  varchar(10),
+    financialyear varchar(10)
+);
+
+-- ExportBank
+CREATE SCHEMA pisysbd;
+
+CREATE TABLE pisysbd.exchangecode (
+    code_type            varchar(10) NOT NULL,
+    code_value           varchar(10) NOT NULL,
+    exchange_federal     varchar(100),
+    exchange_employeecls varchar(100)
+);
+
+CREATE TABLE setupparameters (
+    firmnumber varchar(10) NOT NULL,
+    paramgroup numeric NOT NULL,
+    paramitem  numeric NOT NULL,
+    bnkcds04   varchar(20)
+);
