@@ -78,7 +78,7 @@ namespace Oracle.ManagedDataAccess.Client
             }
             StringBuilder loOut = new StringBuilder(tcSql);
             for (int k = laInsertAt.Count - 1; k >= 0; k--)
-                loOut.Insert(laInsertAt[k], " ora_subquery" + (k + 1));
+                loOut.Insert(laInsertAt[k], " ora_subquery" + (k + 1) + " ");
             return loOut.ToString();
         }
 
