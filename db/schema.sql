@@ -56,3 +56,136 @@ CREATE TABLE dematonroledtr (
     paied_up_cap_of_com             numeric,
     remarks                         numeric
 );
+
+-- Financedigitalclifilter
+CREATE TABLE bos_master (
+    firm_number               varchar(10) NOT NULL,
+    m_instrument_id           varchar(20),
+    s_credit_id               varchar(20),
+    dli_account_number        varchar(30),
+    onlineitgcownchargedform  varchar(20),
+    dli_min_debit_amount      numeric,
+    digital_status            varchar(20),
+    respstatus                numeric,
+    instrument_mode           varchar(5),
+    transaction_date          date,
+    rebanked_failures         numeric
+);
+
+CREATE TABLE financetransactions (
+    remarks1   varchar(200),
+    txn_status varchar(20)
+);
+
+CREATE TABLE bosnachimportmaster (
+    firm_number        varchar(10) NOT NULL,
+    microfilename      varchar(30),
+    dli_user           varchar(30),
+    dli_account_number varchar(30),
+    dli_ifsc_code      varchar(20),
+    dli_branch_code    varchar(20),
+    dli_amount_paise   numeric,
+    amount             numeric,
+    bos_date           date,
+    processeddate      date,
+    realisationdate    date,
+    respstatus         numeric,
+    cancel_reasoncode  varchar(10),
+    instrument_mode    varchar(5)
+);
+
+CREATE TABLE dlitransactions (
+    firm_number              varchar(10) NOT NULL,
+    financial_year           numeric,
+    tran_id                  numeric,
+    microfilename            varchar(30),
+    dli_user                 varchar(30),
+    dli_account_number       varchar(30),
+    dli_ifsc_code            varchar(20),
+    dli_branch_code          varchar(20),
+    subho_branchcode         varchar(20),
+    branch_code              varchar(20),
+    moh_folio_no             varchar(20),
+    bsr_code                 varchar(20),
+    gcchk_ifsc_code          varchar(30),
+    dli_amount_paise         numeric,
+    reg_amt                  numeric,
+    bos_date                 date,
+    processeddate            date,
+    realisationdate          date,
+    respstatus               numeric,
+    cancel_reasoncode        varchar(10),
+    instrument_mode          varchar(5),
+    approved                 varchar(1),
+    dli_processing_date      date,
+    dli_processing_date_time date
+);
+
+CREATE TABLE scheme (
+    firm_number         varchar(10) NOT NULL,
+    su_login_id         varchar(30),
+    su_pan_no           varchar(10),
+    su_email1           varchar(100),
+    su_group_leader     varchar(30),
+    su_group_code       varchar(30),
+    su_subho_branchcode varchar(20),
+    su_branchcode       varchar(20),
+    su_institution      varchar(1),
+    su_econfirm         varchar(1)
+);
+
+CREATE TABLE bankcodes (
+    bsi_ifsc_number varchar(20),
+    bsb_bank_code   varchar(20),
+    bsb_bank_name   varchar(100),
+    bsi_micr_number varchar(20)
+);
+
+CREATE TABLE firmmaster (
+    firm_number varchar(10) NOT NULL,
+    firm_name   varchar(100)
+);
+
+CREATE TABLE imported_filename (
+    filename varchar(100)
+);
+
+CREATE TABLE tds (
+    firm_number           varchar(10) NOT NULL,
+    login_id              varchar(30),
+    leader_subbranch_code varchar(20),
+    subho_branchcode      varchar(20),
+    branch_code           varchar(20),
+    respective_reports    varchar(1)
+);
+
+CREATE TABLE ldccfsc (
+    firmrefno           varchar(30),
+    firmusername        varchar(100),
+    respstatus          date,
+    fileno              varchar(30),
+    userid              varchar(30),
+    noof_records        numeric,
+    firmrefno2          varchar(100),
+    firmusername2       varchar(100),
+    firmrefno3          varchar(100),
+    firmusername3       varchar(100),
+    firmrefno4          varchar(100),
+    firmusername4       varchar(100),
+    respstatus2         varchar(30),
+    respstatus3         numeric,
+    respstatus4         varchar(30),
+    features            varchar(500),
+    nach_rejected       numeric,
+    nach_rejectedamt    varchar(30),
+    processingdate      date,
+    processed_from      varchar(10),
+    processed_to        varchar(10),
+    processed_credits   numeric,
+    unprocessed_credits numeric,
+    firmid              varchar(10),
+    cron_process        varchar(10),
+    cron_name           varchar(100),
+    current_date1       date,
+    now                 date
+);

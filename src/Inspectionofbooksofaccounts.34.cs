@@ -264,7 +264,7 @@ namespace Inspection
                     lcFucondition = string.Empty;
                     if (!string.IsNullOrEmpty(tcClientFilter))
                     {
-                        lcFucondition = " AND a.dli_user IN (" + tcClientFilter.Replace("dli_user", "su_login_id") + ")";
+                        lcFucondition = tcClientFilter.Replace("A.dli_user", "a.dli_account_number");
                     }
 
                     lcqry = lcqry + "SELECT su_email1,su_group_leader,";
@@ -301,7 +301,7 @@ namespace Inspection
                     lcClicondition = string.Empty;
                     if (!string.IsNullOrEmpty(tcClientFilter))
                     {
-                        lcClicondition = " AND a.dli_user IN (" + tcClientFilter.Replace("dli_user", "su_login_id") + ")";
+                        lcClicondition = tcClientFilter;
                     }
 
                     lcqry = lcqry + "SELECT su_email1,su_group_leader,";
@@ -333,7 +333,7 @@ namespace Inspection
                     lcqry = lcqry + "SELECT dli_user, respstatus, SUBSTR(moh_Folio_no,-6,6) dli_branch_code, bos_date ";
                     lcqry = lcqry + "FROM dlitransactions WHERE approved = 'Y' AND instrument_mode = 'DC' AND reg_amt<>0 ";
                     lcqry = lcqry + "AND firm_number='" + SqlText(loLdcommon.gcFirmnumber) + "'";
-                    lcqry = lcqry + " AND substr(reverse(moh_folio_no),6,5)='N 14' " + tcClientFilter;
+                    lcqry = lcqry + " AND substr(reverse(moh_folio_no),6,5)='N 14' " + tcClientFilter.Replace("A.dli_user", "dli_user");
                     lcqry = lcqry + " AND bos_date > to_date('" + trailstartdate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') ";
                     lcqry = lcqry + " AND bos_date < to_date('" + tdEnddate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') " + lcbranchcode1.Replace("subho_branchcode", "dli_branch_code") + ")";
                     lcqry = lcqry + "UNION ALL ";
@@ -370,7 +370,7 @@ namespace Inspection
                     lcqry = lcqry + "FROM dlitransactions WHERE approved = 'Y' AND substr(reverse(moh_folio_no),6,5)='N 14' ";
                     lcqry = lcqry + "AND firm_number='" + SqlText(loLdcommon.gcFirmnumber) + "'";
                     lcqry = lcqry + " AND bos_date > to_date('" + trailstartdate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') ";
-                    lcqry = lcqry + " AND bos_date < to_date('" + tdEnddate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') " + lcbranchcode1.Replace("subho_branchcode", "dli_branch_code") + ")";
+                    lcqry = lcqry + " AND bos_date < to_date('" + tdEnddate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') " + lcbranchcode1.Replace("subho_branchcode", "dli_branch_code") + "))";
                     lcqry = lcqry + "UNION ALL ";
                     lcqry = lcqry + "SELECT jv.microfilename, jv.dli_user, jv.dli_account_number, jv.dli_ifsc_code, jv.dli_branch_code, jv.dli_amount_paise, jv.bos_date, jv.processeddate, jv.realisationdate, jv.respstatus, jv.cancel_reasoncode ";
                     lcqry = lcqry + "FROM bosnachimportmaster jv WHERE jv.instrument_mode = 'DC' AND jv.amount <> 0 AND jv.dli_user IN ( SELECT dli_user ";
@@ -378,8 +378,8 @@ namespace Inspection
                     lcqry = lcqry + "SELECT dli_user, respstatus, SUBSTR(moh_Folio_no,-6,6) dli_branch_code, bos_date ";
                     lcqry = lcqry + "FROM dlitransactions WHERE approved = 'Y' AND instrument_mode = 'DC' AND reg_amt<>0 ";
                     lcqry = lcqry + "AND firm_number='" + SqlText(loLdcommon.gcFirmnumber) + "'";
-                    lcqry = lcqry + " AND bos_date > to_date('" + trailstartdate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') " + tcClientFilter.Replace("A.dli_user", "banktran.dli_user");
-                    lcqry = lcqry + " AND bos_date < to_date('" + tdEnddate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') " + lcbranchcode2.Replace("branch_code", "dli_branch_code") + ")";
+                    lcqry = lcqry + " AND bos_date > to_date('" + trailstartdate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') " + tcClientFilter.Replace("A.dli_user", "dli_user");
+                    lcqry = lcqry + " AND bos_date < to_date('" + tdEnddate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') " + lcbranchcode2.Replace("branch_code", "dli_branch_code") + "))";
                     lcqry = lcqry + ") a ";
                 }
 
@@ -413,7 +413,7 @@ namespace Inspection
                 lcqry = lcqry + "  SELECT  (tran_id) tran_id, respstatus ";
                 lcqry = lcqry + "  FROM dlitransactions WHERE substr(REVERSE(moh_folio_no),6,5) ='N 14' AND approved   = 'Y'  ) ";
                 lcqry = lcqry + "      WHERE respstatus NOT IN('80', '81')   ";
-                lcqry = lcqry + "      ORDER BY 1,2  ) GROUP BY tran_id, gcchk_ifsc_code, respstatus, microfilename, dli_branch_code, dli_processing_date, dli_processing_date_time ";
+                lcqry = lcqry + "      ) GROUP BY tran_id, gcchk_ifsc_code, respstatus, microfilename, dli_branch_code, dli_processing_date, dli_processing_date_time ";
                 lcqry = lcqry + "  )a ";
                 lcqry = lcqry + "  ) a ";
                 lcqry = lcqry + "left outer join  (  ";
@@ -464,7 +464,7 @@ namespace Inspection
                 lcqry = lcqry + ") firmmaster ";
                 lcqry = lcqry + "ON(firmmaster.firm_number = scheme.firm_number) ";
                 lcqry = lcqry + "WHERE 1=1 ";
-                lcqry = lcqry + " AND scheme.firm_number='" + SqlText(loLdcommon.gcFirmnumber) + "'" + lcbranchcode.Replace("leader_subbranch_code", "dli_branch_code") + lcOuterquery;
+                lcqry = lcqry + " AND scheme.firm_number='" + SqlText(loLdcommon.gcFirmnumber) + "'" + lcbranchcode.Replace("leader_subbranch_code", "banktran.dli_branch_code") + lcOuterquery;
                 lcqry = lcqry + " AND COALESCE(a.respstatus,'81') NOT IN ('81','80') ";
                 lcqry = lcqry + " AND a.dli_user IS NOT NULL ";
                 if (tnIgnoreeconfirm == 1)
