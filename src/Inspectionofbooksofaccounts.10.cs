@@ -315,9 +315,9 @@ namespace Inspection
                 // Runs after every return path, including the early ones. It disposes and clears
                 // both the shared adapter and the connection, leaving the ldclasslibrary without a
                 // connection until the caller supplies a new one.
-                loLdcommon.moDataadapter.Dispose();
+                loLdcommon.moDataadapter?.Dispose();
                 loLdcommon.moDataadapter = null;
-                loLdcommon.gcConn.Dispose();
+                loLdcommon.gcConn?.Dispose();
                 loLdcommon.gcConn = null;
             }
         }
