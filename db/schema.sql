@@ -56,3 +56,135 @@ CREATE TABLE dematonroledtr (
     paied_up_cap_of_com             numeric,
     remarks                         numeric
 );
+
+-- getTop25spanmargin
+CREATE TABLE client_master (
+    firmnumber            varchar(10) NOT NULL,
+    clidisplayorder       numeric,
+    clicocode             varchar(20),
+    clicode               varchar(20),
+    cliname               varchar(100),
+    clistatus             numeric,
+    branch                varchar(20),
+    subbranch             varchar(20),
+    address1              varchar(100),
+    address2              varchar(100),
+    address3              varchar(100),
+    address4              varchar(100),
+    panno                 varchar(20),
+    cl_email_id           varchar(100),
+    dob                   date,
+    dealer_code           varchar(20),
+    curdealer             varchar(20),
+    team_leader           varchar(20),
+    introducer            varchar(20),
+    relationship          varchar(50),
+    qualification         varchar(50),
+    sebiregno             varchar(30),
+    mobile                varchar(20),
+    businessdetails       varchar(100),
+    residence_status      varchar(20),
+    sourceofmoney         varchar(50),
+    occupation            varchar(50),
+    firmnameforgroup      varchar(100),
+    eicode                varchar(20),
+    clicodefamilyungroup  varchar(20),
+    netliquidity          numeric,
+    amountofequity        numeric,
+    residence_country     varchar(50),
+    nationality           varchar(50),
+    gender                varchar(10),
+    cltwo                 varchar(20),
+    cloneone              varchar(20),
+    client_catg           varchar(20),
+    subfamily             varchar(50),
+    subfamily_code        varchar(20),
+    eductionqualification varchar(50)
+);
+
+CREATE TABLE dmat_contact_detail (
+    firmnumber     varchar(10) NOT NULL,
+    cocode         varchar(20),
+    ccno           varchar(10),
+    cacountrycode  varchar(10),
+    cacity         varchar(50),
+    capostalcode   varchar(10),
+    castatecode    varchar(10),
+    caaddress      varchar(200)
+);
+
+CREATE TABLE ledger_settlement (
+    firmnumber                   varchar(10) NOT NULL,
+    branch_code                  varchar(20),
+    subbranch_code               varchar(20),
+    client_code                  varchar(20),
+    client_name                  varchar(100),
+    instrument_code              varchar(20),
+    trf_code                     varchar(20),
+    vdt_code                     varchar(20),
+    cbr_code                     varchar(20),
+    vdt_display                  date,
+    vdt_no                       varchar(20),
+    ledgercode                   numeric,
+    document_type                varchar(20),
+    exctrmcode                   varchar(10),
+    debit                        numeric,
+    credit                       numeric,
+    debit_transactioncost        numeric,
+    credit_transactioncost       numeric,
+    debit_gstcost                numeric,
+    credit_gstcost               numeric,
+    debit_dpcharge               numeric,
+    credit_dpcharge              numeric,
+    debit_qty                    numeric,
+    credit_qty                   numeric,
+    debit_exchange_turnover_tax  numeric,
+    credit_exchange_turnover_tax numeric,
+    brokerage                    numeric,
+    transaction_charges          numeric,
+    fund                         numeric,
+    bank_name                    varchar(100),
+    ltime_stamp                  date,
+    vdt_header_narration         varchar(200),
+    vdt_line_narration           varchar(200)
+);
+
+CREATE TABLE account_master (
+    firmnumber   varchar(10) NOT NULL,
+    account_code varchar(20),
+    account_type numeric
+);
+
+CREATE TABLE account_type_master (
+    firmnumber      varchar(10) NOT NULL,
+    acctype_code    numeric,
+    acctype_display varchar(50),
+    actype_lang     varchar(50)
+);
+
+CREATE TABLE instrument_master (
+    firmnumber   varchar(10) NOT NULL,
+    instrument   varchar(20),
+    isin_number  varchar(20),
+    insref       varchar(20),
+    in_name_code varchar(50)
+);
+
+CREATE TABLE voucher_definition_master (
+    firmnumber varchar(10) NOT NULL,
+    vdt_code   varchar(20),
+    cat_code   varchar(20),
+    vdt_prefix varchar(10)
+);
+
+CREATE TABLE voucher_type_master (
+    firmnumber       varchar(10) NOT NULL,
+    vouchertype_code varchar(20),
+    vouchertype_lang varchar(50)
+);
+
+CREATE TABLE client_brok_detail (
+    firmnumber  varchar(10) NOT NULL,
+    cbr_code    varchar(20),
+    cbr_display varchar(50)
+);

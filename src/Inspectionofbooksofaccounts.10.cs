@@ -238,7 +238,7 @@ namespace Inspection
                 lcSQLString += " and '" + tdEnddate.ToString("dd-MMM-yy") + "'";
                 // ledgeropening keeps only rows with the fixed ledger code and account type and a
                 // negative net amount. Its rows are used only to rank clients, not returned.
-                lcSQLString += " and ledgercode =3028 and net_amt <0 and account_type =110020) select ok.* ";
+                lcSQLString += " and ledgercode =3028 and debit+credit <0 and account_type =110020) select ok.* ";
                 lcSQLString += " from ( ";
                 // The outer select repeats the ledgeropening column list and joins, so the result
                 // has the same shape. It is filtered instead to CONTRACT documents on the NSEEQ
