@@ -158,3 +158,77 @@ CREATE TABLE setupparameters (
     paramitem  numeric NOT NULL,
     bnkcds04   varchar(20)
 );
+
+-- Brokerageplusdpc
+CREATE TABLE trn_fed (
+    branchcd    varchar(20),
+    billno      varchar(20),
+    billdate    date,
+    booktype    varchar(1),
+    venue       varchar(10),
+    itemc       varchar(20),
+    segmentc    varchar(10),
+    particulars varchar(100),
+    tran_cat    varchar(10)
+);
+
+CREATE TABLE trn_fed1 (
+    branchcd    varchar(20),
+    name        varchar(100),
+    parentcode  varchar(20),
+    acname      varchar(100),
+    tran_cat    varchar(10),
+    rate        numeric,
+    vamt        numeric,
+    brokamt     numeric,
+    billamt     numeric,
+    billno      varchar(20),
+    billdate    date,
+    scheme      varchar(20),
+    tradeqty    numeric,
+    purrate     numeric,
+    billqty     numeric,
+    booktype    varchar(1),
+    venue       varchar(10),
+    itemc       varchar(20),
+    segmentc    varchar(10),
+    particulars varchar(100),
+    errorfield  varchar(20),
+    type        varchar(20)
+);
+
+CREATE TABLE trn_ctmhed (
+    branchcode varchar(20),
+    name       varchar(100),
+    acname     varchar(100),
+    vamt       numeric,
+    amount     numeric,
+    billdate   date,
+    billno     varchar(20),
+    scheme     varchar(20),
+    status     varchar(1),
+    type       varchar(20)
+);
+
+CREATE TABLE trn_fed1_vw (
+    branchcd     varchar(20),
+    name         varchar(100),
+    masterpblowe varchar(20),
+    vamt         numeric,
+    amount       numeric,
+    billdate     date,
+    billno       varchar(20),
+    scheme       varchar(20),
+    booktype     varchar(1),
+    errorfield   varchar(20),
+    itemc        varchar(20),
+    segmentc     varchar(10),
+    particulars  varchar(100),
+    type         varchar(20)
+);
+
+CREATE TABLE rbrmst1 (
+    branchcode varchar(20) NOT NULL,
+    branchname varchar(100),
+    parentcode varchar(30)
+);
