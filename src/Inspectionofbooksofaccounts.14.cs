@@ -46,12 +46,12 @@ namespace Inspection
 
                         if (tdStartdate == tdEnddate)
                         {
-                            lcWhere = "and BILLDATE = '" + tdStartdate.ToString("yyyy/MM/dd") + "' /* #header#* */";
+                            lcWhere = "and trnhed_vw.BILLDATE = '" + tdStartdate.ToString("yyyy/MM/dd") + "' /* #header#* */";
 
                         }
                         else
                         {
-                            lcWhere = "and BILLDATE between  '" + tdStartdate.ToString("yyyy/MM/dd")
+                            lcWhere = "and trnhed_vw.BILLDATE between  '" + tdStartdate.ToString("yyyy/MM/dd")
                                 + "' and '" + tdEnddate.ToString("yyyy/MM/dd") + "' /* #header#* */";
 
                         }
@@ -59,7 +59,7 @@ namespace Inspection
                     }
                 }
 
-                lcBranchcode = "AND branchcode  IN (SELECT branchCode FROM rbrmst" + loLdcommon.gcFirmnumber + " /* #branchcodeinc#* */)";
+                lcBranchcode = "AND trmhed_vw.branchcd  IN (SELECT branchCode FROM rbrmst" + loLdcommon.gcFirmnumber + " /* #branchcodeinc#* */)";
 
                 string lcBranchlimit = "";
                 string lcBranchlimit1 = "";
@@ -72,18 +72,14 @@ namespace Inspection
                         int inttot = 1;
                         if (loLdcommon.gaSubbranchho.Length <= 75 || loLdcommon.gnIndividuallogin == 1)
                         {
-                            lcBranchlimit = " and branchcode  in (";
+                            lcBranchlimit = " and trmhed_vw.branchcd  in (";
                             inttot = 0;
                             for (inttot = 0; inttot <= loLdcommon.gaSubbranchho.Length - 1; inttot++)
                             {
                                 lcBranchlimit = lcBranchlimit + "'" + Sqlquote(loLdcommon.gaSubbranchho[inttot]) + "',";
                                 if (inttot + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                 {
-                                    if (loLdcommon.gaSubbranchho[inttot + 1].Trim() != string.Empty)
-                                    {
-                                        lcBranchlimit = lcBranchlimit + ",";
-                                    }
-                                    else
+                                    if (loLdcommon.gaSubbranchho[inttot + 1].Trim() == string.Empty)
                                     {
                                         lcBranchlimit = lcBranchlimit + "null) ";
                                         break;
@@ -94,9 +90,9 @@ namespace Inspection
                         else
                         {
 
-                            lcBranchlimit = "SELECT branchcode ";
+                            lcBranchlimit = " and trmhed_vw.branchcd  in (SELECT branchcode ";
                             lcBranchlimit = lcBranchlimit + "FROM rbrmst" + loLdcommon.gcFirmnumber + " WHERE parentcode ='" + Sqlquote(loLdcommon.gcUserid) + "' ";
-                            lcBranchlimit = lcBranchlimit + "ORDER BY branchname /* #GetBranch#* */";
+                            lcBranchlimit = lcBranchlimit + ") /* #GetBranch#* */";
                         }
 
                         if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || 
@@ -144,11 +140,7 @@ namespace Inspection
                                 }
                                 if (inttot + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                 {
-                                    if (loLdcommon.gaSubbranchcode[inttot + 1].Trim() != string.Empty)
-                                    {
-                                        lcBranchlimit1 = lcBranchlimit1 + ",";
-                                    }
-                                    else
+                                    if (loLdcommon.gaSubbranchcode[inttot + 1].Trim() == string.Empty)
                                     {
                                         lcBranchlimit1 = lcBranchlimit1 + "null) /* #Limit#* */";
                                         break;
@@ -159,7 +151,7 @@ namespace Inspection
                     }
                     else
                     {
-                        lcBranchlimit = " and branchcode  in ('" + Sqlquote(loLdcommon.gcBranchcode) + "') ";
+                        lcBranchlimit = " and trmhed_vw.branchcd  in ('" + Sqlquote(loLdcommon.gcBranchcode) + "') ";
 
                     }
                 }
@@ -215,12 +207,12 @@ namespace Inspection
 
                         if (tdStartdate == tdEnddate)
                         {
-                            lcWhere = "and BILLDATE = '" + tdStartdate.ToString("yyyy/MM/dd") + "' /* #header#* */";
+                            lcWhere = "and trnhed_vw.BILLDATE = '" + tdStartdate.ToString("yyyy/MM/dd") + "' /* #header#* */";
 
                         }
                         else
                         {
-                            lcWhere = "and BILLDATE between  '" + tdStartdate.ToString("yyyy/MM/dd")
+                            lcWhere = "and trnhed_vw.BILLDATE between  '" + tdStartdate.ToString("yyyy/MM/dd")
                                 + "' and '" + tdEnddate.ToString("yyyy/MM/dd") + "' /* #header#* */";
 
                         }
@@ -251,11 +243,7 @@ namespace Inspection
                                     lcBranchlimit = lcBranchlimit + "'" + Sqlquote(loLdcommon.gaSubbranchho[inttot]) + "',";
                                     if (inttot + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                     {
-                                        if (loLdcommon.gaSubbranchho[inttot + 1].Trim() != string.Empty)
-                                        {
-                                            lcBranchlimit = lcBranchlimit + ",";
-                                        }
-                                        else
+                                        if (loLdcommon.gaSubbranchho[inttot + 1].Trim() == string.Empty)
                                         {
                                             lcBranchlimit = lcBranchlimit + "null) ";
                                             break;
@@ -265,9 +253,9 @@ namespace Inspection
                             }
                             else
                             {
-                                lcBranchlimit = "SELECT branchcode ";
+                                lcBranchlimit = " and branchcode  in (SELECT branchcode ";
                                 lcBranchlimit = lcBranchlimit + "FROM rbrmst" + loLdcommon.gcFirmnumber + " WHERE parentcode ='" + Sqlquote(loLdcommon.gcUserid) + "' ";
-                                lcBranchlimit = lcBranchlimit + "ORDER BY branchname /* #GetBranch#* */";
+                                lcBranchlimit = lcBranchlimit + ") /* #GetBranch#* */";
                             }
 
 
@@ -316,11 +304,7 @@ namespace Inspection
                                     }
                                     if (inttot + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                     {
-                                        if (loLdcommon.gaSubbranchcode[inttot + 1].Trim() != string.Empty)
-                                        {
-                                            lcBranchlimit1 = lcBranchlimit1 + ",";
-                                        }
-                                        else
+                                        if (loLdcommon.gaSubbranchcode[inttot + 1].Trim() == string.Empty)
                                         {
                                             lcBranchlimit1 = lcBranchlimit1 + "null) /* #Limit#* */";
                                             break;
@@ -407,11 +391,7 @@ namespace Inspection
                                     lcBranchlimit = lcBranchlimit + "'" + Sqlquote(loLdcommon.gaSubbranchho[inttot]) + "',";
                                     if (inttot + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                     {
-                                        if (loLdcommon.gaSubbranchho[inttot + 1].Trim() != string.Empty)
-                                        {
-                                            lcBranchlimit = lcBranchlimit + ",";
-                                        }
-                                        else
+                                        if (loLdcommon.gaSubbranchho[inttot + 1].Trim() == string.Empty)
                                         {
                                             lcBranchlimit = lcBranchlimit + "null) ";
                                             break;
@@ -421,9 +401,9 @@ namespace Inspection
                             }
                             else
                             {
-                                lcBranchlimit = "SELECT branchcode ";
+                                lcBranchlimit = " and branchcode  in (SELECT branchcode ";
                                 lcBranchlimit = lcBranchlimit + "FROM rbrmst" + loLdcommon.gcFirmnumber + " WHERE parentcode ='" + Sqlquote(loLdcommon.gcUserid) + "' ";
-                                lcBranchlimit = lcBranchlimit + "ORDER BY branchname /* #GetBranch#* */";
+                                lcBranchlimit = lcBranchlimit + ") /* #GetBranch#* */";
                             }
 
                             if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 ||
@@ -471,11 +451,7 @@ namespace Inspection
                                     }
                                     if (inttot + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                     {
-                                        if (loLdcommon.gaSubbranchcode[inttot + 1].Trim() != string.Empty)
-                                        {
-                                            lcBranchlimit1 = lcBranchlimit1 + ",";
-                                        }
-                                        else
+                                        if (loLdcommon.gaSubbranchcode[inttot + 1].Trim() == string.Empty)
                                         {
                                             lcBranchlimit1 = lcBranchlimit1 + "null) /* #Limit#* */";
                                             break;
