@@ -290,12 +290,12 @@ namespace Inspection
       {
        int lnErrLine = 0;
        // lnErrLine stays 0 unless the stack trace ends in "line" followed by digits. In that case
-       // the digits after the first "line" in the trace are converted to a number.
+       // the digits after the first ":line" in the trace are converted to a number.
        if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @"line [0-9]+$"))
        {
         if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line [0-9]+$").Index) > 0)
         {
-         lnErrLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+         lnErrLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
         }
        }
        loLdcommon.gcErrormessage = "Error: " + ex.Message + Environment.NewLine + "Stack Trace: " + MethodBase.GetCurrentMethod().Name + " :Line:" + lnErrLine.ToString();

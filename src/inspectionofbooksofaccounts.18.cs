@@ -298,7 +298,7 @@ namespace Inspection
                     {
                        if (Conversion.Val(Regex.Match(loError.StackTrace, "line").Index) > 0)
                        {
-                           lnLineNo = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf("line", 0) + 6));
+                           lnLineNo = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(":line", 0) + 6));
                        }
                     }
                     loLdcommon.gcErrormessage = "Error :" + loError.Message + Environment.NewLine + "Procedure Name :" +

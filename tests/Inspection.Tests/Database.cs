@@ -71,6 +71,10 @@ namespace Inspection.Tests
             }
         }
 
+        /// <summary>The number of the first line of src/<paramref name="tcFile"/> that holds the text.</summary>
+        public static int SourceLine(string tcFile, string tcText) =>
+            Array.FindIndex(File.ReadAllLines(Path.Combine(Root, "src", tcFile)), l => l.Contains(tcText)) + 1;
+
         /// <summary>A login context for firm 1 with a freshly opened connection.</summary>
         public static Ldcommon.ldclasslibrary Context(bool tlOpen = true)
         {

@@ -69,11 +69,22 @@ namespace Inspection.Tests
         }
 
         [Fact]
-        public void ClosedConnectionGivesNullAndMessage()
+        public void ClosedConnectionOrRefusedQueryGivesNullAndMessage()
         {
             var loContext = Database.Context(false);
             Assert.Null(new Inspectionofbooksofaccounts().getRegdofficedet(gdStart, gdEnd, loContext));
             Assert.Equal("Connection State is Not Open", loContext.gcErrormessage);
+
+            // Without a blank entry the IN list is never closed, so the database refuses the query.
+            var loBad = Database.Context();
+            loBad.gcBranchid = "01";
+            loBad.gnSubho = 1;
+            loBad.gaSubbranchho = new[] { "SB1" };
+            Assert.Null(new Inspectionofbooksofaccounts().getRegdofficedet(gdStart, gdEnd, loBad));
+            Assert.StartsWith("Error: ", loBad.gcErrormessage);
+            int lnLine = Database.SourceLine("InspectionOfBooksOfAccounts.6.cs", "moDataadapter.Fill(loTbl)");
+            Assert.EndsWith("Stack Trace: getRegdofficedet :Line:" + lnLine, loBad.gcErrormessage);
+            Assert.Null(loBad.gcConn);
         }
     }
 }
