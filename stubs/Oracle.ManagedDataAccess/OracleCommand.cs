@@ -111,12 +111,12 @@ namespace Oracle.ManagedDataAccess.Client
                 lnOccurrence++;
                 if (loParameter == null)
                     throw new InvalidOperationException("ORA-01008: not all variables bound (" + lcName + ")");
-                string lcKey = BindByName ? lcName : lnOccurrence.ToString();
-                if (!loByName.TryGetValue(lcKey, out int lnPosition))
+                // By name, a repeated placeholder reuses its position; by position, each is new.
+                if (!BindByName || !loByName.TryGetValue(lcName, out int lnPosition))
                 {
                     taBound.Add(loParameter);
                     lnPosition = taBound.Count;
-                    loByName[lcKey] = lnPosition;
+                    loByName[lcName] = lnPosition;
                 }
                 loOut.Append('$').Append(lnPosition);
                 i = lnEnd;
