@@ -92,15 +92,16 @@ namespace Inspection
                             {
 
                                 #region "Handling situtation where number of subbranches are"
-                                lcRestrictionClause = "and subbranch in(";
+                                lcRestrictionClause = "and clientdetail.subbranch in(";
 
                                 // Walks gaSubbranchho and quotes each entry. For {"S1","S2",""},
                                 // i=0 adds 'S1' and a comma because "S2" is not blank, then i=1
                                 // adds 'S2', sees the blank entry, closes the list and breaks,
-                                // giving "and subbranch in('S1','S2')".
+                                // giving "and clientdetail.subbranch in('S1','S2')"; a list
+                                // without a blank entry is closed after its last entry.
                                 for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                                 {
-                                    lcRestrictionClause = lcRestrictionClause + "'" + loLdcommon.gaSubbranchho[i] + "'";
+                                    lcRestrictionClause = lcRestrictionClause + "'" + Sqlquote(loLdcommon.gaSubbranchho[i]) + "'";
                                     if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                     {
                                         if (loLdcommon.gaSubbranchho[i + 1].Trim() != string.Empty)
@@ -113,58 +114,63 @@ namespace Inspection
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcRestrictionClause += ")";
+                                    }
                                 }
 
                                 #region "409268-Sub-Family restrictions are applicable"
                                 // If any family, dealer, team leader, introducer, relationship or
                                 // cross-dealer flag is set, a second clause is built from
-                                // gaSubbranchcode in the same comma-and-blank-terminator way as
-                                // the list above.
+                                // gaSubbranchcode in the same blank-terminated way as the list
+                                // above, as comparisons joined by "or":
+                                // "and (clientdetail.dealer_code='D1' or clientdetail.dealer_code='D2')".
                                 if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1 || loLdcommon.gnCrossdealerfilter == 1)
                                 {
                                     i = 0;
-                                    lcRestrictionClauseSub += "and subbranch in(";
+                                    lcRestrictionClauseSub += "and (";
                                     for (i = 0; i <= loLdcommon.gaSubbranchcode.Length - 1; i++)
                                     {
                                         // Only the first set flag in this chain picks the column,
                                         // in the order family, sub-family, dealer, current dealer,
                                         // cross dealer, team leader, introducer. A relationship
                                         // flag alone matches none of these and falls through to
-                                        // cl_code.
+                                        // clicode.
                                         if (loLdcommon.gnFamilyfilter == 1)
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clicodefamilyungroup='" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.clicodefamilyungroup='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
                                         else if (loLdcommon.gnSubFamilyfilter == 1)
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "subfamily_code='" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.subfamily_code='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
                                         else if (loLdcommon.gnDealerfilter == 1)
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "dealer_code='" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.dealer_code='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
                                         else if (loLdcommon.gnCurDealerfilter == 1)
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "curdealer='" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.curdealer='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
 
                                         }
                                         else if (loLdcommon.gnCrossdealerfilter == 1)
                                         {
                                             // Cross-dealer matching accepts the code either as the
-                                            // dealer_code or as the client's own cl_code.
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "dealer_code='" + loLdcommon.gaSubbranchcode[i] + "'or cl_code='" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            // dealer_code or as the client's own clicode.
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.dealer_code='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "' or clientdetail.clicode='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
                                         else if (loLdcommon.gnTeamleaderfilter == 1)
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "team_leader='" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.team_leader='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
                                         else if (loLdcommon.gnIntroducerfilter == 1)
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "introducer='" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.introducer='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
                                         else
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "cl_code='" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.clicode='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
 
                                         if (i + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
@@ -172,13 +178,17 @@ namespace Inspection
                                             if (loLdcommon.gaSubbranchcode[i + 1].Trim() != string.Empty)
                                             {
 
-                                                lcRestrictionClauseSub = lcRestrictionClauseSub + ",";
+                                                lcRestrictionClauseSub = lcRestrictionClauseSub + " or ";
                                             }
                                             else
                                             {
                                                 lcRestrictionClauseSub += ")";
                                                 break;
                                             }
+                                        }
+                                        else
+                                        {
+                                            lcRestrictionClauseSub += ")";
                                         }
 
                                     }
@@ -190,11 +200,11 @@ namespace Inspection
                             {
                                 #region "505318-Handling where number of subbranches exceed the limit"
                                 // Instead of listing many codes, this reads the permitted
-                                // sub-branches from dmat_ledgerclosing rows of the same firm with
-                                // client_category 'SUBBROKER' that were created by the current
-                                // user.
-                                lcRestrictionClause = "and (bling.subbranch in ";
-                                lcRestrictionClause = lcRestrictionClause + "(select dlc.subbranch from dmat_ledgerclosing dlc where firmnumber=" + loLdcommon.gcFirmnumber + " and client_category='SUBBROKER' and created_by='" + loLdcommon.gcUserid + "'";
+                                // sub-branches from dmat_ledgerclosing rows of the same firm (the
+                                // :firmnumber bind) with client_category 'SUBBROKER' that were
+                                // created by the current user.
+                                lcRestrictionClause = "and (clientdetail.subbranch in ";
+                                lcRestrictionClause = lcRestrictionClause + "(select dlc.subbranch from dmat_ledgerclosing dlc where firmnumber=:firmnumber and client_category='SUBBROKER' and created_by='" + Sqlquote(loLdcommon.gcUserid) + "'";
                                 lcRestrictionClause += ")) ";
                                 #endregion
                             }
@@ -202,7 +212,7 @@ namespace Inspection
                         }
                         else
                         {
-                            lcRestrictionClause = "and subbranch='" + loLdcommon.gcBranchcode + "'";
+                            lcRestrictionClause = "and clientdetail.subbranch='" + Sqlquote(loLdcommon.gcBranchcode) + "'";
                         }
                         #endregion
                     }
@@ -232,10 +242,13 @@ namespace Inspection
                 lcSQLString += " left join client_brok_detail cbr ON cbr.cbr_code= ls.cbr_code AND cbr.firmnumber=ls.firmnumber ";
                 lcSQLString += " left join clientsource clientdetail on clientdetail.firmnumber=ls.firmnumber and clientdetail.cliCode=ls.client_code and clientdetail.clistatus=1  ";
                 lcSQLString += " where ls.firmnumber =:firmnumber";
-                // Both dates go into the SQL as literal 'dd-MMM-yy' text with the month
-                // abbreviation from the current culture, and BETWEEN includes both end days.
-                lcSQLString += "   and vdt_display BETWEEN '" + tdStartdate.ToString("dd-MMM-yy") + "'";
-                lcSQLString += " and '" + tdEnddate.ToString("dd-MMM-yy") + "'";
+                // The branch restriction limits the ranked rows here and the returned rows below to
+                // clients of the user's sub-branches, so the ranking is among those clients.
+                lcSQLString += " " + lcRestrictionClause + " " + lcRestrictionClauseSub;
+                // Both dates go into the SQL as literal 'dd-MMM-yy' text with the English month
+                // abbreviation whatever the current culture, and BETWEEN includes both end days.
+                lcSQLString += "   and vdt_display BETWEEN '" + tdStartdate.ToString("dd-MMM-yy", System.Globalization.CultureInfo.InvariantCulture) + "'";
+                lcSQLString += " and '" + tdEnddate.ToString("dd-MMM-yy", System.Globalization.CultureInfo.InvariantCulture) + "'";
                 // ledgeropening keeps only rows with the fixed ledger code and account type and a
                 // negative net amount. Its rows are used only to rank clients, not returned.
                 lcSQLString += " and ledgercode =3028 and debit+credit <0 and account_type =110020) select ok.* ";
@@ -255,6 +268,7 @@ namespace Inspection
                 lcSQLString += " left join client_brok_detail cbr ON cbr.cbr_code= ls.cbr_code AND cbr.firmnumber=ls.firmnumber ";
                 lcSQLString += " left join clientsource clientdetail on clientdetail.firmnumber=ls.firmnumber and clientdetail.cliCode=ls.client_code and clientdetail.clistatus=1  ";
                 lcSQLString += " where ls.firmnumber =:firmnumber";
+                lcSQLString += " " + lcRestrictionClause + " " + lcRestrictionClauseSub;
                 lcSQLString += "    and  ls.document_type='CONTRACT' and exctrmcode in ('NSEEQ','BSEEQ') and ls.client_code in ( ";
                 // Ranks clients by the summed GST and transaction cost from ledgeropening and
                 // keeps 25 groups. Grouping by client and sub-branch means one client can fill
@@ -288,13 +302,13 @@ namespace Inspection
             catch (Exception Ex)
             {
                 // Stays 0 unless the stack trace contains a ":line N" marker after its first
-                // character; the number is then read from the text after ":line ".
+                // character; the number is then read from the digits of the first such marker.
                 int lnLineNumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(Ex.StackTrace, @":line [0-9]+"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(Ex.StackTrace, @":line [0-9]+").Index > 0)
                     {
-                        lnLineNumber = Convert.ToInt32(Ex.StackTrace.Substring(Ex.StackTrace.IndexOf(":line") + 6));
+                        lnLineNumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(Ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
                 }
                 // The message combines the exception text, this method's name taken by reflection,

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -40,8 +41,13 @@ namespace Inspection.Tests
                     ('1','T23','SB1','2024-03-15',0,'A2',10,0,0,0,0,0,'CONTRACT','MCX',NULL),
                     ('1','T22','SB1','2024-03-15',0,'A2',10,0,0,0,0,0,'BILL','NSEEQ',NULL)");
 
+            // Run under a culture whose month abbreviations are not English.
             var loContext = Database.Context();
-            DataTable loTable = new Inspectionofbooksofaccounts().getTop25spanmargin(gdStart, gdEnd, loContext);
+            CultureInfo loCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            DataTable loTable;
+            try { loTable = new Inspectionofbooksofaccounts().getTop25spanmargin(gdStart, gdEnd, loContext); }
+            finally { CultureInfo.CurrentCulture = loCulture; }
             Assert.True(loTable != null, loContext.gcErrormessage);
 
             DataRow[] laRows = loTable.Rows.Cast<DataRow>().ToArray();
@@ -53,6 +59,40 @@ namespace Inspection.Tests
             Assert.Equal(new[] { "Name 24", "Own name" }, laRows.Where(r => (string)r["client_code"] == "T24").Select(r => (string)r["clientname"]).OrderBy(c => c));
             Assert.Equal("Contract", laRows[0]["acctype_display"]);
             Assert.Null(loContext.gcConn);
+        }
+
+        [Fact]
+        public void BranchUserSeesOnlyClientsOfItsSubbranches()
+        {
+            // C1..C4 rank by cost and each has one contract row; C1 and C4 are in SB1, C2 in SB2,
+            // C3 in SB3; C3 and C4 have dealer D2.
+            Database.Reset(
+                "INSERT INTO account_master VALUES ('1','A1',110020), ('1','A2',110021)",
+                @"INSERT INTO client_master (firmnumber, clicode, cliname, clistatus, subbranch, dealer_code) VALUES
+                  ('1','C1','One',1,'SB1','D1'), ('1','C2','Two',1,'SB2','D1'), ('1','C3','Three',1,'SB3','D2'), ('1','C4','Four',1,'SB1','D2')",
+                gcLedger + @"SELECT '1', c, 'SB1', DATE '2024-03-10', 3028, 'A1', 0, -100, 5, 0, 0, 0, 'JV', NULL, NULL FROM unnest(ARRAY['C1','C2','C3','C4']) c
+                  UNION ALL SELECT '1', c, 'SB1', DATE '2024-02-15', 0, 'A2', 10, 0, 0, 0, 0, 0, 'CONTRACT', 'NSEEQ', NULL FROM unnest(ARRAY['C1','C2','C3','C4']) c");
+
+            var loBranch = Database.Context();
+            loBranch.gcBranchid = "B0001";
+            loBranch.gcBranchcode = "SB1";
+            var loSubho = Database.Context();
+            loSubho.gcBranchid = "B0001";
+            loSubho.gnSubho = 1;
+            loSubho.gaSubbranchho = new[] { "SB1", "SB3" };
+            var loDealer = Database.Context();
+            loDealer.gcBranchid = "B0001";
+            loDealer.gnSubho = 1;
+            loDealer.gaSubbranchho = new[] { "SB1", "SB3", "" };
+            loDealer.gnDealerfilter = 1;
+            loDealer.gaSubbranchcode = new[] { "D2" };
+
+            foreach (var (loContext, lcExpected) in new[] { (loBranch, "C1 C4"), (loSubho, "C1 C3 C4"), (loDealer, "C3 C4") })
+            {
+                DataTable loTable = new Inspectionofbooksofaccounts().getTop25spanmargin(gdStart, gdEnd, loContext);
+                Assert.True(loTable != null, loContext.gcErrormessage);
+                Assert.Equal(lcExpected, string.Join(" ", loTable.Rows.Cast<DataRow>().Select(r => (string)r["client_code"]).OrderBy(c => c)));
+            }
         }
 
         [Fact]
