@@ -81,7 +81,8 @@ namespace Inspection
                      // A blank entry ends the list and closes the parenthesis. For example,
                      // ["A","B",""] gives "in ('A','B')": after 'A' the next entry "B" is
                      // non-blank, so a comma is added; after 'B' the next entry is blank, so ")"
-                     // is added and the loop breaks.
+                     // is added and the loop breaks. A list without a blank entry is closed after
+                     // its last entry.
                      for (lnCount = 0; lnCount <= loLdcommon.gaSubbranchho.Length - 1; lnCount++)
                      {
                       // Each code is quote-escaped before it is placed between single quotes.
@@ -97,6 +98,10 @@ namespace Inspection
                         lcSubbranchhosql += ")";
                         break;
                        }
+                      }
+                      else
+                      {
+                       lcSubbranchhosql += ")";
                       }
                      }
 
@@ -211,9 +216,9 @@ namespace Inspection
  loSQL = loSQL + " 0 rece_from_outside_d_l_e,0 sales_outside_d_l ,  0 rel_vou_paid_from_open_secu ,0 rece_amt_from_agri_y_n, 0 unk_inc,  0 prop_no,0 pan_no,0 dif_add,  "; 
  loSQL = loSQL + " 0 add_not_avail,0 dif_mobno,0 mobno_not_avail,  0 pen_no,0 paied_up_cap_of_com, 0 remarks from ONROLEDTR left join refsubbrho b on b.on_subbrhono=onroledtr.on_dealerbrhono "; 
  loSQL = loSQL + " and onroledtr.firmnumber=b.firmnumber where onroledtr.firmnumber=:firmnumber  and ents_Date  "; 
- // The dates are formatted as dd-MMM-yyyy using the current culture's month abbreviations, and
- // To_date parses them with DD-MON-YYYY. BETWEEN includes both end days.
- loSQL = loSQL + " between To_date('" + tdStartdate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') And  To_date('" + tdEnddate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY')  "; 
+ // The dates are formatted as dd-MMM-yyyy with English month abbreviations whatever the current
+ // culture, and To_date parses them with DD-MON-YYYY. BETWEEN includes both end days.
+ loSQL = loSQL + " between To_date('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') And  To_date('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY')  "; 
  loSQL = loSQL + lcSubbranchhosql.Replace("dealermaster.on_subbrhono", "onroledtr.on_dealerbrhono") + "";
  loSQL = loSQL + " union all ";
  // The second part supplies the actual counters, summed per branch from dematonroledtr over its
@@ -253,7 +258,7 @@ namespace Inspection
  loSQL = loSQL + " from dematonroledtr left join refsubbrho b  ";
  loSQL = loSQL + " on dematonroledtr.on_demtsubbrhono=b.on_subbrhono and  ";
  loSQL = loSQL + " dematonroledtr.firmnumber=b.firmnumber where dematonroledtr.firmnumber=:firmnumber  and  trans_date  ";
- loSQL = loSQL + " between To_date('" + tdStartdate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') And  To_date('" + tdEnddate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY')  ";
+ loSQL = loSQL + " between To_date('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') And  To_date('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY')  ";
  // The same sub-branch filter is reused here with the column name rewritten to the demat table's
  // sub-branch column.
  loSQL = loSQL + lcSubbranchhosql.Replace("dealermaster.on_subbrhono", "dematonroledtr.on_demtsubbrhono") + " group by b.rlbr_desc ,on_demt_brh_desc, on_demtsubbrhono , dematonroledtr.firmnumber ";
@@ -289,13 +294,13 @@ namespace Inspection
       catch (Exception ex)
       {
        int lnErrLine = 0;
-       // lnErrLine stays 0 unless the stack trace ends in "line" followed by digits. In that case
-       // the digits after the first ":line" in the trace are converted to a number.
-       if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @"line [0-9]+$"))
+       // lnErrLine stays 0 unless the stack trace ends in ":line" followed by digits. In that case
+       // the digits of the first ":line N" in the trace are converted to a number.
+       if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line [0-9]+$"))
        {
-        if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line [0-9]+$").Index) > 0)
+        if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line [0-9]+$").Index) > 0)
         {
-         lnErrLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+         lnErrLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
         }
        }
        loLdcommon.gcErrormessage = "Error: " + ex.Message + Environment.NewLine + "Stack Trace: " + MethodBase.GetCurrentMethod().Name + " :Line:" + lnErrLine.ToString();

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -33,7 +34,12 @@ namespace Inspection.Tests
             var loBranch = Database.Context();
             loBranch.gcBranchid = "01";
             loBranch.gcBranchcode = "SB1";
-            DataTable loOne = loReport.getRegdofficedet(gdStart, gdEnd, loBranch);
+            // Run under a culture whose month abbreviations are not English.
+            CultureInfo loCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            DataTable loOne;
+            try { loOne = loReport.getRegdofficedet(gdStart, gdEnd, loBranch); }
+            finally { CultureInfo.CurrentCulture = loCulture; }
             Assert.True(loOne != null, loBranch.gcErrormessage);
             DataRow loRow = Assert.Single(loOne.Rows.Cast<DataRow>());
             Assert.Equal("SB1", loRow["on_subbrhono"]);
@@ -66,6 +72,15 @@ namespace Inspection.Tests
             DataTable loTable = new Inspectionofbooksofaccounts().getRegdofficedet(gdStart, gdEnd, loSubho);
             Assert.True(loTable != null, loSubho.gcErrormessage);
             Assert.Equal("SB2", Assert.Single(loTable.Rows.Cast<DataRow>())["on_subbrhono"]);
+
+            // A list without a blank entry is closed after its last entry.
+            var loNoBlank = Database.Context();
+            loNoBlank.gcBranchid = "01";
+            loNoBlank.gnSubho = 1;
+            loNoBlank.gaSubbranchho = new[] { "SB1" };
+            loTable = new Inspectionofbooksofaccounts().getRegdofficedet(gdStart, gdEnd, loNoBlank);
+            Assert.True(loTable != null, loNoBlank.gcErrormessage);
+            Assert.Equal("SB1", Assert.Single(loTable.Rows.Cast<DataRow>())["on_subbrhono"]);
         }
 
         [Fact]
@@ -75,11 +90,11 @@ namespace Inspection.Tests
             Assert.Null(new Inspectionofbooksofaccounts().getRegdofficedet(gdStart, gdEnd, loContext));
             Assert.Equal("Connection State is Not Open", loContext.gcErrormessage);
 
-            // Without a blank entry the IN list is never closed, so the database refuses the query.
+            // Two refsubbrho rows for one office make the branch description subquery return more
+            // than one row, so the database refuses the query.
+            Seed();
+            Database.Exec("INSERT INTO refsubbrho VALUES ('1','SB1','Office One again','tester')");
             var loBad = Database.Context();
-            loBad.gcBranchid = "01";
-            loBad.gnSubho = 1;
-            loBad.gaSubbranchho = new[] { "SB1" };
             Assert.Null(new Inspectionofbooksofaccounts().getRegdofficedet(gdStart, gdEnd, loBad));
             Assert.StartsWith("Error: ", loBad.gcErrormessage);
             int lnLine = Database.SourceLine("InspectionOfBooksOfAccounts.6.cs", "moDataadapter.Fill(loTbl)");
