@@ -60,8 +60,9 @@ namespace Inspection
                     }
                 }
 
-                // lcSub_head holds the access filter appended to the query; it stays empty, adding
-                // no restriction, unless the branch id passes both branch tests below.
+                // lcSub_head holds the access filter appended to the query, and lcSub_head1 the
+                // family/dealer/team filter appended after it; both stay empty, adding no
+                // restriction, unless the branch id passes both branch tests below.
                 string lcSub_head = "";
                 string lcSub_head1 = "";
                 // Only branch ids whose first character equals fragment 326, and which are not
@@ -86,7 +87,7 @@ namespace Inspection
                                 // Fragment 391 goes between entries, but a blank next entry gets
                                 // fragment 400 and stops the loop, so a blank ends the list.
                                 // Example: {"A", "B", ""} gives A, 391, B, 400, and the blank is
-                                // never added.
+                                // never added. Without a blank entry, 400 follows the last entry.
                                 while (lnI <= loLdcommon.gaSubbranchho.Length - 1)
                                 {
                                     lcSub_head = lcSub_head + StringTable.GetString(355) + EscapeDvpSqlValue(loLdcommon.gaSubbranchho[lnI]) + StringTable.GetString(386);
@@ -101,6 +102,10 @@ namespace Inspection
                                             lcSub_head = lcSub_head + StringTable.GetString(400);
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcSub_head = lcSub_head + StringTable.GetString(400);
                                     }
                                     lnI++;
                                 }
@@ -151,7 +156,8 @@ namespace Inspection
                                         }
 
                                         // Same separator rule as the sub-branch head list: a blank
-                                        // next code adds fragment 400 and ends the loop.
+                                        // next code adds fragment 400 and ends the loop, and the
+                                        // last code is followed by 400 too.
                                         if (lnI + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                         {
                                             if (loLdcommon.gaSubbranchcode[lnI + 1].Trim() != "")
@@ -163,6 +169,10 @@ namespace Inspection
                                                 lcSub_head1 = lcSub_head1 + StringTable.GetString(400);
                                                 break;
                                             }
+                                        }
+                                        else
+                                        {
+                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(400);
                                         }
 
                                         lnI++;
@@ -225,9 +235,9 @@ namespace Inspection
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(34609);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(34670);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(34731);
-                // The access filter directly follows fragment 34792; when it is empty, no access
+                // The access filters directly follow fragment 34792; when they are empty, no access
                 // restriction is added to this block.
-                lcStrsqlquery = lcStrsqlquery + StringTable.GetString(34792) + lcSub_head;
+                lcStrsqlquery = lcStrsqlquery + StringTable.GetString(34792) + lcSub_head + lcSub_head1;
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(34853);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(35019);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(35076);
@@ -265,9 +275,10 @@ namespace Inspection
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(37383);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(37462);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(37535);
-                // In the second copy of the filter, every occurrence of fragment 5026 is replaced
-                // by fragment 5039; an empty filter stays empty.
-                lcStrsqlquery = lcStrsqlquery + StringTable.GetString(37594) + lcSub_head.Replace(StringTable.GetString(5026), StringTable.GetString(5039));
+                // In the second copy of the access filter, every occurrence of fragment 5026 is
+                // replaced by fragment 5039; an empty filter stays empty. lcSub_head1 follows as it
+                // is, as getcldetailswithdpandbank appends its family filter.
+                lcStrsqlquery = lcStrsqlquery + StringTable.GetString(37594) + lcSub_head.Replace(StringTable.GetString(5026), StringTable.GetString(5039)) + lcSub_head1;
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(37699);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(37861);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(37922);
@@ -300,13 +311,12 @@ namespace Inspection
             {
                 int lnerrlineno = 0;
                 // lnerrlineno stays 0 unless pattern 13633 matches the stack trace at an index
-                // above 0. The number is then read from six characters past fragment 13644 to the
-                // end of the trace.
+                // above 0. The number is then read from the digits of the first ":line N".
                 if (IsMatch(exp.StackTrace, StringTable.GetString(13633)))
                 {
                     if (Conversion.Val(Match(exp.StackTrace, StringTable.GetString(13633)).Index) > 0d)
                     {
-                        lnerrlineno = Convert.ToInt32(exp.StackTrace.Substring(exp.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6));
+                        lnerrlineno = Convert.ToInt32(Match(exp.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
                 }
 
