@@ -142,9 +142,10 @@ namespace Inspection
                 lcSqlstr = lcSqlstr + StringTable.GetString(14818) + EscapeSqlValue(loLdcommon.gcFirmnumber) + "'";
                 lcSqlstr += StringTable.GetString(14889);
                 // Dates are inserted as text in "dd/MMM/yyyy" form, closed by fragment 2195. The
-                // month abbreviation comes from the thread's current culture.
-                lcSqlstr = lcSqlstr + StringTable.GetString(14972) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(2195);
-                lcSqlstr = lcSqlstr + StringTable.GetString(15057) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(2195);
+                // month abbreviation and the separator are the invariant culture's, whatever the
+                // thread's current culture.
+                lcSqlstr = lcSqlstr + StringTable.GetString(14972) + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.GetString(2195);
+                lcSqlstr = lcSqlstr + StringTable.GetString(15057) + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.GetString(2195);
                 lcSqlstr += StringTable.GetString(15142);
                 lcSqlstr += StringTable.GetString(15229);
                 lcSqlstr += StringTable.GetString(15324);
@@ -163,8 +164,8 @@ namespace Inspection
                 lcSqlstr += StringTable.GetString(16040);
                 lcSqlstr = lcSqlstr + StringTable.GetString(16095) + EscapeSqlValue(loLdcommon.gcFirmnumber) + "'";
                 lcSqlstr += StringTable.GetString(16172);
-                lcSqlstr = lcSqlstr + StringTable.GetString(16259) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(2195);
-                lcSqlstr = lcSqlstr + StringTable.GetString(16348) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(2195);
+                lcSqlstr = lcSqlstr + StringTable.GetString(16259) + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.GetString(2195);
+                lcSqlstr = lcSqlstr + StringTable.GetString(16348) + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.GetString(2195);
                 lcSqlstr += StringTable.GetString(16437);
                 lcSqlstr += StringTable.GetString(16528);
                 lcSqlstr = lcSqlstr + StringTable.GetString(16627) + lcSubbranc.Replace(StringTable.GetString(13531), StringTable.GetString(5039));
@@ -260,7 +261,7 @@ namespace Inspection
                 lcSqlstr += StringTable.GetString(19767);
                 // This second block uses only the end date, unlike the earlier blocks, which take
                 // both dates.
-                lcSqlstr = lcSqlstr + StringTable.GetString(21875) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(2195);
+                lcSqlstr = lcSqlstr + StringTable.GetString(21875) + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.GetString(2195);
                 lcSqlstr += StringTable.GetString(21982);
                 lcSqlstr += StringTable.GetString(19840);
                 lcSqlstr += StringTable.GetString(19935);
@@ -292,14 +293,13 @@ namespace Inspection
             catch (Exception ex)
             {
                 int lnErrorLine = 0;
-                // The line number stays 0 unless the trace contains "line" followed by digits at a
-                // position after the start. The text from six characters past the first "line",
-                // that is past "line ", is then converted.
-                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @"line \d+"))
+                // The line number stays 0 unless the trace contains ":line" followed by digits at a
+                // position after the start. The digits of the first ":line N" are then converted.
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
                 {
-                    if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line \d+").Index) > 0)
+                    if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0)
                     {
-                        lnErrorLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        lnErrorLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
                 }
                 loLdcommon.gcErrormessage = "E7000007208" + ex.Message + Environment.NewLine;
