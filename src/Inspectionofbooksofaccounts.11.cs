@@ -54,14 +54,15 @@ namespace Inspection
 									lcSubbranchfilcriteria = lcSubbranchfilcriteria + EscapeSqlLiteral(loLdcommon.gaSubbranchho[lnLoop]) + "','";
 									if ((lnLoop + 1) <= (loLdcommon.gaSubbranchho.Length - 1))
 									{
-										if (!string.IsNullOrEmpty(loLdcommon.gaSubbranchho[lnLoop + 1].Trim())) {
-											lcSubbranchfilcriteria += "','";
-										}
-										else
+										if (string.IsNullOrEmpty(loLdcommon.gaSubbranchho[lnLoop + 1].Trim()))
 										{
 											lcSubbranchfilcriteria += "')";
 											break;
 										}
+									}
+									else
+									{
+										lcSubbranchfilcriteria += "')";
 									}
 								}
 							}
@@ -72,47 +73,51 @@ namespace Inspection
 							}
 							if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
 							{
-								lcBroker_filcriteria = " in ('";
+								lcBroker_filcriteria = " and (";
 								for (var lnLoop = 0; lnLoop <= loLdcommon.gaSubbranchcode.Length - 1; lnLoop++)
 								{
 									if (loLdcommon.gnFamilyfilter == 1)
 									{
-										lcBroker_filcriteria = lcBroker_filcriteria + " and ltrim(abs(nvl(mbrrefer.mbr_trail.branch_cd,0))) = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "','";
+										lcBroker_filcriteria = lcBroker_filcriteria + " ltrim(abs(nvl(mbrrefer.mbr_trail.branch_cd,0))) = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "'";
 									}
 									else if (loLdcommon.gnSubFamilyfilter == 1)
 									{
-										lcBroker_filcriteria = lcBroker_filcriteria + " and ltrim(abs(nvl(mbr_trail.sub_brok,0))) = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "','";
+										lcBroker_filcriteria = lcBroker_filcriteria + " ltrim(abs(nvl(mbr_trail.sub_brok,0))) = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "'";
 									}
 									else if (loLdcommon.gnDealerfilter == 1)
 									{
-										lcBroker_filcriteria = lcBroker_filcriteria + " and ltrim(abs(nvl(mbrrefer.mbr_trail.sub_broker,0))) = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "','";
+										lcBroker_filcriteria = lcBroker_filcriteria + " ltrim(abs(nvl(mbrrefer.mbr_trail.sub_broker,0))) = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "'";
 									}
 									else if (loLdcommon.gnCurDealerfilter == 1)
 									{
-										lcBroker_filcriteria = lcBroker_filcriteria + " and ltrim(abs(nvl(mbrrefer.client_master.cur_saubid,0))) = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "','";
+										lcBroker_filcriteria = lcBroker_filcriteria + " ltrim(abs(nvl(mbrrefer.client_master.cur_saubid,0))) = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "'";
 									}
 									else if (loLdcommon.gnTeamleaderfilter == 1)
 									{
-										lcBroker_filcriteria = lcBroker_filcriteria + " and ltrim(abs(nvl(mbrrefer.client_master.teamleader1,0))) = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "','";
+										lcBroker_filcriteria = lcBroker_filcriteria + " ltrim(abs(nvl(mbrrefer.client_master.teamleader1,0))) = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "'";
 									}
 									else if (loLdcommon.gnIntroducerfilter == 1)
 									{
-										lcBroker_filcriteria = lcBroker_filcriteria + " and ltrim(abs(nvl(mbrrefer.client_master.introducer,0))) = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "','";
+										lcBroker_filcriteria = lcBroker_filcriteria + " ltrim(abs(nvl(mbrrefer.client_master.introducer,0))) = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "'";
 									}
 									else
 									{
-										lcBroker_filcriteria = lcBroker_filcriteria + " and mbrrefer.client_master.rm_code = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "','";
+										lcBroker_filcriteria = lcBroker_filcriteria + " mbrrefer.client_master.rm_code = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnLoop]) + "'";
 									}
 									if ((lnLoop + 1) <= (loLdcommon.gaSubbranchcode.Length - 1))
 									{
 										if (!string.IsNullOrEmpty(loLdcommon.gaSubbranchcode[lnLoop + 1].Trim())) {
-											lcBroker_filcriteria += "','";
+											lcBroker_filcriteria += " or ";
 										}
 										else
 										{
-											lcBroker_filcriteria += "')";
+											lcBroker_filcriteria += ")";
 											break;
 										}
+									}
+									else
+									{
+										lcBroker_filcriteria += ")";
 									}
 								}
 							}
@@ -543,16 +548,16 @@ namespace Inspection
 				
 				
 				int lnNoLine = 0;
-				if (System.Text.RegularExpressions.Regex.IsMatch(loErr.StackTrace, "FILE: line:"))
+				if (System.Text.RegularExpressions.Regex.IsMatch(loErr.StackTrace, ":line [0-9]+"))
 				{
-					if (System.Text.RegularExpressions.Regex.Match(loErr.StackTrace, "FILE: line:").Index > 0)
+					if (System.Text.RegularExpressions.Regex.Match(loErr.StackTrace, ":line [0-9]+").Index > 0)
 					{
-						lnNoLine = Convert.ToInt32(loErr.StackTrace.Substring(loErr.StackTrace.IndexOf("FILE: line:", 0) + 6));
+						lnNoLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loErr.StackTrace, ":line ([0-9]+)").Groups[1].Value);
 					}
 				}
 				loLdcommon.gcErrormessage = "Error : " + loErr.Message + Environment.NewLine + "Method Name : " + MethodBase.GetCurrentMethod().Name + " :: Line Number" + lnNoLine;
 				
-				if ((loLdcommon.gcErrormessage.IndexOf("ORA-") != 0))
+				if ((loErr.Message.IndexOf("ORA-") != 0))
 				{
 					loLdcommon.gcErrormessage = "Database Exception";
 				}
@@ -566,10 +571,10 @@ namespace Inspection
 			finally
 			{
 				
-				loLdcommon.moDataadapter.Dispose();
+				loLdcommon.moDataadapter?.Dispose();
 				loLdcommon.moDataadapter = null;
 				
-				loLdcommon.gcConn.Dispose();
+				loLdcommon.gcConn?.Dispose();
 				loLdcommon.gcConn = null;
 			}
 		}
