@@ -49,10 +49,10 @@ namespace Inspection
                             int i = 0;
                             if (loLdcommon.gaSubbranchho.Length <= 75 || (loLdcommon.gnIndividuallogin == 1))
                             {
-                                lsCustomwhere = "  and ( A.FIRMNUMBER = B.FIRMNUMBER AND A.FIRMNUMBER = D.FIRMNUMBER and b.USERID(+)=d.userid  and (d.SUPERVISOR=c.salesuser or c.FIRMNUMBER<>d.FIRMNUMBER)  ) ";
+                                lsCustomwhere = "  and ( A.FIRMNUMBER = B.FIRMNUMBER AND A.FIRMNUMBER = D.FIRMNUMBER and b.USERID(+)=d.userid  and (d.SUPERVISOR=c.salesuser or c.FIRMNUMBER<>d.FIRMNUMBER)  ) and d.BRANCHCODE in ( ";
                                 for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                                 {
-                                    lsCustomwhere = lsCustomwhere + "  " + "d.BRANCHCODE" + "'" + loLdcommon.gaSubbranchho[i] + "'";
+                                    lsCustomwhere = lsCustomwhere + "  " + "'" + loLdcommon.gaSubbranchho[i] + "'";
                                     if ((i + 1 <= loLdcommon.gaSubbranchho.Length - 1))
                                     {
                                         if (!(loLdcommon.gaSubbranchho[i + 1].Trim() == string.Empty))
@@ -64,6 +64,10 @@ namespace Inspection
                                             lsCustomwhere = lsCustomwhere + " )";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lsCustomwhere = lsCustomwhere + " )";
                                     }
                                 }
                                 if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
@@ -106,13 +110,17 @@ namespace Inspection
                                         {
                                             if (!(loLdcommon.gaSubbranchcode[i + 1].Trim() == string.Empty))
                                             {
-                                                lsSalesuserwhere = lsSalesuserwhere + " , ";
+                                                lsSalesuserwhere = lsSalesuserwhere + " or ";
                                             }
                                             else
                                             {
                                                 lsSalesuserwhere = lsSalesuserwhere + " )";
                                                 break;
                                             }
+                                        }
+                                        else
+                                        {
+                                            lsSalesuserwhere = lsSalesuserwhere + " )";
                                         }
                                     }
                                 }
@@ -126,7 +134,7 @@ namespace Inspection
                         }
                         else
                         {
-                            lsCustomwhere = "and ( a.FIRMNUMBER = b.FIRMNUMBER AND a.FIRMNUMBER = D.FIRMNUMBER and b.USERID(+)=d.userid)  and a.BRANCHCODE" + "'" + loLdcommon.gcBranchcode + "'";
+                            lsCustomwhere = "and ( a.FIRMNUMBER = b.FIRMNUMBER AND a.FIRMNUMBER = D.FIRMNUMBER and b.USERID(+)=d.userid)  and a.BRANCHCODE = " + "'" + loLdcommon.gcBranchcode + "'";
                         }
                     }
                 }
@@ -145,11 +153,16 @@ namespace Inspection
                 lsSql = lsSql + Resources.StringTable.GetString(56546);
                 lsSql = lsSql + Resources.StringTable.GetString(56623) + tdStartdate.ToString("yyyyMMdd") + Resources.StringTable.GetString(2195);
                 lsSql = lsSql + Resources.StringTable.GetString(56702) + tdEnddate.ToString("yyyyMMdd") + Resources.StringTable.GetString(2195);
+                lsSql = lsSql + lsCustomwhere + lsSalesuserwhere;
                 foreach (int liPart in laQuerytail)
                 {
                     lsSql = lsSql + Resources.StringTable.GetString(liPart);
                 }
                 loLdcommon.moDataadapter = new OracleDataAdapter(lsSql, loLdcommon.gcConn);
+                if (lsSalesuserwhere != string.Empty)
+                {
+                    loLdcommon.moDataadapter.SelectCommand.Parameters.Add("1", loLdcommon.gcFirmnumber);
+                }
                 int renamed = loLdcommon.moDataadapter.Fill(loTable);
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
@@ -162,11 +175,11 @@ namespace Inspection
             catch (Exception ex)
             {
                 int liErl = 0;
-                if ((Regex.IsMatch(ex.StackTrace, @"\d+:\d+$")))
+                if ((Regex.IsMatch(ex.StackTrace, @":line [0-9]+")))
                 {
-                    if ((Conversion.Val(Regex.Match(ex.StackTrace, @"\d+:\d+$").Index) > 0))
+                    if ((Conversion.Val(Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0))
                     {
-                        liErl = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("InspectionBL.Inspectionofbooksofaccounts", 0) + 6));
+                        liErl = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
                 }
                 loLdcommon.gcErrormessage = "ErrorMessage: " + ex.Message + Environment.NewLine + "Program: " + MethodBase.GetCurrentMethod().Name + " die near line: " + liErl;
@@ -179,9 +192,9 @@ namespace Inspection
             }
             finally
             {
-                loLdcommon.moDataadapter.Dispose();
+                loLdcommon.moDataadapter?.Dispose();
                 loLdcommon.moDataadapter = null;
-                loLdcommon.gcConn.Dispose();
+                loLdcommon.gcConn?.Dispose();
                 loLdcommon.gcConn = null;
             }
         }
