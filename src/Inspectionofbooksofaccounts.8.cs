@@ -63,6 +63,10 @@ namespace Inspection
 										break;
 									}
 								}
+								else
+								{
+									lcGhbrsleadertype = lcGhbrsleadertype + ")";
+								}
 							}
 							if (loLdcommon.gnFamilyfilter==1 || loLdcommon.gnSubFamilyfilter==1 || loLdcommon.gnDealerfilter==1 || loLdcommon.gnTeamleaderfilter==1 || loLdcommon.gnIntroducerfilter==1 || loLdcommon.gnRelationshipfilter==1 || loLdcommon.gnCurDealerfilter==1)
 							{
@@ -71,44 +75,48 @@ namespace Inspection
 								{
 									if (loLdcommon.gnFamilyfilter==1)
 									{
-										lcGhfilter=lcGhfilter+"u.IDFAMILY='"+ loLdcommon.gaSubbranchcode[ji] +"'";
+										lcGhfilter=lcGhfilter+"u.IDFAMILY='"+ SqlQuote(loLdcommon.gaSubbranchcode[ji]) +"'";
 									}
 									else if (loLdcommon.gnSubFamilyfilter==1)
 									{
-										lcGhfilter=lcGhfilter+"u.IDSUBFAMILY='"+ loLdcommon.gaSubbranchcode[ji] +"'";
+										lcGhfilter=lcGhfilter+"u.IDSUBFAMILY='"+ SqlQuote(loLdcommon.gaSubbranchcode[ji]) +"'";
 									}
 									else if ( loLdcommon.gnDealerfilter==1 )
 									{
-										lcGhfilter=lcGhfilter+"u.RF_DEALER_ID_1='"+ loLdcommon.gaSubbranchcode[ji] +"'";
+										lcGhfilter=lcGhfilter+"u.RF_DEALER_ID_1='"+ SqlQuote(loLdcommon.gaSubbranchcode[ji]) +"'";
 									}
 									else if (loLdcommon.gnCurDealerfilter==1)
 									{
-										lcGhfilter=lcGhfilter+"v.UF_DEALER_ID_1='"+ loLdcommon.gaSubbranchcode[ji] +"'";
+										lcGhfilter=lcGhfilter+"v.UF_DEALER_ID_1='"+ SqlQuote(loLdcommon.gaSubbranchcode[ji]) +"'";
 									}
 									else if (loLdcommon.gnTeamleaderfilter==1 )
 									{
-										lcGhfilter=lcGhfilter+"u.TEAM_LEADER_ID='"+ loLdcommon.gaSubbranchcode[ji] +"'";
+										lcGhfilter=lcGhfilter+"u.TEAM_LEADER_ID='"+ SqlQuote(loLdcommon.gaSubbranchcode[ji]) +"'";
 									}
 									else if (loLdcommon.gnIntroducerfilter==1)
 									{
-										lcGhfilter=lcGhfilter+"u.RF_INTRODUCER_ID_1='"+ loLdcommon.gaSubbranchcode[ji] +"'";
+										lcGhfilter=lcGhfilter+"u.RF_INTRODUCER_ID_1='"+ SqlQuote(loLdcommon.gaSubbranchcode[ji]) +"'";
 									}
 									else
 									{
-										lcGhfilter=lcGhfilter+"u.IDCARDGROUP='"+loLdcommon.gaSubbranchcode[ji]+"'";
+										lcGhfilter=lcGhfilter+"u.IDCARDGROUP='"+SqlQuote(loLdcommon.gaSubbranchcode[ji])+"'";
 									}
 									
 									if (ji + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
 									{
 										if (loLdcommon.gaSubbranchcode[ji + 1].Trim() != string.Empty)
 										{
-											lcGhfilter = lcGhfilter + ",";
+											lcGhfilter = lcGhfilter + " or ";
 										}
 										else
 										{
-											lcGhfilter = lcGhfilter + ")";
+											lcGhfilter = lcGhfilter + "))";
 											break;
 										}
+									}
+									else
+									{
+										lcGhfilter = lcGhfilter + "))";
 									}
 								}
 								}
@@ -157,7 +165,7 @@ namespace Inspection
 					lcSqlstatement += StringTable.GetString(66276);
 					lcSqlstatement += StringTable.GetString(66349);
 					lcSqlstatement += StringTable.GetString(66691);
-					lcSqlstatement = lcSqlstatement + StringTable.GetString(66752) + lcGhbrsleadertype.Replace(StringTable.GetString(5026), StringTable.GetString(5039));
+					lcSqlstatement = lcSqlstatement + StringTable.GetString(66752) + lcGhbrsleadertype.Replace(StringTable.GetString(5026), StringTable.GetString(5039)) + lcGhfilter;
 					lcSqlstatement += StringTable.GetString(19935);
 					lcSqlstatement += StringTable.GetString(66861);
 					lcSqlstatement += StringTable.GetString(20057);
@@ -190,11 +198,11 @@ namespace Inspection
 				catch (Exception ex)
 				{
 					int da=0;
-					if (Regex.IsMatch(ex.StackTrace,"line"))
+					if (Regex.IsMatch(ex.StackTrace,":line [0-9]+"))
 					{ 
-						if (Convert.ToDouble(Microsoft.VisualBasic.Conversion.Val(Regex.Match(ex.StackTrace,"line").Index))>0)
+						if (Convert.ToDouble(Microsoft.VisualBasic.Conversion.Val(Regex.Match(ex.StackTrace,":line [0-9]+").Index))>0)
 						{ 
-							da=Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644),0)+6));
+							da=Convert.ToInt32(Regex.Match(ex.StackTrace,":line ([0-9]+)").Groups[1].Value);
 						}
 					}
 					loLdcommon.gcErrormessage = "13J_Error While Loading Inspection. - " + ex.Message + System.Environment.NewLine + "Inspectionofbooksofaccounts-" + MethodBase.GetCurrentMethod().Name + "_" + da;
@@ -214,7 +222,7 @@ namespace Inspection
 						loLdcommon.moDataadapter.Dispose();
 					}
 					loLdcommon.moDataadapter = null;
-					loLdcommon.gcConn.Dispose();
+					loLdcommon.gcConn?.Dispose();
 					loLdcommon.gcConn = null;
 				}
 		}
