@@ -69,12 +69,16 @@ namespace Inspection
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        tcSubbranch += ")";
+                                    }
                                 }
 
                                 if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
                                 {
                                     i = 0;
-                                    tcWhere += " WHERE ";
+                                    tcWhere += " AND (";
                                     for (i = 0; i <= (loLdcommon.gaSubbranchcode.Length - 1); i++)
                                     {
                                         if (loLdcommon.gnFamilyfilter == 1)
@@ -96,13 +100,17 @@ namespace Inspection
                                         {
                                             if (loLdcommon.gaSubbranchcode[i + 1].Trim() != string.Empty)
                                             {
-                                                tcWhere += ",";
+                                                tcWhere += " OR ";
                                             }
                                             else
                                             {
                                                 tcWhere += ")";
                                                 break;
                                             }
+                                        }
+                                        else
+                                        {
+                                            tcWhere += ")";
                                         }
                                     }
                                 }
@@ -137,7 +145,7 @@ namespace Inspection
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(2726);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(2651);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(67971);
-                lcSqlcommand = lcSqlcommand + StringTable.GetString(2878) + tcSubbranch;
+                lcSqlcommand = lcSqlcommand + StringTable.GetString(2878) + tcSubbranch + tcWhere;
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(68046);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(68073);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(68124);
@@ -155,7 +163,7 @@ namespace Inspection
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(69390) + tdEnddate.ToString("dd/MM/yyyy") + "','DD/MM/YYYY')";
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(69487);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(69586);
-                lcSqlcommand = lcSqlcommand + StringTable.GetString(69693) + tcSubbranch.Replace("F_CMPCODE", "T_01ACCMST.F_CMPCODE");
+                lcSqlcommand = lcSqlcommand + StringTable.GetString(69693) + tcSubbranch.Replace("F_CMPCODE", "T_01ACCMST.F_CMPCODE") + tcWhere;
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(69794);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(69879);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(68046);
@@ -194,11 +202,11 @@ namespace Inspection
             catch (Exception ex)
             {
                 int lnLineno = 0;
-                if (Regex.IsMatch(ex.StackTrace, " at Inspection.Inspectionofbooksofaccounts."))
+                if (Regex.IsMatch(ex.StackTrace, ":line [0-9]+"))
                 {
-                    if (Conversion.Val((Regex.Match(ex.StackTrace,  " at Inspection.Inspectionofbooksofaccounts.")).Index) > 0)
+                    if (Conversion.Val((Regex.Match(ex.StackTrace, ":line [0-9]+")).Index) > 0)
                     {
-                        lnLineno = Convert.ToInt32((ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644),0) + 6)));
+                        lnLineno = Convert.ToInt32(Regex.Match(ex.StackTrace, ":line ([0-9]+)").Groups[1].Value);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error :: " + ex.Message + Environment.NewLine + ":: Error in Procedure :: " + MethodBase.GetCurrentMethod().Name + " :: Line no:: " + lnLineno.ToString();
