@@ -67,6 +67,10 @@ namespace Inspection
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcbranchfilter = lcbranchfilter + StringTable.GetString(400);
+                                    }
                                 }
                                 if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
                                 {
@@ -115,6 +119,10 @@ namespace Inspection
                                                 break;
                                             }
                                         }
+                                        else
+                                        {
+                                            lcSubbranchcode = lcSubbranchcode + StringTable.GetString(400);
+                                        }
                                     }
                                 }
                             }
@@ -147,7 +155,7 @@ namespace Inspection
                     lcQuery = lcQuery + StringTable.GetString(34609);
                     lcQuery = lcQuery + StringTable.GetString(34670);
                     lcQuery = lcQuery + StringTable.GetString(48164);
-                    lcQuery = lcQuery + StringTable.GetString(34731) + lcbranchfilter;
+                    lcQuery = lcQuery + StringTable.GetString(34731) + lcbranchfilter + lcSubbranchcode;
                     lcQuery = lcQuery + StringTable.GetString(48225);
                     lcQuery = lcQuery + StringTable.GetString(48292);
                     lcQuery = lcQuery + StringTable.GetString(48317);
@@ -175,7 +183,7 @@ namespace Inspection
                     lcQuery = lcQuery + StringTable.GetString(50802);
                     lcQuery = lcQuery + StringTable.GetString(50934);
                     lcQuery = lcQuery + StringTable.GetString(51033);
-                    lcQuery = lcQuery + StringTable.GetString(51140) + lcbranchfilter.Replace(StringTable.GetString(5026), StringTable.GetString(13531));
+                    lcQuery = lcQuery + StringTable.GetString(51140) + lcbranchfilter.Replace(StringTable.GetString(5026), StringTable.GetString(13531)) + lcSubbranchcode;
                     lcQuery = lcQuery + StringTable.GetString(51207);
                     lcQuery = lcQuery + StringTable.GetString(51316);
                     lcQuery = lcQuery + StringTable.GetString(51433);
@@ -250,7 +258,7 @@ namespace Inspection
                     lcQuery = lcQuery + StringTable.GetString(56781);
                     lcQuery = lcQuery + StringTable.GetString(56862);
                     lcQuery = lcQuery + StringTable.GetString(56951);
-                    lcQuery = lcQuery + StringTable.GetString(57034) + lcbranchfilter.Replace(StringTable.GetString(5026), StringTable.GetString(5039));
+                    lcQuery = lcQuery + StringTable.GetString(57034) + lcbranchfilter.Replace(StringTable.GetString(5026), StringTable.GetString(5039)) + lcSubbranchcode;
                     lcQuery = lcQuery + StringTable.GetString(57101);
                     lcQuery = lcQuery + StringTable.GetString(22578);
                     lcQuery = lcQuery + StringTable.GetString(57216);
@@ -279,7 +287,7 @@ namespace Inspection
                     lcQuery = lcQuery + StringTable.GetString(59467);
                     lcQuery = lcQuery + StringTable.GetString(59605);
                     lcQuery = lcQuery + StringTable.GetString(59710);
-                    lcQuery = lcQuery + StringTable.GetString(59823) + lcbranchfilter.Replace(StringTable.GetString(5026), StringTable.GetString(13531));
+                    lcQuery = lcQuery + StringTable.GetString(59823) + lcbranchfilter.Replace(StringTable.GetString(5026), StringTable.GetString(13531)) + lcSubbranchcode;
                     lcQuery = lcQuery + StringTable.GetString(59896);
                     lcQuery = lcQuery + StringTable.GetString(60011);
                     lcQuery = lcQuery + StringTable.GetString(60134);
@@ -349,11 +357,11 @@ namespace Inspection
             catch (Exception Excep)
             {
                 int lnErrline = 0;
-                if (System.Text.RegularExpressions.Regex.IsMatch(Excep.StackTrace, @"line \d"))
+                if (System.Text.RegularExpressions.Regex.IsMatch(Excep.StackTrace, @":line [0-9]+"))
                 {
-                    if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(Excep.StackTrace, @"line \d").Index) > 0)
+                    if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(Excep.StackTrace, @":line [0-9]+").Index) > 0)
                     {
-                        lnErrline = Convert.ToInt32(Excep.StackTrace.Substring(Excep.StackTrace.IndexOf("line", 0) + 6));
+                        lnErrline = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(Excep.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error occured while data retrieval..\r" + Excep.Message + Environment.NewLine + "Method Name :" + MethodBase.GetCurrentMethod().Name + "\rError Line :" + lnErrline.ToString();
@@ -368,7 +376,7 @@ namespace Inspection
             {
                 loLdcommon.moDataadapter?.Dispose();
                 loLdcommon.moDataadapter = null;
-                loLdcommon.gcConn.Dispose();
+                loLdcommon.gcConn?.Dispose();
                 loLdcommon.gcConn = null;
             }
         }
