@@ -63,6 +63,10 @@ namespace Inspection
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lsFldcompbn += StringTable.GetString(400);
+                                    }
                                 }
                             }
                             else
@@ -153,11 +157,11 @@ namespace Inspection
             catch (Exception loError)
             {
                 Int32 loLinenumber = 0;
-                if ((Regex.IsMatch(loError.StackTrace, "line(.*)")))
+                if ((Regex.IsMatch(loError.StackTrace, ":line [0-9]+")))
                 {
-                    if (Conversion.Val(Regex.Match(loError.StackTrace, "line(.*)").Index) > 0)
+                    if (Conversion.Val(Regex.Match(loError.StackTrace, ":line [0-9]+").Index) > 0)
                     {
-                        loLinenumber = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf("line", 0) + 6));
+                        loLinenumber = Convert.ToInt32(Regex.Match(loError.StackTrace, ":line ([0-9]+)").Groups[1].Value);
                     };
                 };
 
