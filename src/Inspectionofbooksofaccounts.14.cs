@@ -85,6 +85,10 @@ namespace Inspection
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcBranchlimit = lcBranchlimit + "null) ";
+                                }
                             }
                         }
                         else
@@ -102,7 +106,7 @@ namespace Inspection
                         	)
                         {
                             inttot = 0;
-                            lcBranchlimit1 += " and branchcode  in (";
+                            lcBranchlimit1 += " and trmhed_vw.branchcd  in (";
                             for (inttot = 0; inttot <= loLdcommon.gaSubbranchcode.Length - 1; inttot++)
                             {
                                 if (loLdcommon.gnFamilyfilter == 1)
@@ -146,6 +150,10 @@ namespace Inspection
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcBranchlimit1 = lcBranchlimit1 + "null) /* #Limit#* */";
+                                }
                             }
                         }
                     }
@@ -187,7 +195,7 @@ namespace Inspection
                 lcStrsql += " AND trmhed_vw.ErrorField IS NULL ";
                 lcStrsql += " AND trmhed_vw.brokamt IS NOT NULL ";
                 lcStrsql += " /* #brokerage#* */ ";
-                lcStrsql = lcStrsql + " " + lcWhere + lcBranchcode + lcBranchlimit;
+                lcStrsql = lcStrsql + " " + lcWhere + lcBranchcode + lcBranchlimit + lcBranchlimit1;
                 lcStrsql += " ";
                 lcStrsql = lcStrsql + " " + dStartdate + " ";
                 lcStrsql += " ";
@@ -248,6 +256,10 @@ namespace Inspection
                                             lcBranchlimit = lcBranchlimit + "null) ";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcBranchlimit = lcBranchlimit + "null) ";
                                     }
                                 }
                             }
@@ -310,6 +322,10 @@ namespace Inspection
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcBranchlimit1 = lcBranchlimit1 + "null) /* #Limit#* */";
+                                    }
                                 }
                             }
                         }
@@ -358,7 +374,7 @@ namespace Inspection
                 lcStrsql += " AND trmhed_vw.BOOKTYPE ='N' ";
                 lcStrsql += " AND trmhed_vw.ErrorField IN ('FUELF', 'ServiceChrgs') ";
                 lcStrsql += " AND trnhed_vw.SEGMENTC = trmhed_vw.SEGMENTC ";
-                lcStrsql = lcStrsql + " " + lcWhere + lcBranchcode + lcBranchlimit + lcBranchlimit2;
+                lcStrsql = lcStrsql + " " + lcWhere + lcBranchcode + lcBranchlimit + lcBranchlimit1 + lcBranchlimit2;
                 lcStrsql = lcStrsql + " " + dStartdate + " ";
                 lcStrsql = lcStrsql + " " + dEnddate + " ";
                 lcStrsql = lcStrsql + " AND trmhed_vw.type NOT IN (SELECT type FROM " + lcTablename + ") ";
@@ -396,6 +412,10 @@ namespace Inspection
                                             lcBranchlimit = lcBranchlimit + "null) ";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcBranchlimit = lcBranchlimit + "null) ";
                                     }
                                 }
                             }
@@ -457,6 +477,10 @@ namespace Inspection
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcBranchlimit1 = lcBranchlimit1 + "null) /* #Limit#* */";
+                                    }
                                 }
                             }
                         }
@@ -512,7 +536,8 @@ namespace Inspection
                 lcStrsql += " AND trnhed_vw.itemc = trmhed_vw.itemc ";
                 lcStrsql += " AND trnhed_vw.SEGMENTC = trmhed_vw.SEGMENTC ";
                 lcStrsql += " AND trnhed_vw.PARTICULARS = trmhed_vw.PARTICULARS ";
-                lcStrsql += " AND trnhed_vw.BOOKTYPE ='N') ";
+                lcStrsql = lcStrsql + " AND trnhed_vw.BOOKTYPE ='N' " + lcWhere + ") ";
+                lcStrsql = lcStrsql + " AND trmhed_vw.BRANCHCD IN (SELECT branchcode FROM rbrmst" + loLdcommon.gcFirmnumber + " WHERE 1 = 1 " + lcBranchlimit + lcBranchlimit1 + ") ";
                 lcStrsql += " ORDER BY 2, 8 ";
 
                 loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcStrsql, loLdcommon.gcConn);

@@ -13,7 +13,7 @@ namespace Inspection.Tests
         // Branches SB1 and SB2 in rbrmst1 (SB1's parent is the login "tester"), ZZ not in it.
         // Brokerage (BR) and fuel/service (FS) bills B1 (SB1) and B2 (SB2) in March, B0 (SB1) in
         // February; CT amounts in TRN_CTMHED, one of them booked with status B; DP charges (DN) in
-        // trn_fed1_vw, one on a date no SB1 bill has.
+        // trn_fed1_vw, one on a date no SB1 bill has, one on B0's February date, one of ZZ.
         private static void Seed()
         {
             Database.Reset(
@@ -34,7 +34,10 @@ namespace Inspection.Tests
                   ('SB1','Branch One','Acc1',1,7,'2024-02-20','B0','SC','A','CT'), ('SB1','Branch One','Acc1',1,50,'2024-03-06','B1','SC','B','CT'),
                   ('SB2','Branch Two','Acc2',1,9,'2024-03-31','B2','SC','A','CT')",
                 @"INSERT INTO trn_fed1_vw VALUES ('SB1','Branch One','M1',1,2.5,'2024-03-05','B1','SC','N','DPCHRGS','I1','S','P','DP'),
-                  ('SB1','Branch One','M1',1,8,'2024-03-07','B7','SC','N','DPCHRGS','I1','S','P','DP')");
+                  ('SB1','Branch One','M1',1,8,'2024-03-07','B7','SC','N','DPCHRGS','I1','S','P','DP'),
+                  ('SB1','Branch One','M1',1,6,'2024-02-28','B0','SC','N','DPCHRGS','I1','S','P','DP'),
+                  ('SB2','Branch Two','M2',1,3,'2024-03-31','B2','SC','N','DPCHRGS','I1','S','P','DP'),
+                  ('ZZ','Other','M9',1,4,'2024-03-10','B9','SC','N','DPCHRGS','I1','S','P','DP')");
         }
 
         private static string[] Rows(DataTable toTable) => toTable.Rows.Cast<DataRow>()
@@ -49,10 +52,10 @@ namespace Inspection.Tests
             loContext.gcBranchid = "HO000";
             DataTable loTable = new Inspectionofbooksofaccounts().Brokerageplusdpc(gdStart, gdEnd, loContext);
             Assert.True(loTable != null, loContext.gcErrormessage);
-            Assert.Equal(new[] { "BR B1 100", "BR B2 40", "CT B1 12", "CT B2 9", "DN B1 2.5", "FS B1 8", "FS B2 4" }, Rows(loTable));
+            Assert.Equal(new[] { "BR B1 100", "BR B2 40", "CT B1 12", "CT B2 9", "DN B1 2.5", "DN B2 3", "FS B1 8", "FS B2 4" }, Rows(loTable));
             DataRow loCt = loTable.Rows.Cast<DataRow>().Single(r => (string)r["cover_tran_cat"] == "CT" && (string)r["cover_branchcode"] == "SB1");
             Assert.Equal(new DateTime(2024, 3, 5), Convert.ToDateTime(loCt["cover_billdate"]));
-            Assert.Equal("Total No of Records = 7", loContext.gcErrormessage);
+            Assert.Equal("Total No of Records = 8", loContext.gcErrormessage);
             Assert.Null(loContext.gcConn);
 
             // A one-day period: CT amounts are summed over that day, SB2's comes back as 0.
@@ -71,6 +74,7 @@ namespace Inspection.Tests
             Action<Ldcommon.ldclasslibrary>[] laLogins =
             {
                 c => { c.gnSubho = 1; c.gaSubbranchho = new[] { "SB1", "SB9", "" }; },
+                c => { c.gnSubho = 1; c.gaSubbranchho = new[] { "SB9", "SB1" }; },
                 c => { c.gnSubho = 1; c.gaSubbranchho = Enumerable.Repeat("SB2", 76).ToArray(); },
                 c => c.gcBranchcode = "SB1"
             };
@@ -84,16 +88,19 @@ namespace Inspection.Tests
                 Assert.Equal(new[] { "BR B1 100", "CT B1 12", "DN B1 2.5", "FS B1 8" }, Rows(loTable));
             }
 
-            // The dealer filter's branch list limits the CT amounts.
-            var loDealer = Database.Context();
-            loDealer.gcBranchid = "H0001";
-            loDealer.gnSubho = 1;
-            loDealer.gaSubbranchho = new[] { "SB1", "SB2", "" };
-            loDealer.gnDealerfilter = 1;
-            loDealer.gaSubbranchcode = new[] { "SB2", "SB9", "" };
-            DataTable loDealt = loReport.Brokerageplusdpc(gdStart, gdEnd, loDealer);
-            Assert.True(loDealt != null, loDealer.gcErrormessage);
-            Assert.Equal(new[] { "CT B2 9" }, Rows(loDealt).Where(s => s.StartsWith("CT")));
+            // The dealer filter's branch list limits every part.
+            foreach (var laDealt in new[] { new[] { "SB2", "SB9", "" }, new[] { "SB9", "SB2" } })
+            {
+                var loDealer = Database.Context();
+                loDealer.gcBranchid = "H0001";
+                loDealer.gnSubho = 1;
+                loDealer.gaSubbranchho = new[] { "SB1", "SB2", "" };
+                loDealer.gnDealerfilter = 1;
+                loDealer.gaSubbranchcode = laDealt;
+                DataTable loDealt = loReport.Brokerageplusdpc(gdStart, gdEnd, loDealer);
+                Assert.True(loDealt != null, loDealer.gcErrormessage);
+                Assert.Equal(new[] { "BR B2 40", "CT B2 9", "DN B2 3", "FS B2 4" }, Rows(loDealt));
+            }
         }
 
         [Fact]
