@@ -96,11 +96,12 @@ CREATE TABLE sebi_turn (
     ex_service_rate numeric, cm_edu_cess numeric, cm_higher_edcess numeric,
     cm_in_clearing_chrg numeric, common_process_user varchar(30), cm_brok_nbrok numeric,
     cm_tradetime date, user_id varchar(30), arbitarage_trade_flag varchar(10), tmark_new varchar(10),
-    flag varchar(10), creation_date date, last_mod_date date, cm_enterdate date
+    flag varchar(10), creation_date date, last_mod_date date, cm_enterdate date, org_type varchar(20)
 );
 CREATE TABLE sebi_turn_hst (LIKE sebi_turn);
 CREATE TABLE sebi_turn_combine_hst (LIKE sebi_turn);
 CREATE TABLE arbit_flag (exchange varchar(10), arbit_flag varchar(10), descrip varchar(100));
+CREATE TABLE uam_subbroker_rights (firm_no varchar(10), user_id varchar(30), subbroker varchar(20));
 CREATE TABLE client1 (cl_code varchar(20), cl_type varchar(10));
 CREATE TABLE client2 (party_code varchar(20));
 CREATE TABLE client3 (party_code varchar(20), cl_code varchar(20));

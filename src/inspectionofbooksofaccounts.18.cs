@@ -46,10 +46,10 @@ namespace Inspection
                       Int32 i = 0;
                       if (loLdcommon.gaSubbranchho.Length <= 75 || loLdcommon.gnIndividuallogin == 1)
                       {
-                        lcUserInfoCondition = " A.subbroker IN (";
+                        lcUserInfoCondition = " AND A.subbroker IN (";
                         for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                         {
-                          lcUserInfoCondition = lcUserInfoCondition + "'" + loLdcommon.gaSubbranchho[i] + "',";
+                          lcUserInfoCondition = lcUserInfoCondition + "'" + Sqlquote(loLdcommon.gaSubbranchho[i]) + "',";
                           if ((i + 1) <= loLdcommon.gaSubbranchho.Length - 1)
                           {
                             if (loLdcommon.gaSubbranchho[i + 1].Trim() != string.Empty)
@@ -58,44 +58,48 @@ namespace Inspection
                             }
                             else
                             {
-                              lcUserInfoCondition += "PSEUDO'";
+                              lcUserInfoCondition += "'PSEUDO')";
                               break;
                             }
+                          }
+                          else
+                          {
+                            lcUserInfoCondition += "'PSEUDO')";
                           }
                         }
                         if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
                         {
                           i = 0;
-                          lcUserInfoParaAmcDealerFilter += "A.ORG_TYPE IN (";
+                          lcUserInfoParaAmcDealerFilter += " AND A.ORG_TYPE IN (";
                           for (i = 0; i <= loLdcommon.gaSubbranchcode.Length - 1; i++)
                           {
                             if (loLdcommon.gnFamilyfilter == 1)
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + loLdcommon.gaSubbranchcode[i] + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             else if (loLdcommon.gnSubFamilyfilter == 1)
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + loLdcommon.gaSubbranchcode[i] + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             else if (loLdcommon.gnDealerfilter == 1)
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + loLdcommon.gaSubbranchcode[i] + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             else if (loLdcommon.gnCurDealerfilter == 1)
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + loLdcommon.gaSubbranchcode[i] + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             else if (loLdcommon.gnTeamleaderfilter == 1)
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + loLdcommon.gaSubbranchcode[i] + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             else if (loLdcommon.gnIntroducerfilter == 1)
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + loLdcommon.gaSubbranchcode[i] + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             else
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + loLdcommon.gaSubbranchcode[i] + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             if ((i + 1) <= loLdcommon.gaSubbranchcode.Length - 1)
                             {
@@ -105,24 +109,28 @@ namespace Inspection
                               }
                               else
                               {
-                                lcUserInfoParaAmcDealerFilter += "PSEUDO'";
+                                lcUserInfoParaAmcDealerFilter += "'PSEUDO')";
                                 break;
                               }
+                            }
+                            else
+                            {
+                              lcUserInfoParaAmcDealerFilter += "'PSEUDO')";
                             }
                           }
                         }
                       }
                       else
                       {
-                        lcUserInfoCondition = "EXISTS (SELECT X.SUBBROKER FROM UAM_SUBBROKER_RIGHTS X WHERE X.FIRM_NO = '"
-                            + loLdcommon.gcFirmnumber + "' AND  X.USER_ID = '"
-                            + loLdcommon.gcUserid + "' AND A.SUBBROKER = X.SUBBROKER)";
-                        lcUserInfoCondition = lcUserInfoCondition + " OR (1 = 2) ";
+                        lcUserInfoCondition = " AND (EXISTS (SELECT X.SUBBROKER FROM UAM_SUBBROKER_RIGHTS X WHERE X.FIRM_NO = '"
+                            + Sqlquote(loLdcommon.gcFirmnumber) + "' AND  X.USER_ID = '"
+                            + Sqlquote(loLdcommon.gcUserid) + "' AND A.SUBBROKER = X.SUBBROKER)";
+                        lcUserInfoCondition = lcUserInfoCondition + " OR (1 = 2)) ";
                       }
                     }
                     else
                     {
-                      lcUserInfoCondition = "A.BRANCH_CODE = '" + loLdcommon.gcBranchcode + "'";
+                      lcUserInfoCondition = " AND A.BRANCH_CODE = '" + Sqlquote(loLdcommon.gcBranchcode) + "'";
                     }
                   }
                   lcExchangefiltercond  = tcExchangefilter.Replace ("<XXXXXXXXXXXXXXXXLDINSERTXXXXXXXXXXXXXXXXXX>", "A.EXCHANGE");
@@ -170,11 +178,11 @@ namespace Inspection
                   lcQuery += " LEFT JOIN CLIENT4B ON (C8.PARTY_CODE=CLIENT4B.PARTY_CODE)";
                   lcQuery += " LEFT OUTER JOIN CLIENT_ATTRIBUTES B400 ON (CASE WHEN c9_temp.client_code IS NOT NULL THEN 'CL' WHEN A.CLIENT_ATTRIBUTE = '' THEN '00' ELSE A.CLIENT_ATTRIBUTE END) = B400.CLIENT_ATTR ";
                   lcQuery += " LEFT OUTER JOIN RMS.TRATP tp ON A.CM_TRADE_NO !='' and A.CM_TRADE_NO is not null and a.CM_TRADE_NO=tp.TRADENO and a.firm_no=tp.firm_no";
-                  lcQuery += " WHERE A.FIRM_NO = :FIRMNO";
+                  lcQuery += " WHERE A.FIRM_NO = :FIRMNO" + lcUserInfoCondition + lcUserInfoParaAmcDealerFilter;
                   if (tnEntiredates == 0)
                   {
-                    lcQuery += " AND A.CM_TRADETIME BETWEEN to_date('" + tdStartdate.ToString("dd MMM yyyy") + " 00:00:00','DD MON YYYY HH24:MI:SS') ";
-                    lcQuery += " AND to_date('" + tdEnddate.ToString("dd MMM yyyy") + " 23:59:59','DD MON YYYY HH24:MI:SS') ";
+                    lcQuery += " AND A.CM_TRADETIME BETWEEN to_date('" + tdStartdate.ToString("dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 00:00:00','DD MON YYYY HH24:MI:SS') ";
+                    lcQuery += " AND to_date('" + tdEnddate.ToString("dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 23:59:59','DD MON YYYY HH24:MI:SS') ";
                   }
                   lcQuery += " AND A.EXCHANGE " ;
                   lcQuery += lcExchangefiltercond;
@@ -211,13 +219,13 @@ namespace Inspection
                 lcQuery += "LEFT JOIN CLIENT4B ON (C8.PARTY_CODE=CLIENT4B.PARTY_CODE) ";
                 lcQuery += "LEFT OUTER JOIN CLIENT_ATTRIBUTES B400 ON (CASE WHEN c9_temp.client_code IS NOT NULL THEN 'CL' WHEN A.CLIENT_ATTRIBUTE = '' THEN '00' ELSE A.CLIENT_ATTRIBUTE END) = B400.CLIENT_ATTR ";
                 lcQuery += "LEFT OUTER JOIN RMS.TRATP tp ON A.CM_TRADE_NO !='' and A.CM_TRADE_NO is not null and a.CM_TRADE_NO=tp.TRADENO and a.firm_no=tp.firm_no";
-                lcQuery += " WHERE A.FIRM_NO = :FIRMNO";
+                lcQuery += " WHERE A.FIRM_NO = :FIRMNO" + lcUserInfoCondition + lcUserInfoParaAmcDealerFilter;
                 if (tnEntiredates == 0)
                 {
-                  lcQuery += " AND A.CM_TRADETIME BETWEEN to_date('" + tdStartdate.ToString("dd MMM yyyy") + " 00:00:00','DD MON YYYY HH24:MI:SS') ";
-                  lcQuery += " AND to_date('" + tdEnddate.ToString("dd MMM yyyy") + " 23:59:59','DD MON YYYY HH24:MI:SS') ";
+                  lcQuery += " AND A.CM_TRADETIME BETWEEN to_date('" + tdStartdate.ToString("dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 00:00:00','DD MON YYYY HH24:MI:SS') ";
+                  lcQuery += " AND to_date('" + tdEnddate.ToString("dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 23:59:59','DD MON YYYY HH24:MI:SS') ";
                 }
-                lcQuery += " AND A.EXCHANGE " + lcExchangefilterdesc;
+                lcQuery += " AND A.EXCHANGE " + lcExchangefiltercond;
 
                   if (tnIncludePreviousyear == 1)
                   {
@@ -262,13 +270,13 @@ namespace Inspection
                     lcQuery += "LEFT JOIN CLIENT4B ON (C8.PARTY_CODE=CLIENT4B.PARTY_CODE) ";
                     lcQuery += "LEFT OUTER JOIN CLIENT_ATTRIBUTES B400 ON (CASE WHEN c9_temp.client_code IS NOT NULL THEN 'CL' WHEN A.CLIENT_ATTRIBUTE = '' THEN '00' ELSE A.CLIENT_ATTRIBUTE END) = B400.CLIENT_ATTR";
                     lcQuery += " LEFT OUTER JOIN RMS.TRATP tp ON A.CM_TRADE_NO !='' and A.CM_TRADE_NO is not null and a.CM_TRADE_NO=tp.TRADENO and a.firm_no=tp.firm_no";
-                    lcQuery += " WHERE A.FIRM_NO = :FIRMNO";
+                    lcQuery += " WHERE A.FIRM_NO = :FIRMNO" + lcUserInfoCondition + lcUserInfoParaAmcDealerFilter;
                     if (tnEntiredates == 0)
                     {
-                      lcQuery += " AND A.CM_TRADETIME BETWEEN to_date('" + tdStartdate.ToString("dd MMM yyyy") + " 00:00:00','DD MON YYYY HH24:MI:SS') ";
-                      lcQuery += " AND to_date('" + tdEnddate.ToString("dd MMM yyyy") + " 23:59:59','DD MON YYYY HH24:MI:SS') ";
+                      lcQuery += " AND A.CM_TRADETIME BETWEEN to_date('" + tdStartdate.ToString("dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 00:00:00','DD MON YYYY HH24:MI:SS') ";
+                      lcQuery += " AND to_date('" + tdEnddate.ToString("dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 23:59:59','DD MON YYYY HH24:MI:SS') ";
                     }
-                    lcQuery += " AND A.EXCHANGE " + lcExchangefilterdesc;
+                    lcQuery += " AND A.EXCHANGE " + lcExchangefiltercond;
                   }
 
                   lcQuery += " ORDER BY exchange, segment, instrument_type, option_type,SCRIP_CODE, strike_price, cm_tradetime ";

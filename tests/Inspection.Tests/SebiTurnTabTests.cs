@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -57,6 +58,58 @@ namespace Inspection.Tests
             loTable = new Inspectionofbooksofaccounts().getSebiTurnTab(1, gdStart, gdEnd, gcFilter, loAll, 0);
             Assert.True(loTable != null, loAll.gcErrormessage);
             Assert.Equal(new[] { "H1", "H2", "T1", "T2", "T3" }, Trades(loTable));
+
+            // The placeholder in the filter names the exchange column in the history table too.
+            var loNoBse = Database.Context();
+            loTable = new Inspectionofbooksofaccounts().getSebiTurnTab(0, gdStart, gdEnd,
+                gcFilter + " AND <XXXXXXXXXXXXXXXXLDINSERTXXXXXXXXXXXXXXXXXX> <> 'BSE'", loNoBse, 0);
+            Assert.True(loTable != null, loNoBse.gcErrormessage);
+            Assert.Equal(new[] { "T1", "T2" }, Trades(loTable));
+
+            // The period's month names do not follow the caller's culture.
+            CultureInfo loCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var loGerman = Database.Context();
+                loTable = new Inspectionofbooksofaccounts().getSebiTurnTab(0, gdStart, gdEnd, gcFilter, loGerman, 0);
+                Assert.True(loTable != null, loGerman.gcErrormessage);
+                Assert.Equal(new[] { "H1", "T1", "T2" }, Trades(loTable));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = loCulture;
+            }
+        }
+
+        [Fact]
+        public void RestrictedLoginsGetOnlyTheirTrades()
+        {
+            // Sub-broker SB1 has T1 (family F1) and H3 on branch BR1; T2 and H1 are SB2's on BR2.
+            Seed();
+            Database.Exec(Trade("sebi_turn_hst", "1", "NSE", "H3", "2024-03-12 09:00:00", 100));
+            Database.Exec("UPDATE sebi_turn SET subbroker = 'SB1', org_type = 'F1' WHERE trade_no = 'T1';" +
+                "UPDATE sebi_turn SET subbroker = 'SB2', branch_code = 'BR2' WHERE trade_no = 'T2';" +
+                "UPDATE sebi_turn_hst SET subbroker = 'SB2', branch_code = 'BR2' WHERE trade_no = 'H1';" +
+                "UPDATE sebi_turn_hst SET subbroker = 'SB1' WHERE trade_no = 'H3';" +
+                "INSERT INTO uam_subbroker_rights VALUES ('1','tester','SB1')");
+            Action<Ldcommon.ldclasslibrary>[] laLogins =
+            {
+                c => { c.gnSubho = 1; c.gaSubbranchho = new[] { "SB1", "SB9", "" }; },
+                c => { c.gnSubho = 1; c.gaSubbranchho = new[] { "SB9", "SB1" }; },
+                c => { c.gnSubho = 1; c.gaSubbranchho = Enumerable.Repeat("SB2", 76).ToArray(); },
+                c => c.gcBranchcode = "BR1",
+                c => { c.gnSubho = 1; c.gaSubbranchho = new[] { "SB1", "SB2", "" }; c.gnFamilyfilter = 1; c.gaSubbranchcode = new[] { "F1" }; }
+            };
+            foreach (var loLogin in laLogins)
+            {
+                var loContext = Database.Context();
+                loContext.gcBranchid = "Y0001";
+                loLogin(loContext);
+                DataTable loTable = new Inspectionofbooksofaccounts().getSebiTurnTab(0, gdStart, gdEnd, gcFilter, loContext, 1);
+                Assert.True(loTable != null, loContext.gcErrormessage);
+                Assert.Equal(loContext.gnFamilyfilter == 1 ? new[] { "T1" } : new[] { "T1", "H3" }, Trades(loTable));
+            }
         }
 
         [Fact]
