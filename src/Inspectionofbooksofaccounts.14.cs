@@ -552,10 +552,10 @@ namespace Inspection
             catch (Exception exc)
             {
                 int intStackTrlnno = 0;
-                if (System.Text.RegularExpressions.Regex.IsMatch(exc.StackTrace, @":line"))
+                if (System.Text.RegularExpressions.Regex.IsMatch(exc.StackTrace, @":line [0-9]+"))
                 {
-                    if (System.Text.RegularExpressions.Regex.Match(exc.StackTrace, @":line").Index > 0)
-                        intStackTrlnno = Convert.ToInt32(exc.StackTrace.Substring(exc.StackTrace.IndexOf(":line", 0) + 6));
+                    if (System.Text.RegularExpressions.Regex.Match(exc.StackTrace, @":line [0-9]+").Index > 0)
+                        intStackTrlnno = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(exc.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                 }
                 loLdcommon.gcErrormessage = "Error: " + exc.Message + Environment.NewLine +
                     "Error occurred in Method = " + MethodInfo.GetCurrentMethod().Name + ",Line # =" + intStackTrlnno.ToString();

@@ -302,11 +302,11 @@ namespace Inspection
                 catch (Exception loError)
                  {
                     Int32 lnLineNo = 0;
-                    if (Regex.IsMatch(loError.StackTrace, "line"))
+                    if (Regex.IsMatch(loError.StackTrace, ":line [0-9]+"))
                     {
-                       if (Conversion.Val(Regex.Match(loError.StackTrace, "line").Index) > 0)
+                       if (Conversion.Val(Regex.Match(loError.StackTrace, ":line [0-9]+").Index) > 0)
                        {
-                           lnLineNo = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(":line", 0) + 6));
+                           lnLineNo = Convert.ToInt32(Regex.Match(loError.StackTrace, ":line ([0-9]+)").Groups[1].Value);
                        }
                     }
                     loLdcommon.gcErrormessage = "Error :" + loError.Message + Environment.NewLine + "Procedure Name :" +
