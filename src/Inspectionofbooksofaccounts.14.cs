@@ -46,13 +46,13 @@ namespace Inspection
 
                         if (tdStartdate == tdEnddate)
                         {
-                            lcWhere = "and trnhed_vw.BILLDATE = '" + tdStartdate.ToString("yyyy/MM/dd") + "' /* #header#* */";
+                            lcWhere = "and trnhed_vw.BILLDATE = '" + tdStartdate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + "' /* #header#* */";
 
                         }
                         else
                         {
-                            lcWhere = "and trnhed_vw.BILLDATE between  '" + tdStartdate.ToString("yyyy/MM/dd")
-                                + "' and '" + tdEnddate.ToString("yyyy/MM/dd") + "' /* #header#* */";
+                            lcWhere = "and trnhed_vw.BILLDATE between  '" + tdStartdate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture)
+                                + "' and '" + tdEnddate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + "' /* #header#* */";
 
                         }
 
@@ -215,13 +215,13 @@ namespace Inspection
 
                         if (tdStartdate == tdEnddate)
                         {
-                            lcWhere = "and trnhed_vw.BILLDATE = '" + tdStartdate.ToString("yyyy/MM/dd") + "' /* #header#* */";
+                            lcWhere = "and trnhed_vw.BILLDATE = '" + tdStartdate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + "' /* #header#* */";
 
                         }
                         else
                         {
-                            lcWhere = "and trnhed_vw.BILLDATE between  '" + tdStartdate.ToString("yyyy/MM/dd")
-                                + "' and '" + tdEnddate.ToString("yyyy/MM/dd") + "' /* #header#* */";
+                            lcWhere = "and trnhed_vw.BILLDATE between  '" + tdStartdate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture)
+                                + "' and '" + tdEnddate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + "' /* #header#* */";
 
                         }
 
@@ -497,8 +497,8 @@ namespace Inspection
                 lcStrsql += "  trmhed_vw.acname AS cover_parentcode ,";
                 lcStrsql += "  'CT' AS cover_tran_cat, ";
                 lcStrsql += "  trmhed_vw.VAMT AS cover_rate, ";
-                lcStrsql = lcStrsql + "  SUM(CASE WHEN trmhed_vw.BILLDATE BETWEEN '" + tdStartdate.ToString("yyyy/MM/dd") + "' /* #header#* */";
-                lcStrsql = lcStrsql + " AND '" + tdEnddate.ToString("yyyy/MM/dd") + "' /* #header#* */";
+                lcStrsql = lcStrsql + "  SUM(CASE WHEN trmhed_vw.BILLDATE BETWEEN '" + tdStartdate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + "' /* #header#* */";
+                lcStrsql = lcStrsql + " AND '" + tdEnddate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + "' /* #header#* */";
                 lcStrsql += " THEN trmhed_vw.AMOUNT ELSE 0 END) AS cover_brokamt, ";
                 lcStrsql += "  MAX(trmhed_vw.BILLDATE) AS cover_BILLDATE, ";
                 lcStrsql += "  0 AS cover_billamt, ";

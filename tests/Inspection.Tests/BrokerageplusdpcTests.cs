@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -58,10 +59,20 @@ namespace Inspection.Tests
             Assert.Equal("Total No of Records = 8", loContext.gcErrormessage);
             Assert.Null(loContext.gcConn);
 
-            // A one-day period: CT amounts are summed over that day, SB2's comes back as 0.
-            loContext = Database.Context();
-            loContext.gcBranchid = "HO000";
-            loTable = new Inspectionofbooksofaccounts().Brokerageplusdpc(new DateTime(2024, 3, 5), new DateTime(2024, 3, 5), loContext);
+            // A one-day period: CT amounts are summed over that day, SB2's comes back as 0; the dates
+            // are written in the Gregorian calendar whatever the caller's culture.
+            CultureInfo loCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                loContext = Database.Context();
+                loContext.gcBranchid = "HO000";
+                loTable = new Inspectionofbooksofaccounts().Brokerageplusdpc(new DateTime(2024, 3, 5), new DateTime(2024, 3, 5), loContext);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = loCulture;
+            }
             Assert.True(loTable != null, loContext.gcErrormessage);
             Assert.Equal(new[] { "BR B1 100", "CT B1 12", "CT B2 0", "DN B1 2.5", "FS B1 8" }, Rows(loTable));
         }
