@@ -46,13 +46,13 @@ namespace Inspection
 
                         if (tdStartdate == tdEnddate)
                         {
-                            lcWhere = "and trnhed_vw.BILLDATE = '" + tdStartdate.ToString("yyyy/MM/dd") + "' /* #header#* */";
+                            lcWhere = "and trnhed_vw.BILLDATE = '" + tdStartdate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + "' /* #header#* */";
 
                         }
                         else
                         {
-                            lcWhere = "and trnhed_vw.BILLDATE between  '" + tdStartdate.ToString("yyyy/MM/dd")
-                                + "' and '" + tdEnddate.ToString("yyyy/MM/dd") + "' /* #header#* */";
+                            lcWhere = "and trnhed_vw.BILLDATE between  '" + tdStartdate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture)
+                                + "' and '" + tdEnddate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + "' /* #header#* */";
 
                         }
 
@@ -85,6 +85,10 @@ namespace Inspection
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcBranchlimit = lcBranchlimit + "null) ";
+                                }
                             }
                         }
                         else
@@ -102,7 +106,7 @@ namespace Inspection
                         	)
                         {
                             inttot = 0;
-                            lcBranchlimit1 += " and branchcode  in (";
+                            lcBranchlimit1 += " and trmhed_vw.branchcd  in (";
                             for (inttot = 0; inttot <= loLdcommon.gaSubbranchcode.Length - 1; inttot++)
                             {
                                 if (loLdcommon.gnFamilyfilter == 1)
@@ -146,6 +150,10 @@ namespace Inspection
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcBranchlimit1 = lcBranchlimit1 + "null) /* #Limit#* */";
+                                }
                             }
                         }
                     }
@@ -187,7 +195,7 @@ namespace Inspection
                 lcStrsql += " AND trmhed_vw.ErrorField IS NULL ";
                 lcStrsql += " AND trmhed_vw.brokamt IS NOT NULL ";
                 lcStrsql += " /* #brokerage#* */ ";
-                lcStrsql = lcStrsql + " " + lcWhere + lcBranchcode + lcBranchlimit;
+                lcStrsql = lcStrsql + " " + lcWhere + lcBranchcode + lcBranchlimit + lcBranchlimit1;
                 lcStrsql += " ";
                 lcStrsql = lcStrsql + " " + dStartdate + " ";
                 lcStrsql += " ";
@@ -207,13 +215,13 @@ namespace Inspection
 
                         if (tdStartdate == tdEnddate)
                         {
-                            lcWhere = "and trnhed_vw.BILLDATE = '" + tdStartdate.ToString("yyyy/MM/dd") + "' /* #header#* */";
+                            lcWhere = "and trnhed_vw.BILLDATE = '" + tdStartdate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + "' /* #header#* */";
 
                         }
                         else
                         {
-                            lcWhere = "and trnhed_vw.BILLDATE between  '" + tdStartdate.ToString("yyyy/MM/dd")
-                                + "' and '" + tdEnddate.ToString("yyyy/MM/dd") + "' /* #header#* */";
+                            lcWhere = "and trnhed_vw.BILLDATE between  '" + tdStartdate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture)
+                                + "' and '" + tdEnddate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + "' /* #header#* */";
 
                         }
 
@@ -248,6 +256,10 @@ namespace Inspection
                                             lcBranchlimit = lcBranchlimit + "null) ";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcBranchlimit = lcBranchlimit + "null) ";
                                     }
                                 }
                             }
@@ -310,6 +322,10 @@ namespace Inspection
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcBranchlimit1 = lcBranchlimit1 + "null) /* #Limit#* */";
+                                    }
                                 }
                             }
                         }
@@ -358,7 +374,7 @@ namespace Inspection
                 lcStrsql += " AND trmhed_vw.BOOKTYPE ='N' ";
                 lcStrsql += " AND trmhed_vw.ErrorField IN ('FUELF', 'ServiceChrgs') ";
                 lcStrsql += " AND trnhed_vw.SEGMENTC = trmhed_vw.SEGMENTC ";
-                lcStrsql = lcStrsql + " " + lcWhere + lcBranchcode + lcBranchlimit + lcBranchlimit2;
+                lcStrsql = lcStrsql + " " + lcWhere + lcBranchcode + lcBranchlimit + lcBranchlimit1 + lcBranchlimit2;
                 lcStrsql = lcStrsql + " " + dStartdate + " ";
                 lcStrsql = lcStrsql + " " + dEnddate + " ";
                 lcStrsql = lcStrsql + " AND trmhed_vw.type NOT IN (SELECT type FROM " + lcTablename + ") ";
@@ -396,6 +412,10 @@ namespace Inspection
                                             lcBranchlimit = lcBranchlimit + "null) ";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcBranchlimit = lcBranchlimit + "null) ";
                                     }
                                 }
                             }
@@ -457,6 +477,10 @@ namespace Inspection
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcBranchlimit1 = lcBranchlimit1 + "null) /* #Limit#* */";
+                                    }
                                 }
                             }
                         }
@@ -473,8 +497,8 @@ namespace Inspection
                 lcStrsql += "  trmhed_vw.acname AS cover_parentcode ,";
                 lcStrsql += "  'CT' AS cover_tran_cat, ";
                 lcStrsql += "  trmhed_vw.VAMT AS cover_rate, ";
-                lcStrsql = lcStrsql + "  SUM(CASE WHEN trmhed_vw.BILLDATE BETWEEN '" + tdStartdate.ToString("yyyy/MM/dd") + "' /* #header#* */";
-                lcStrsql = lcStrsql + " AND '" + tdEnddate.ToString("yyyy/MM/dd") + "' /* #header#* */";
+                lcStrsql = lcStrsql + "  SUM(CASE WHEN trmhed_vw.BILLDATE BETWEEN '" + tdStartdate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + "' /* #header#* */";
+                lcStrsql = lcStrsql + " AND '" + tdEnddate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture) + "' /* #header#* */";
                 lcStrsql += " THEN trmhed_vw.AMOUNT ELSE 0 END) AS cover_brokamt, ";
                 lcStrsql += "  MAX(trmhed_vw.BILLDATE) AS cover_BILLDATE, ";
                 lcStrsql += "  0 AS cover_billamt, ";
@@ -512,7 +536,8 @@ namespace Inspection
                 lcStrsql += " AND trnhed_vw.itemc = trmhed_vw.itemc ";
                 lcStrsql += " AND trnhed_vw.SEGMENTC = trmhed_vw.SEGMENTC ";
                 lcStrsql += " AND trnhed_vw.PARTICULARS = trmhed_vw.PARTICULARS ";
-                lcStrsql += " AND trnhed_vw.BOOKTYPE ='N') ";
+                lcStrsql = lcStrsql + " AND trnhed_vw.BOOKTYPE ='N' " + lcWhere + ") ";
+                lcStrsql = lcStrsql + " AND trmhed_vw.BRANCHCD IN (SELECT branchcode FROM rbrmst" + loLdcommon.gcFirmnumber + " WHERE 1 = 1 " + lcBranchlimit + lcBranchlimit1 + ") ";
                 lcStrsql += " ORDER BY 2, 8 ";
 
                 loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcStrsql, loLdcommon.gcConn);
@@ -527,10 +552,10 @@ namespace Inspection
             catch (Exception exc)
             {
                 int intStackTrlnno = 0;
-                if (System.Text.RegularExpressions.Regex.IsMatch(exc.StackTrace, @":line"))
+                if (System.Text.RegularExpressions.Regex.IsMatch(exc.StackTrace, @":line [0-9]+"))
                 {
-                    if (System.Text.RegularExpressions.Regex.Match(exc.StackTrace, @":line").Index > 0)
-                        intStackTrlnno = Convert.ToInt32(exc.StackTrace.Substring(exc.StackTrace.IndexOf(":line", 0) + 6));
+                    if (System.Text.RegularExpressions.Regex.Match(exc.StackTrace, @":line [0-9]+").Index > 0)
+                        intStackTrlnno = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(exc.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                 }
                 loLdcommon.gcErrormessage = "Error: " + exc.Message + Environment.NewLine +
                     "Error occurred in Method = " + MethodInfo.GetCurrentMethod().Name + ",Line # =" + intStackTrlnno.ToString();
