@@ -63,6 +63,10 @@ namespace Inspection
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcCompanyfilter += StringTable.GetString(400);
+                                    }
                                 }
                                 if ((loLdcommon.gnFamilyfilter == 1) || (loLdcommon.gnSubFamilyfilter == 1) || (loLdcommon.gnDealerfilter == 1) || (loLdcommon.gnTeamleaderfilter == 1) || (loLdcommon.gnIntroducerfilter == 1) || (loLdcommon.gnRelationshipfilter == 1) || (loLdcommon.gnCurDealerfilter == 1))
                                 {
@@ -102,13 +106,17 @@ namespace Inspection
                                         {
                                             if (!(loLdcommon.gaSubbranchcode[i + 1].Trim() == string.Empty))
                                             {
-                                                lcAccountfilter += StringTable.GetString(391);
+                                                lcAccountfilter += " or ";
                                             }
                                             else
                                             {
                                                 lcAccountfilter += StringTable.GetString(400);
                                                 break;
                                             }
+                                        }
+                                        else
+                                        {
+                                            lcAccountfilter += StringTable.GetString(400);
                                         }
                                     }
                                 }
@@ -138,10 +146,10 @@ namespace Inspection
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(219882) + loLdcommon.gcFirmnumber + StringTable.GetString(386);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(219957) + loLdcommon.gnFinancialyear.ToString() + StringTable.GetString(13528);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(220042) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(159907);
-                    lcSqlcommand = lcSqlcommand + StringTable.GetString(220131) + lcCompanyfilter;
+                    lcSqlcommand = lcSqlcommand + StringTable.GetString(220131) + lcCompanyfilter + lcAccountfilter;
                     if (!string.IsNullOrEmpty(tcClientFilter))
                     {
-                        lcSqlcommand = lcSqlcommand + StringTable.GetString(220226) + tcClientFilter.Replace(StringTable.GetString(160062), StringTable.GetString(220293)) + StringTable.GetString(138991);
+                        lcSqlcommand = lcSqlcommand + StringTable.GetString(220226) + tcClientFilter.Replace("'", "''").Replace(StringTable.GetString(160062), StringTable.GetString(220293)) + StringTable.GetString(138991);
                     }
                     if (!string.IsNullOrEmpty(tcStartclientcode))
                     {
@@ -197,12 +205,12 @@ namespace Inspection
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(219882) + loLdcommon.gcFirmnumber + StringTable.GetString(386);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(219957) + loLdcommon.gnFinancialyear.ToString() + StringTable.GetString(13528);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(220042) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(159907);
-                    lcSqlcommand = lcSqlcommand + StringTable.GetString(223452) + lcCompanyfilter;
+                    lcSqlcommand = lcSqlcommand + StringTable.GetString(223452) + lcCompanyfilter + lcAccountfilter;
                     lcSqlcommand += StringTable.GetString(223571);
                     lcSqlcommand += StringTable.GetString(223694);
                     if (!string.IsNullOrEmpty(tcClientFilter))
                     {
-                        lcSqlcommand = lcSqlcommand + StringTable.GetString(223809) + tcClientFilter.Replace(StringTable.GetString(160062), StringTable.GetString(223890)) + StringTable.GetString(138991);
+                        lcSqlcommand = lcSqlcommand + StringTable.GetString(223809) + tcClientFilter.Replace("'", "''").Replace(StringTable.GetString(160062), StringTable.GetString(223890)) + StringTable.GetString(138991);
                     }
                     if (!string.IsNullOrEmpty(tcStartclientcode))
                     {
@@ -262,10 +270,10 @@ namespace Inspection
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(219882) + loLdcommon.gcFirmnumber + StringTable.GetString(386);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(219957) + loLdcommon.gnFinancialyear.ToString() + StringTable.GetString(13528);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(220042) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(159907);
-                    lcSqlcommand = lcSqlcommand + StringTable.GetString(220131) + lcCompanyfilter;
+                    lcSqlcommand = lcSqlcommand + StringTable.GetString(220131) + lcCompanyfilter + lcAccountfilter;
                     if (!string.IsNullOrEmpty(tcClientFilter))
                     {
-                        lcSqlcommand = lcSqlcommand + StringTable.GetString(220226) + tcClientFilter.Replace(StringTable.GetString(160062), StringTable.GetString(220293)) + StringTable.GetString(138991);
+                        lcSqlcommand = lcSqlcommand + StringTable.GetString(220226) + tcClientFilter.Replace("'", "''").Replace(StringTable.GetString(160062), StringTable.GetString(220293)) + StringTable.GetString(138991);
                     }
                     if (!string.IsNullOrEmpty(tcStartclientcode))
                     {
@@ -297,12 +305,12 @@ namespace Inspection
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(219882) + loLdcommon.gcFirmnumber + StringTable.GetString(386);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(219957) + loLdcommon.gnFinancialyear.ToString() + StringTable.GetString(13528);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(220042) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(159907);
-                    lcSqlcommand = lcSqlcommand + StringTable.GetString(223452) + lcCompanyfilter;
+                    lcSqlcommand = lcSqlcommand + StringTable.GetString(223452) + lcCompanyfilter + lcAccountfilter;
                     lcSqlcommand += StringTable.GetString(223571);
                     lcSqlcommand += StringTable.GetString(223694);
                     if (!string.IsNullOrEmpty(tcClientFilter))
                     {
-                        lcSqlcommand = lcSqlcommand + StringTable.GetString(223809) + tcClientFilter.Replace(StringTable.GetString(160062), StringTable.GetString(223890)) + StringTable.GetString(138991);
+                        lcSqlcommand = lcSqlcommand + StringTable.GetString(223809) + tcClientFilter.Replace("'", "''").Replace(StringTable.GetString(160062), StringTable.GetString(223890)) + StringTable.GetString(138991);
                     }
                     if (!string.IsNullOrEmpty(tcStartclientcode) && !string.IsNullOrEmpty(tcEndclientcode))
                     {
@@ -335,10 +343,10 @@ namespace Inspection
                 lcSqlcommand += StringTable.GetString(226737);
                 lcSqlcommand += StringTable.GetString(226867);
                 lcSqlcommand += StringTable.GetString(226948);
-                lcSqlcommand = lcSqlcommand + StringTable.GetString(227078) + lcCompanyfilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240));
+                lcSqlcommand = lcSqlcommand + StringTable.GetString(227078) + lcCompanyfilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240)) + lcAccountfilter;
                 if (!string.IsNullOrEmpty(tcClientFilter))
                 {
-                    lcSqlcommand = lcSqlcommand + StringTable.GetString(227267) + tcClientFilter.Replace(StringTable.GetString(160062), StringTable.GetString(227356)) + StringTable.GetString(138991);
+                    lcSqlcommand = lcSqlcommand + StringTable.GetString(227267) + tcClientFilter.Replace("'", "''").Replace(StringTable.GetString(160062), StringTable.GetString(227356)) + StringTable.GetString(138991);
                 }
                 if (!string.IsNullOrEmpty(tcStartclientcode) && !string.IsNullOrEmpty(tcEndclientcode))
                 {
@@ -371,10 +379,10 @@ namespace Inspection
                     lcSqlcommand += StringTable.GetString(228908);
                     lcSqlcommand += StringTable.GetString(228999);
                     lcSqlcommand += StringTable.GetString(229124);
-                    lcSqlcommand += lcCompanyfilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240));
+                    lcSqlcommand += lcCompanyfilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240)) + lcAccountfilter;
                     if (!string.IsNullOrEmpty(tcClientFilter))
                     {
-                        lcSqlcommand = lcSqlcommand + StringTable.GetString(229241) + tcClientFilter.Replace(StringTable.GetString(160062), StringTable.GetString(229324)) + StringTable.GetString(138991);
+                        lcSqlcommand = lcSqlcommand + StringTable.GetString(229241) + tcClientFilter.Replace("'", "''").Replace(StringTable.GetString(160062), StringTable.GetString(229324)) + StringTable.GetString(138991);
                     }
                     if (!string.IsNullOrEmpty(tcStartclientcode) && !string.IsNullOrEmpty(tcEndclientcode))
                     {
@@ -426,10 +434,10 @@ namespace Inspection
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(228737) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(228871);
                     lcSqlcommand += StringTable.GetString(228999);
                     lcSqlcommand += StringTable.GetString(229124);
-                    lcSqlcommand += lcCompanyfilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240));
+                    lcSqlcommand += lcCompanyfilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240)) + lcAccountfilter;
                     if (!string.IsNullOrEmpty(tcClientFilter))
                     {
-                        lcSqlcommand = lcSqlcommand + StringTable.GetString(229241) + tcClientFilter.Replace(StringTable.GetString(160062), StringTable.GetString(229324)) + StringTable.GetString(138991);
+                        lcSqlcommand = lcSqlcommand + StringTable.GetString(229241) + tcClientFilter.Replace("'", "''").Replace(StringTable.GetString(160062), StringTable.GetString(229324)) + StringTable.GetString(138991);
                     }
                     if (!string.IsNullOrEmpty(tcStartclientcode) && !string.IsNullOrEmpty(tcEndclientcode))
                     {
@@ -470,10 +478,10 @@ namespace Inspection
                 lcSqlcommand += StringTable.GetString(232969);
                 lcSqlcommand += StringTable.GetString(233109);
                 lcSqlcommand += StringTable.GetString(233251);
-                lcSqlcommand += lcCompanyfilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240));
+                lcSqlcommand += lcCompanyfilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240)) + lcAccountfilter;
                 if (!string.IsNullOrEmpty(tcClientFilter))
                 {
-                    lcSqlcommand = lcSqlcommand + StringTable.GetString(233389) + tcClientFilter.Replace(StringTable.GetString(160062), StringTable.GetString(233492)) + StringTable.GetString(138991);
+                    lcSqlcommand = lcSqlcommand + StringTable.GetString(233389) + tcClientFilter.Replace("'", "''").Replace(StringTable.GetString(160062), StringTable.GetString(233492)) + StringTable.GetString(138991);
                 }
                 if (!string.IsNullOrEmpty(tcStartclientcode))
                 {
@@ -636,7 +644,7 @@ namespace Inspection
                 {
                     if ((Conversion.Val(Regex.Match(loException.StackTrace, StringTable.GetString(13633)).Index) > 0))
                     {
-                        lnLine = Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6));
+                        lnLine = Convert.ToInt32(Regex.Match(loException.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
                 }
                 loLdcommon.gcErrormessage = StringTable.GetString(13657) + loException.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + lnLine.ToString();
