@@ -80,7 +80,7 @@ namespace Inspection
 
                 // lcBranchfilter is spliced into the statement at three points below and stays
                 // empty when no branch restriction applies. lcBranchfilter1 is built only when one
-                // of the sub-branch role flags is set.
+                // of the sub-branch role flags is set, and follows lcBranchfilter at each point.
                 string lcBranchfilter = "";
                 string lcBranchfilter1 = "";
 
@@ -104,12 +104,12 @@ namespace Inspection
                             if (loLdcommon.gaSubbranchho.Length <= 75 | loLdcommon.gnIndividuallogin == 1)
                             {
                                 lcBranchfilter = " and branch_code in(";
-                                // Entries are joined with commas until the first blank entry,
-                                // where the list is closed with a parenthesis and the loop stops.
+                                // Entries are joined with commas until the first blank entry or
+                                // the last entry, where the list is closed with a parenthesis.
                                 // Example with { "B1", "B2", "" }: i=0 appends 'B1' and a comma
                                 // because B2 is not blank; i=1 appends 'B2', sees the blank third
                                 // entry, appends " )" and breaks, giving " and branch_code in(
-                                // 'B1' , 'B2'  )".
+                                // 'B1' , 'B2'  )". { "B1", "B2" } gives the same text.
                                 for (int i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                                 {
                                     lcBranchfilter = lcBranchfilter + " '" + SqlQuote(loLdcommon.gaSubbranchho[i]) + "' ";
@@ -126,6 +126,10 @@ namespace Inspection
                                             lcBranchfilter = lcBranchfilter + " )";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcBranchfilter = lcBranchfilter + " )";
                                     }
                                 }
 
@@ -171,22 +175,27 @@ namespace Inspection
                                             // at least one of the seven flags.
                                             lcBranchfilter1 = lcBranchfilter1 + " account_manager = '" + SqlQuote(loLdcommon.gaSubbranchcode[i]) + "' ";
                                         }
-                                        // Uses the same separator rule as the branch list: a comma
-                                        // before each next entry that is not blank, and a closing
-                                        // parenthesis and a stop at the first blank one. Example
-                                        // with codes { "D1", "" } and only the dealer flag set:
-                                        // "and ( dealer_code = 'D1'  )".
+                                        // Uses the same rule as the branch list, with "or" in place
+                                        // of the comma before each next entry that is not blank,
+                                        // and a closing parenthesis at the first blank one or after
+                                        // the last. Example with codes { "D1", "D2" } and only the
+                                        // dealer flag set: "and ( dealer_code = 'D1'  or
+                                        // dealer_code = 'D2'  )".
                                         if (i + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                         {
                                             if (loLdcommon.gaSubbranchcode[i + 1].Trim() != string.Empty)
                                             {
-                                                lcBranchfilter1 = lcBranchfilter1 + ",";
+                                                lcBranchfilter1 = lcBranchfilter1 + " or ";
                                             }
                                             else
                                             {
                                                 lcBranchfilter1 = lcBranchfilter1 + " )";
                                                 break;
                                             }
+                                        }
+                                        else
+                                        {
+                                            lcBranchfilter1 = lcBranchfilter1 + " )";
                                         }
                                     }
                                 }
@@ -276,9 +285,9 @@ namespace Inspection
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(168164) + SqlQuote(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(168243);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(168330);
-                // First splice point of the branch filter. When the user has no branch restriction
-                // this appends nothing after fragment 168468.
-                lcSqlcmd = lcSqlcmd + StringTable.GetString(168468) + lcBranchfilter;
+                // First splice point of the branch and role filters. When the user has no branch
+                // restriction this appends nothing after fragment 168468.
+                lcSqlcmd = lcSqlcmd + StringTable.GetString(168468) + lcBranchfilter + lcBranchfilter1;
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(168704);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(168783);
                 // tnEntiredates 0 adds a start bound and an end bound. Each date is formatted with
@@ -422,7 +431,7 @@ namespace Inspection
                 // The branch filter is reused with resource 5026 replaced by 5039 in its text, so
                 // this splice gets the same branch list with one piece of text swapped. An empty
                 // filter stays empty.
-                lcSqlcmd = lcSqlcmd + StringTable.GetString(178333) + lcBranchfilter.Replace(StringTable.GetString(5026), StringTable.GetString(5039));
+                lcSqlcmd = lcSqlcmd + StringTable.GetString(178333) + lcBranchfilter.Replace(StringTable.GetString(5026), StringTable.GetString(5039)) + lcBranchfilter1;
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(178430);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(178511);
                 // Same date rule and format as the first splice point, behind different leading
@@ -468,7 +477,7 @@ namespace Inspection
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(180894);
                 // Third use of the branch filter, this time with 181184 swapped for 181209. The
                 // date and exchange conditions that follow complete the third splice point.
-                lcSqlcmd = lcSqlcmd + StringTable.GetString(181040) + lcBranchfilter.Replace(StringTable.GetString(181184), StringTable.GetString(181209));
+                lcSqlcmd = lcSqlcmd + StringTable.GetString(181040) + lcBranchfilter.Replace(StringTable.GetString(181184), StringTable.GetString(181209)) + lcBranchfilter1;
                 if (tnEntiredates == 0)
                 {
                     lcSqlcmd = lcSqlcmd + StringTable.GetString(181256) + tdStartdate.ToString(StringTable.GetString(2174)) + StringTable.GetString(159907);
@@ -654,17 +663,15 @@ namespace Inspection
 
                 string methodname = System.Reflection.MethodBase.GetCurrentMethod().Name;
 
-                // Only a stack frame in this file yields a line number. The substring starts six
-                // characters after the first occurrence of resource string 13644, and its leading
-                // digits become the line number. If nothing parses, TryParse leaves 0.
-                if (Regex.IsMatch(ex.StackTrace, "Inspectionofbooksofaccounts.cs:line"))
+                // Only a stack trace with a ":line N" marker yields a line number: the digits of
+                // the first such marker.
+                if (Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
                 {
                     // Conversion.Val turns the integer match index into a number, so a match at
                     // index 0 is skipped and any later position passes.
-                    if (Conversion.Val(Regex.Match(ex.StackTrace, "Inspectionofbooksofaccounts.cs:line").Index) > 0)
+                    if (Conversion.Val(Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0)
                     {
-                        string lcLinetext = ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6);
-                        int.TryParse(Regex.Match(lcLinetext, @"^\s*\d+").Value, out lnerrorline);
+                        lnerrorline = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
                 }
 
