@@ -2,11 +2,11 @@
  * Returns turnover rows for a date range as a DataTable, read over the open Oracle connection held
  * by the shared ldclasslibrary object. The one method first checks that connection and the process
  * bitness. It then builds branch and other filter text from the user's branch id, sub-office flags
- * and code arrays, and assembles the query from StringTable fragments with the dates and firm
- * number spliced in. The ldclasslibrary object carries all shared state: the connection, the
- * adapter, and gcErrormessage, which reports either the record count or why the call failed. Every
- * exit disposes the adapter and the connection and sets both to null, so callers must supply a
- * fresh open connection before each call.
+ * and code arrays, and assembles the query from StringTable fragments with the dates, firm
+ * number and filters spliced in. The ldclasslibrary object carries all shared state: the
+ * connection, the adapter, and gcErrormessage, which reports either the record count or why the
+ * call failed. Every exit disposes the adapter and the connection and sets both to null, so
+ * callers must supply a fresh open connection before each call.
  */
 using System;
 using System.Diagnostics;
@@ -99,8 +99,9 @@ namespace Inspection
                                 // Walks the ids until a blank entry. With gaSubbranchho =
                                 // {"B1","B2",""} the steps give 'B1', then ", " because B2 is not
                                 // blank, then 'B2', then ") " because the next entry is blank, and
-                                // the loop stops there: "and branchid in ('B1', 'B2') ". A closing
-                                // parenthesis is written only when a blank entry follows.
+                                // the loop stops there: "and branchid in ('B1', 'B2') ". The last
+                                // entry closes the list the same way, so {"B1","B2"} gives the
+                                // same text.
                                 for (Inx = 0; (Inx <= (loLdcommon.gaSubbranchho.Length - 1)); Inx++)
                                 {
                                     lcBranchstring =  lcBranchstring + "'" + EscapeLiteral(loLdcommon.gaSubbranchho[Inx]) + "'";
@@ -117,6 +118,10 @@ namespace Inspection
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcBranchstring += ") ";
+                                    }
                                 }
 
                                 // take agent & dealer filter for Other filter
@@ -124,8 +129,8 @@ namespace Inspection
                                 {
                                     Inx = 0;
                                     lcOtherfilter += StringTable.GetString(403);
-                                    // Same walk as the branch list: entries are joined with ", "
-                                    // until a blank one, which writes ") " and ends the loop.
+                                    // Same walk as the branch list, but the conditions are joined
+                                    // with " or " until a blank one or the last, which writes ") ".
                                     for (Inx = 0; (Inx <= (loLdcommon.gaSubbranchcode.Length - 1)); Inx++)
                                     {
                                         // Only the first set flag in this order picks the prefix
@@ -167,13 +172,17 @@ namespace Inspection
                                         {
                                             if ((loLdcommon.gaSubbranchcode[Inx + 1].Trim() != string.Empty))
                                             {
-                                                lcOtherfilter += ", ";
+                                                lcOtherfilter += " or ";
                                             }
                                             else
                                             {
                                                 lcOtherfilter += ") ";
                                                 break;
                                             }
+                                        }
+                                        else
+                                        {
+                                            lcOtherfilter += ") ";
                                         }
                                     }
                                 }
@@ -218,8 +227,8 @@ namespace Inspection
                 lcCmdtxt = lcCmdtxt + StringTable.GetString(103359) + tdStartdate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
                 lcCmdtxt = lcCmdtxt + StringTable.GetString(103436) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
                 // The firm number is escaped and closed with a quote, the same way as every other
-                // user value spliced in.
-                lcCmdtxt = lcCmdtxt + StringTable.GetString(103513) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
+                // user value spliced in; the branch and agent/dealer filters follow it.
+                lcCmdtxt = lcCmdtxt + StringTable.GetString(103513) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'" + lcBranchstring + lcOtherfilter;
                 lcCmdtxt += StringTable.GetString(103576);
                 lcCmdtxt += StringTable.GetString(103641);
                 lcCmdtxt += StringTable.GetString(103706);
@@ -279,11 +288,11 @@ namespace Inspection
                 lcCmdtxt += StringTable.GetString(105910);
                 lcCmdtxt += StringTable.GetString(106033);
                 lcCmdtxt += StringTable.GetString(106177);
-                // Second use of the start date, end date and firm number, formatted and closed
-                // exactly as above.
+                // Second use of the start date, end date, firm number and filters, formatted and
+                // closed exactly as above.
                 lcCmdtxt = lcCmdtxt + StringTable.GetString(106319) + tdStartdate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
                 lcCmdtxt = lcCmdtxt + StringTable.GetString(106402) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
-                lcCmdtxt = lcCmdtxt + StringTable.GetString(106485) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
+                lcCmdtxt = lcCmdtxt + StringTable.GetString(106485) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'" + lcBranchstring + lcOtherfilter;
                 lcCmdtxt += StringTable.GetString(106554);
                 lcCmdtxt += StringTable.GetString(106625);
                 lcCmdtxt += StringTable.GetString(106702);
@@ -328,14 +337,14 @@ namespace Inspection
             catch (Exception ex)
             {
                 lthdcankeyno = 0;
-                // The line number is read from the text six characters past the first occurrence
-                // of "line" in the stack trace. It is attempted only when "line" occurs beyond the
-                // very first character; otherwise lthdcankeyno stays 0.
-                if (Regex.IsMatch(ex.StackTrace, @"line"))
+                // The line number is read from the digits of the first ":line N" marker in the
+                // stack trace. It is attempted only when such a marker occurs beyond the very
+                // first character; otherwise lthdcankeyno stays 0.
+                if (Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
                 {
-                    if (VB.Conversion.Val(Regex.Match(ex.StackTrace, @"line").Index) > 0)
+                    if (VB.Conversion.Val(Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0)
                     {
-                        lthdcankeyno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        lthdcankeyno = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
                 }
 
