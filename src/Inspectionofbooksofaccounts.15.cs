@@ -66,6 +66,11 @@ public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    // last item, add close bracket ')'
+                                    branchcode += " )";
+                                }
                             }
                             //if there are family branches for sub branch
                             if (loLdcommon.gnFamilyfilter == 1 | loLdcommon.gnSubFamilyfilter == 1 | loLdcommon.gnDealerfilter == 1 | loLdcommon.gnTeamleaderfilter == 1 | loLdcommon.gnIntroducerfilter == 1 | loLdcommon.gnRelationshipfilter == 1 | loLdcommon.gnCurDealerfilter == 1)
@@ -107,16 +112,20 @@ public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
 
                                     if (i + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                     {
-                                        // if there is a next value in array then add ','
+                                        // if there is a next value in array then add 'or'
                                         if (loLdcommon.gaSubbranchcode[i + 1].Trim() != "")
                                         {
-                                            subbranchcode += ",";
+                                            subbranchcode += " or ";
                                         }
                                         else
                                         {
                                             subbranchcode += " )";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        subbranchcode += " )";
                                     }
                                 }
                             }
@@ -241,7 +250,7 @@ public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
             tcQuery = tcQuery + StringTable.GetString(103513) + loLdcommon.gcFirmnumber + "' ";
             tcQuery += StringTable.GetString(159303);
             tcQuery += StringTable.GetString(159374);
-            tcQuery = tcQuery + StringTable.GetString(159495) + branchcode;
+            tcQuery = tcQuery + StringTable.GetString(159495) + branchcode + subbranchcode;
             tcQuery += StringTable.GetString(104282);
             tcQuery += StringTable.GetString(159715);
             if (tnEntiredates == 0)
@@ -371,7 +380,7 @@ public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
             tcQuery = tcQuery + StringTable.GetString(162587) + loLdcommon.gcFirmnumber + "' ";
             tcQuery += StringTable.GetString(162654);
             tcQuery += StringTable.GetString(162729);
-            tcQuery = tcQuery + StringTable.GetString(162854) + branchcode.Replace(StringTable.GetString(5026), StringTable.GetString(5039));
+            tcQuery = tcQuery + StringTable.GetString(162854) + branchcode.Replace(StringTable.GetString(5026), StringTable.GetString(5039)) + subbranchcode;
             tcQuery += StringTable.GetString(162937);
             tcQuery += StringTable.GetString(163004);
             if (tnEntiredates == 0)
@@ -411,11 +420,11 @@ public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
         catch (Exception ex)
         {
             int nLine = 0;
-            if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "line"))
+            if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
             {
-                if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line").Index) > 0)
+                if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0)
                 {
-                    nLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6));
+                    nLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                 }
             }
             loLdcommon.gcErrormessage = "BLL; Error Number: " + ex.Message + Environment.NewLine + "Procedure: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Line: " + nLine.ToString();
