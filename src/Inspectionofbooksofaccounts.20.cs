@@ -10,6 +10,7 @@
  */
 using System;
 using System.Data;
+using System.Globalization;
 using Oracle.ManagedDataAccess.Client;
 using BLL;
 using Ldcommon;
@@ -89,7 +90,8 @@ namespace Inspection
                             {
                                 // Each id is escaped before being placed between quotes. A
                                 // separator is chosen by looking at the next entry: " OR " if it
-                                // is non-blank, or ") " followed by a stop if it is blank.
+                                // is non-blank, or ") " followed by a stop if it is blank; the
+                                // last entry is also followed by ") ".
                                 // Example: entries S1, S2 and a blank give "(
                                 // mbrmastbranchallocate.subbranchposted_id = 'S1' OR
                                 // mbrmastbranchallocate.subbranchposted_id = 'S2') ", and the
@@ -99,20 +101,23 @@ namespace Inspection
                                 {
                                     lcBranchFilter = lcBranchFilter + "mbrmastbranchallocate.subbranchposted_id = '" + EscapeLiteral(loLdcommon.gaSubbranchho[i]) + "'";
                                     // The bounds test keeps the look-ahead at i + 1 inside the
-                                    // array. On the last element no separator is added.
+                                    // array. On the last element the list is closed.
                                     if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                     {
                                         if (loLdcommon.gaSubbranchho[i + 1].Trim() != "")
                                             lcBranchFilter = lcBranchFilter + " OR ";
                                         else { lcBranchFilter = lcBranchFilter + ") "; break; }
                                     }
+                                    else
+                                        lcBranchFilter = lcBranchFilter + ") ";
                                 }
                                 // Any one of these flags enables the second filter, which compares
-                                // a wboffaccmaster column with each entry of gaSubbranchcode.
+                                // a wboffaccmaster column with each entry of gaSubbranchcode and
+                                // follows the branch filter wherever that is spliced in.
                                 if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
                                 {
                                     i = 0;
-                                    lcBranchfil = lcBranchfil + " WHERE (";
+                                    lcBranchfil = lcBranchfil + " AND (";
                                     // Only one column is used for every entry, picked by the first
                                     // flag that is set in this order: family, sub-family, dealer,
                                     // current dealer, team leader, introducer. When none of those
@@ -135,23 +140,25 @@ namespace Inspection
                                         else
                                             lcBranchfil = lcBranchfil + " wboffaccmaster.csubbroker = '" + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         // Uses the same look-ahead as the sub-branch loop: " OR "
-                                        // before a non-blank next entry, or a closing ") " and a
-                                        // stop at the first blank one.
+                                        // before a non-blank next entry, or a closing ") " at the
+                                        // first blank one or after the last.
                                         if (i + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                         {
                                             if (loLdcommon.gaSubbranchcode[i + 1].Trim() != "")
                                                 lcBranchfil = lcBranchfil + " OR ";
                                             else { lcBranchfil = lcBranchfil + ") "; break; }
                                         }
+                                        else
+                                            lcBranchfil = lcBranchfil + ") ";
                                     }
                                 }
                             }
                             else
                             {
                                 // Used when the sub-branch list is too long to spell out. The
-                                // filter is tied to mbrmastbranchallocate rows for this firm
-                                // number and user id, both escaped.
-                                lcBranchFilter = "mbrmastbranchallocate.subbranchposted_id In ";
+                                // sub-branch ids come from the mbrmastbranchallocate rows for this
+                                // firm number and user id, both escaped.
+                                lcBranchFilter = "mbrmastbranchallocate.subbranchposted_id In (SELECT subbranchposted_id FROM mbrmastbranchallocate ";
                                 lcBranchFilter = lcBranchFilter + " WHERE mbrmastbranchallocate.firm_number = '" + EscapeLiteral(loLdcommon.gcFirmnumber) + "'" + " AND mbrmastbranchallocate.cuser_id = '" + EscapeLiteral(loLdcommon.gcUserid) + "'";
                                 lcBranchFilter = lcBranchFilter + ")";
                             }
@@ -185,12 +192,12 @@ namespace Inspection
                     // The financial year is an integer rendered with ToString, so it is inserted
                     // without quotes or escaping.
                     loComand = loComand + StringTable.GetString(219957) + loLdcommon.gnFinancialyear.ToString() + StringTable.GetString(13528);
-                    // Dates are written with the "dd/MMM/yyyy" pattern. The month abbreviation
-                    // comes from the current thread culture because no format provider is passed.
-                    loComand = loComand + StringTable.GetString(220042) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(159907);
-                    // The raw branch filter is spliced in as built above. When it is empty, only
-                    // the StringTable fragment is added.
-                    loComand = loComand + StringTable.GetString(220131) + lcBranchFilter;
+                    // Dates are written with the "dd/MMM/yyyy" pattern in the invariant culture, so
+                    // the month abbreviation and separator are the same on every machine.
+                    loComand = loComand + StringTable.GetString(220042) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
+                    // The raw branch filter is spliced in as built above, followed by the role
+                    // filter. When both are empty, only the StringTable fragment is added.
+                    loComand = loComand + StringTable.GetString(220131) + lcBranchFilter + lcBranchfil;
                     loComand += StringTable.GetString(220598);
                     loComand += StringTable.GetString(220635);
                     loComand += StringTable.GetString(220700);
@@ -208,13 +215,13 @@ namespace Inspection
                     // Both bounds are inserted in this block: the start date here and the end date
                     // a few fragments later. This order matches the fragment sequence, so
                     // reordering these lines changes the meaning of the SQL.
-                    loComand = loComand + StringTable.GetString(221561) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(221646);
+                    loComand = loComand + StringTable.GetString(221561) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(221646);
                     loComand += StringTable.GetString(221731);
                     loComand += StringTable.GetString(221818);
                     // The same StringTable prefix is used with the end date and then with the
                     // start date, each followed by a different closing fragment.
-                    loComand = loComand + StringTable.GetString(221907) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(221990);
-                    loComand = loComand + StringTable.GetString(221907) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(222029);
+                    loComand = loComand + StringTable.GetString(221907) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(221990);
+                    loComand = loComand + StringTable.GetString(221907) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(222029);
                     loComand += StringTable.GetString(222090);
                     loComand += StringTable.GetString(222157);
                     loComand += StringTable.GetString(222272);
@@ -236,10 +243,10 @@ namespace Inspection
                     loComand += StringTable.GetString(223329);
                     loComand = loComand + StringTable.GetString(219882) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
                     loComand = loComand + StringTable.GetString(219957) + loLdcommon.gnFinancialyear.ToString() + StringTable.GetString(13528);
-                    loComand = loComand + StringTable.GetString(220042) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(159907);
+                    loComand = loComand + StringTable.GetString(220042) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                     // This block opens the filter with fragment 223452 instead of 220131, but the
                     // filter text itself is the same.
-                    loComand = loComand + StringTable.GetString(223452) + lcBranchFilter;
+                    loComand = loComand + StringTable.GetString(223452) + lcBranchFilter + lcBranchfil;
                     loComand += StringTable.GetString(220598);
                     loComand += StringTable.GetString(224107);
                     loComand += StringTable.GetString(220700);
@@ -254,11 +261,11 @@ namespace Inspection
                     loComand += StringTable.GetString(221338);
                     loComand += StringTable.GetString(224633);
                     loComand += StringTable.GetString(221486);
-                    loComand = loComand + StringTable.GetString(221561) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(221646);
+                    loComand = loComand + StringTable.GetString(221561) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(221646);
                     loComand += StringTable.GetString(221731);
                     loComand += StringTable.GetString(221818);
-                    loComand = loComand + StringTable.GetString(221907) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(221990);
-                    loComand = loComand + StringTable.GetString(221907) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(222029);
+                    loComand = loComand + StringTable.GetString(221907) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(221990);
+                    loComand = loComand + StringTable.GetString(221907) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(222029);
                     loComand += StringTable.GetString(222090);
                     loComand += StringTable.GetString(224708);
                     loComand += StringTable.GetString(222272);
@@ -279,15 +286,15 @@ namespace Inspection
                     loComand += StringTable.GetString(219261);
                     // Only the start date is used in this comparison. On this path it equals the
                     // end date, so either value would give the same text.
-                    loComand = loComand + StringTable.GetString(225175) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(225220);
+                    loComand = loComand + StringTable.GetString(225175) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(225220);
                     loComand += StringTable.GetString(219453);
                     loComand += StringTable.GetString(219583);
                     loComand += StringTable.GetString(219668);
                     loComand += StringTable.GetString(219779);
                     loComand = loComand + StringTable.GetString(219882) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
                     loComand = loComand + StringTable.GetString(219957) + loLdcommon.gnFinancialyear.ToString() + StringTable.GetString(13528);
-                    loComand = loComand + StringTable.GetString(220042) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(159907);
-                    loComand = loComand + StringTable.GetString(220131) + lcBranchFilter;
+                    loComand = loComand + StringTable.GetString(220042) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
+                    loComand = loComand + StringTable.GetString(220131) + lcBranchFilter + lcBranchfil;
                     loComand += StringTable.GetString(220598);
                     loComand += StringTable.GetString(225297);
                     loComand += StringTable.GetString(225360);
@@ -295,14 +302,14 @@ namespace Inspection
                     loComand += StringTable.GetString(225496);
                     loComand += StringTable.GetString(225521);
                     loComand += StringTable.GetString(222955);
-                    loComand = loComand + StringTable.GetString(225175) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(225220);
+                    loComand = loComand + StringTable.GetString(225175) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(225220);
                     loComand += StringTable.GetString(223060);
                     loComand += StringTable.GetString(246411);
                     loComand += StringTable.GetString(223329);
                     loComand = loComand + StringTable.GetString(219882) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
                     loComand = loComand + StringTable.GetString(219957) + loLdcommon.gnFinancialyear.ToString() + StringTable.GetString(13528);
-                    loComand = loComand + StringTable.GetString(220042) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(159907);
-                    loComand = loComand + StringTable.GetString(223452) + lcBranchFilter;
+                    loComand = loComand + StringTable.GetString(220042) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
+                    loComand = loComand + StringTable.GetString(223452) + lcBranchFilter + lcBranchfil;
                     loComand += StringTable.GetString(220598);
                     loComand += StringTable.GetString(225582);
                     loComand += StringTable.GetString(225360);
@@ -318,8 +325,8 @@ namespace Inspection
                 loComand += StringTable.GetString(225938);
                 loComand += StringTable.GetString(226142);
                 loComand = loComand + StringTable.GetString(226294) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
-                loComand = loComand + StringTable.GetString(226389) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(159907);
-                loComand = loComand + StringTable.GetString(226496) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(159907);
+                loComand = loComand + StringTable.GetString(226389) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
+                loComand = loComand + StringTable.GetString(226496) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                 loComand += StringTable.GetString(226603);
                 loComand += StringTable.GetString(226737);
                 loComand += StringTable.GetString(226867);
@@ -327,7 +334,7 @@ namespace Inspection
                 // Replace returns a new string, so lcBranchFilter is unchanged for the later
                 // splices. Every occurrence of StringTable text 227205 is swapped for 227240 in
                 // this copy only. An empty filter gives an empty copy.
-                loComand = loComand + StringTable.GetString(227078) + lcBranchFilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240));
+                loComand = loComand + StringTable.GetString(227078) + lcBranchFilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240)) + lcBranchfil;
                 loComand += StringTable.GetString(227597);
                 loComand += StringTable.GetString(227640);
                 loComand += StringTable.GetString(227731);
@@ -343,17 +350,17 @@ namespace Inspection
                     loComand += StringTable.GetString(228317);
                     loComand = loComand + StringTable.GetString(228424) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
                     // The end date is used here in both the range and the single-date branches.
-                    loComand = loComand + StringTable.GetString(228515) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(159907);
+                    loComand = loComand + StringTable.GetString(228515) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                     loComand += StringTable.GetString(228624);
                     // The end date is inserted a second time between its own prefix and suffix
                     // fragments, 228737 and 228871.
-                    loComand = loComand + StringTable.GetString(228737) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(228871);
+                    loComand = loComand + StringTable.GetString(228737) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(228871);
                     loComand += StringTable.GetString(228908);
                     loComand += StringTable.GetString(228999);
                     loComand += StringTable.GetString(229124);
                     // This is the same substituted copy of the filter as before, appended with no
                     // prefix of its own, so the fragment just before it supplies the joining text.
-                    loComand += lcBranchFilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240));
+                    loComand += lcBranchFilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240)) + lcBranchfil;
                     loComand += StringTable.GetString(229681);
                     loComand += StringTable.GetString(229732);
                     loComand += StringTable.GetString(229811);
@@ -373,11 +380,11 @@ namespace Inspection
                     loComand += StringTable.GetString(221486);
                     // This repeats the start and end date sequence used in the first range
                     // section, with the same fragment ids.
-                    loComand = loComand + StringTable.GetString(221561) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(221646);
+                    loComand = loComand + StringTable.GetString(221561) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(221646);
                     loComand += StringTable.GetString(221731);
                     loComand += StringTable.GetString(221818);
-                    loComand = loComand + StringTable.GetString(221907) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(221990);
-                    loComand = loComand + StringTable.GetString(221907) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(222029);
+                    loComand = loComand + StringTable.GetString(221907) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(221990);
+                    loComand = loComand + StringTable.GetString(221907) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(222029);
                     loComand += StringTable.GetString(222090);
                     loComand += StringTable.GetString(231030);
                     loComand += StringTable.GetString(231145);
@@ -389,17 +396,17 @@ namespace Inspection
                     // In the single-date form the start date replaces the range fragments. This
                     // branch also appends 228908 before 228624, the reverse of the range branch's
                     // order.
-                    loComand = loComand + StringTable.GetString(231285) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(225220);
+                    loComand = loComand + StringTable.GetString(231285) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(225220);
                     loComand += StringTable.GetString(228202);
                     loComand += StringTable.GetString(228317);
                     loComand = loComand + StringTable.GetString(228424) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
-                    loComand = loComand + StringTable.GetString(228515) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(159907);
+                    loComand = loComand + StringTable.GetString(228515) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                     loComand += StringTable.GetString(228908);
                     loComand += StringTable.GetString(228624);
-                    loComand = loComand + StringTable.GetString(228737) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(228871);
+                    loComand = loComand + StringTable.GetString(228737) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(228871);
                     loComand += StringTable.GetString(228999);
                     loComand += StringTable.GetString(229124);
-                    loComand += lcBranchFilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240));
+                    loComand += lcBranchFilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240)) + lcBranchfil;
                     loComand += StringTable.GetString(229681);
                     loComand += StringTable.GetString(231336);
                 }
@@ -422,15 +429,15 @@ namespace Inspection
                 loComand += StringTable.GetString(232225);
                 loComand += StringTable.GetString(232292);
                 loComand = loComand + StringTable.GetString(232468) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
-                loComand = loComand + StringTable.GetString(232575) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(159907);
-                loComand = loComand + StringTable.GetString(232698) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(159907);
+                loComand = loComand + StringTable.GetString(232575) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
+                loComand = loComand + StringTable.GetString(232698) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                 loComand += StringTable.GetString(232821);
                 loComand += StringTable.GetString(232969);
                 loComand += StringTable.GetString(233109);
                 loComand += StringTable.GetString(233251);
                 // The filter is substituted with the same pair of texts as in the earlier
                 // sections.
-                loComand += lcBranchFilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240));
+                loComand += lcBranchFilter.Replace(StringTable.GetString(227205), StringTable.GetString(227240)) + lcBranchfil;
                 loComand += StringTable.GetString(233909);
                 loComand += StringTable.GetString(233954);
                 loComand += StringTable.GetString(246524);
@@ -461,9 +468,9 @@ namespace Inspection
                 loComand += StringTable.GetString(245685);
                 // The start and end dates are inserted after the same prefix, 245865, but with
                 // different closing fragments: 245908 for the start and 159907 for the end.
-                loComand = loComand + StringTable.GetString(245865) + tdStartdate.ToString("dd/MMM/yyyy") + StringTable.GetString(245908);
+                loComand = loComand + StringTable.GetString(245865) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(245908);
                 loComand += StringTable.GetString(245951);
-                loComand = loComand + StringTable.GetString(245865) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(159907);
+                loComand = loComand + StringTable.GetString(245865) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                 loComand += StringTable.GetString(246131);
                 loComand += StringTable.GetString(248513);
                 loComand += StringTable.GetString(248693);
@@ -491,16 +498,16 @@ namespace Inspection
                 // different substitution from the other copies. Only this splice gets that
                 // version.
                 loComand = loComand + StringTable.GetString(250694) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
-                loComand += lcBranchFilter.Replace(StringTable.GetString(227205), StringTable.GetString(250761));
+                loComand += lcBranchFilter.Replace(StringTable.GetString(227205), StringTable.GetString(250761)) + lcBranchfil;
                 // The end date is the only date applied from here to the end of the statement.
-                loComand = loComand + StringTable.GetString(250786) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(159907);
+                loComand = loComand + StringTable.GetString(250786) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                 loComand += StringTable.GetString(250875);
                 loComand += StringTable.GetString(250992);
                 loComand += StringTable.GetString(251089);
                 loComand += StringTable.GetString(251196);
                 loComand += StringTable.GetString(251295);
                 loComand += StringTable.GetString(251412);
-                loComand = loComand + StringTable.GetString(251513) + tdEnddate.ToString("dd/MMM/yyyy") + StringTable.GetString(159907);
+                loComand = loComand + StringTable.GetString(251513) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                 loComand += StringTable.GetString(251608);
                 loComand += StringTable.GetString(251647);
                 loComand += StringTable.GetString(251716);
@@ -660,19 +667,13 @@ namespace Inspection
             }
             catch (Exception ex)
             {
-                // Stays 0 unless the stack trace contains both this file's name and line
-                // information that can be parsed.
+                // Stays 0 unless the stack trace contains a ":line N" marker.
                 Int32 lnLineNo = 0;
-                // The file name is used as a regular-expression pattern, so its dot matches any
-                // character.
-                if (Regex.IsMatch(ex.StackTrace, "Inspectionofbooksofaccounts.cs"))
+                if (Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
                 {
-                    // Conversion.Val reads the leading number from the text that begins 6
-                    // characters past where StringTable entry 13644 is found. It stops at the
-                    // first character that is not numeric, so text such as "527" followed by a
-                    // newline gives 527. When no digits follow, it gives 0.
-                    if (Conversion.Val(Regex.Match(ex.StackTrace, "Inspectionofbooksofaccounts.cs").Index) > 0)
-                        lnLineNo = Convert.ToInt32(Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6)));
+                    // The digits of the first ":line N" marker give the line number.
+                    if (Conversion.Val(Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0)
+                        lnLineNo = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                 }
 
                 // The message joins the exception text, the method name from reflection and the
