@@ -40,6 +40,7 @@ namespace Inspection
                                     lcfilter = lcfilter + Resources.StringTable.GetString(13738) + loLdcommon.gaSubbranchho[I] + Resources.StringTable.GetString(386);
                                     if ((I + 1) <= (loLdcommon.gaSubbranchho.Length - 1))
                                     { if (loLdcommon.gaSubbranchho[I + 1].Trim() != string.Empty) { lcfilter += Resources.StringTable.GetString(391); } else { lcfilter += ")"; break; } }
+                                    else { lcfilter += ")"; }
                                 }
                                 if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1
                                     || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
@@ -65,7 +66,8 @@ namespace Inspection
                                         { lcfilter6 = lcfilter6 + "BRANCHCODE='" + loLdcommon.gaSubbranchcode[I] + Resources.StringTable.GetString(386); }
 
                                         if ((I + 1) <= (loLdcommon.gaSubbranchcode.Length - 1))
-                                        { if (loLdcommon.gaSubbranchcode[I + 1].Trim() != string.Empty) { lcfilter6 += Resources.StringTable.GetString(391); } else { lcfilter6 += ")"; break; } }
+                                        { if (loLdcommon.gaSubbranchcode[I + 1].Trim() != string.Empty) { lcfilter6 += " or "; } else { lcfilter6 += ")"; break; } }
+                                        else { lcfilter6 += ")"; }
                                     }
                                 }
                             }
@@ -153,7 +155,7 @@ namespace Inspection
                 lcSqlcmd = lcSqlcmd + Resources.StringTable.GetString(271678);
                 lcSqlcmd = lcSqlcmd + Resources.StringTable.GetString(271777);
                 lcSqlcmd = lcSqlcmd + Resources.StringTable.GetString(271868);
-                lcSqlcmd = lcSqlcmd + Resources.StringTable.GetString(271949) + lcfilter; // BRANCH FILTER
+                lcSqlcmd = lcSqlcmd + Resources.StringTable.GetString(271949) + lcfilter + lcfilter6; // BRANCH FILTER
                 lcSqlcmd = lcSqlcmd + Resources.StringTable.GetString(163495);
                 lcSqlcmd = lcSqlcmd + Resources.StringTable.GetString(272044);
                 #endregion
@@ -171,7 +173,7 @@ namespace Inspection
                 {
                     if (Conversion.Val(Regex.Match(ex.StackTrace, @":line\s\d+$").Index) > 0)
                     {
-                        lnlinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        lnlinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
                 }
                 loLdcommon.gcErrormessage = "Exception:" + ex.Message + Environment.NewLine + "Method :" + System.Reflection.MethodBase.GetCurrentMethod().Name + "Line No:" + lnlinenumber.ToString();
