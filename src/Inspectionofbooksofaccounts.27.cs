@@ -124,9 +124,9 @@ namespace Inspection
             catch (Exception ex)
             {
                 var liLinenumber = 0;
-                if (Regex.IsMatch(ex.StackTrace, "line"))
-                    if (Regex.Match(ex.StackTrace, "line").Index > 0)
-                        liLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @"line (\d+)", RegexOptions.RightToLeft).Groups[1].Value);
+                if (Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
+                    if (Regex.Match(ex.StackTrace, @":line [0-9]+").Index > 0)
+                        liLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
 // ReSharper disable PossibleNullReferenceException
                 loLdcommon.gcErrormessage = "??????????? " + ex.Message + System.Environment.NewLine +
                                             "??????????? Last function executed ( " + MethodBase.GetCurrentMethod().Name +
@@ -138,6 +138,7 @@ namespace Inspection
             }
             finally
             {
+                loTextstreamwriter?.Dispose();
                 loLdcommon.moDataadapter?.Dispose();
                 loLdcommon.moDataadapter = null;
                 loLdcommon.gcConn?.Dispose();
@@ -203,9 +204,9 @@ namespace Inspection
             catch (Exception ex)
             {
                 var liLinenumber = 0;
-                if (Regex.IsMatch(ex.StackTrace, "line"))
-                    if (Regex.Match(ex.StackTrace, "line").Index > 0)
-                        liLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @"line (\d+)", RegexOptions.RightToLeft).Groups[1].Value);
+                if (Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
+                    if (Regex.Match(ex.StackTrace, @":line [0-9]+").Index > 0)
+                        liLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                 // ReSharper disable PossibleNullReferenceException
                 loLdcommon.gcErrormessage = "??????????? " + ex.Message + Environment.NewLine +
                                             "??????????? Last function executed ( " + MethodBase.GetCurrentMethod().Name +
@@ -217,6 +218,7 @@ namespace Inspection
             }
             finally
             {
+                loTextstreamwriter?.Dispose();
                 loLdcommon.moDataadapter?.Dispose();
                 loLdcommon.moDataadapter = null;
                 loLdcommon.gcConn?.Dispose();
