@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -185,14 +186,14 @@ namespace Inspection
                 lcExchangepath = lcFilepath + "ExpInspBookOfAccounts" + loLdcommon.gcUserid.Trim() + "_" + DateTime.Now.ToString("ddMMyyyy") + ".txt";
                 loTextstreamwriter = new StreamWriter(lcExchangepath);
                 for (var i = 0; i <= (loResultsetdataset01.Rows.Count - 1); i++)
-                    loTextstreamwriter.WriteLine((Convert.ToDateTime(loResultsetdataset01.Rows[i]["inspdat"])).ToString("MM/dd/yyyy").Trim() + "," +
-                    (string.IsNullOrEmpty(Convert.ToString(loResultsetdataset01.Rows[i]["efdate"])) ? string.Empty : (Convert.ToDateTime(loResultsetdataset01.Rows[i]["efdate"])).ToString("MM/dd/yyyy").Trim()) + "," + System.Convert.ToString(loResultsetdataset01.Rows[i]["entnumber"]).Trim() + "," +
+                    loTextstreamwriter.WriteLine((Convert.ToDateTime(loResultsetdataset01.Rows[i]["inspdat"])).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture).Trim() + "," +
+                    (string.IsNullOrEmpty(Convert.ToString(loResultsetdataset01.Rows[i]["efdate"])) ? string.Empty : (Convert.ToDateTime(loResultsetdataset01.Rows[i]["efdate"])).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture).Trim()) + "," + System.Convert.ToString(loResultsetdataset01.Rows[i]["entnumber"]).Trim() + "," +
                     System.Convert.ToString(loResultsetdataset01.Rows[i]["enname"]).Trim() + "," + System.Convert.ToString(loResultsetdataset01.Rows[i]["omname"]).Trim() + "," +
                     System.Convert.ToString(loResultsetdataset01.Rows[i]["oinsomname"]).Trim() + "," + System.Convert.ToString(loResultsetdataset01.Rows[i]["oinspectorname"]).Trim() + "," +
                     System.Convert.ToString(loResultsetdataset01.Rows[i]["eentadd"]).Trim() + "," +
                     System.Convert.ToString(loResultsetdataset01.Rows[i]["easubdst"]).Trim() + "," + System.Convert.ToString(loResultsetdataset01.Rows[i]["eaprov"]).Trim() + "," +
                     System.Convert.ToString(loResultsetdataset01.Rows[i]["eatel"]).Trim() + "," +
-                    System.Convert.ToDouble(loResultsetdataset01.Rows[i]["prmday"]).ToString().Trim() + "," + System.Convert.ToDouble(loResultsetdataset01.Rows[i]["peoday"]).ToString().Trim() + "," + System.Convert.ToDouble(loResultsetdataset01.Rows[i]["pfday"]).ToString().Trim() + "," +
+                    System.Convert.ToDouble(loResultsetdataset01.Rows[i]["prmday"]).ToString(CultureInfo.InvariantCulture).Trim() + "," + System.Convert.ToDouble(loResultsetdataset01.Rows[i]["peoday"]).ToString(CultureInfo.InvariantCulture).Trim() + "," + System.Convert.ToDouble(loResultsetdataset01.Rows[i]["pfday"]).ToString(CultureInfo.InvariantCulture).Trim() + "," +
                     System.Convert.ToString(loResultsetdataset01.Rows[i]["inspnote"]));
                 loTextstreamwriter?.Close();
                 loTextstreamwriter?.Dispose();

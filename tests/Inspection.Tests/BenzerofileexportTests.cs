@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -98,8 +99,13 @@ namespace Inspection.Tests
                 new object[] { new DateTime(2024, 3, 5), new DateTime(2024, 2, 1), "E1", "Entity One ", "Owner", "Office", "Inspector", "Addr", "Sub", "Prov", "0123", 1.5, 2d, 3d, " note " },
                 new object[] { new DateTime(2024, 3, 6), null, "E2", "Entity Two", "O2", "F2", "I2", "A2", "S2", "P2", "T2", 0d, 10d, 0.25, "" });
             var loContext = Database.Context();
+            string lcFile;
 
-            Assert.Equal("OK", new Inspectionofbooksofaccounts().ExportInspBookofAccounts(loContext, loFolder.Path, lcXml, out string lcFile));
+            // A machine culture with other date and decimal separators leaves the file as it is.
+            var loCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { Assert.Equal("OK", new Inspectionofbooksofaccounts().ExportInspBookofAccounts(loContext, loFolder.Path, lcXml, out lcFile)); }
+            finally { CultureInfo.CurrentCulture = loCulture; }
             Assert.Equal(loFolder.Path + "ExpInspBookOfAccountstester_" + DateTime.Now.ToString("ddMMyyyy") + ".txt", lcFile);
             Assert.Equal(new[]
             {
