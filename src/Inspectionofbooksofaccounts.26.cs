@@ -20,6 +20,7 @@ namespace Inspection
             tcClearExportfile = null;
 
             DataTable loData=new DataTable();
+            StreamWriter Sw = null;
             try
             {
                 string lcFilepath = string.Empty;
@@ -129,7 +130,6 @@ namespace Inspection
                 }
                 
                 string lcExportfile = string.Empty;
-                StreamWriter Sw = null;
                 if (tnOldformat == 1)
                 {
                     if (tcOperation.Trim() == StringTable.GetString(332300))
@@ -310,7 +310,7 @@ namespace Inspection
                 if (Regex.IsMatch(lo_Err.StackTrace, StringTable.GetString(13633)))
                 {
                     if (Regex.Match(lo_Err.StackTrace, StringTable.GetString(13633)).Index > 0)
-                        lnRetVal = Convert.ToInt32(lo_Err.StackTrace.Substring((lo_Err.StackTrace.IndexOf(StringTable.GetString(13644), 0)) + 6));
+                        lnRetVal = Convert.ToInt32(Regex.Match(lo_Err.StackTrace.Substring((lo_Err.StackTrace.IndexOf(StringTable.GetString(13644), 0)) + 6), "[0-9]+").Value);
                 }
                 loLdcommon.gcErrormessage = StringTable.GetString(13657) + lo_Err.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + lnRetVal.ToString();
                 loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, lo_Err.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid, "");
@@ -320,6 +320,9 @@ namespace Inspection
             }
             finally
             {
+                if (Sw != null)
+                    Sw.Dispose();
+
                 if (loLdcommon.moDataadapter != null)
                     loLdcommon.moDataadapter.Dispose();
                 loLdcommon.moDataadapter = null;
