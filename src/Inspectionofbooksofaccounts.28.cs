@@ -2,6 +2,7 @@ using BLL;
 using Ldcommon;
 using System;
 using System.Data;
+using System.Globalization;
 
 namespace Inspection
 {
@@ -21,16 +22,16 @@ namespace Inspection
 				}
 				if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
 				{
-					loLdcommon.gcErrormessage = "Can't Run in 64 Bit Operating System....";
+					loLdcommon.gcErrormessage = "Can't Run in 32 Bit mode on a 64 Bit Operating System....";
 					loLdcommon.gcErrormessage += Microsoft.VisualBasic.Constants.vbCrLf;
 					loLdcommon.gcErrormessage += "    ";
-					loLdcommon.gcErrormessage += "PELSARA Can't Run in 64 bit mode because it is a 32 bit application, please contact";
+					loLdcommon.gcErrormessage += "PELSARA Can't Run in 32 bit mode because it is a 64 bit application, please contact";
 					loLdcommon.gcErrormessage += Microsoft.VisualBasic.Constants.vbCrLf;
 					loLdcommon.gcErrormessage += "    ";
 					loLdcommon.gcErrormessage += "your support representitive and tell them to change the project properties and set platform";
 					loLdcommon.gcErrormessage += Microsoft.VisualBasic.Constants.vbCrLf;
 					loLdcommon.gcErrormessage += "    ";
-					loLdcommon.gcErrormessage += "setting to x86 or do it yourself if you have access";
+					loLdcommon.gcErrormessage += "setting to x64 or do it yourself if you have access";
 					if (loLdcommon.gcConn.State == ConnectionState.Open)
 					{
 						loLdcommon.gcConn.Close();
@@ -109,8 +110,8 @@ namespace Inspection
 				text += "";
 				text = text + " and msysstmtcontrolcd.showflag IN (" + loLdcommon.gcFinancialyear + "'";
 				text = text + " and trnrecvsrqacmas.firmnumber='" + loLdcommon.gcFirmnumber + "'";
-				text = text + " and trunc(trnrecvsrqacmas.invoicedate) >= to_date('" + tdStartDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
-				text = text + " and trunc(trnrecvsrqacmas.invoicedate) <= to_date('" + tdEndDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+				text = text + " and trunc(trnrecvsrqacmas.invoicedate) >= to_date('" + tdStartDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
+				text = text + " and trunc(trnrecvsrqacmas.invoicedate) <= to_date('" + tdEndDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
 				text += " and trnrecvsrqacmas.cages = 0 ";
 				if (tnEntireProduct == 0)
 				{
@@ -193,8 +194,8 @@ namespace Inspection
 				text += "";
 				text = text + " and msysstmtcontrolcd.showflag IN (" + loLdcommon.gcFinancialyear + "'";
 				text = text + " and trnrecvsrqacmas.firmnumber='" + loLdcommon.gcFirmnumber + "'";
-				text = text + " and trunc(trnrecvsrqacmas.invoicedate) >= to_date('" + tdStartDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
-				text = text + " and trunc(trnrecvsrqacmas.invoicedate) <= to_date('" + tdEndDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+				text = text + " and trunc(trnrecvsrqacmas.invoicedate) >= to_date('" + tdStartDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
+				text = text + " and trunc(trnrecvsrqacmas.invoicedate) <= to_date('" + tdEndDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
 				text += " and trnrecvsrqacmas.cages = 0 ";
 				text += "and trnrecvsrqacmas.debitcredit = '3' and trnrecvsrqacmas.reason not in ('IIN','IOUT') ";
 				text += "";
@@ -273,8 +274,8 @@ namespace Inspection
 				text += "";
 				text = text + " and msysstmtcontrolcd.showflag IN (" + loLdcommon.gcFinancialyear + "'";
 				text = text + "" + loLdcommon.gcFirmnumber + "'";
-				text = text + "" + tdStartDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
-				text = text + "" + tdEndDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdStartDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdEndDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
 				text += "";
 				text += "";
 				text += "";
@@ -355,8 +356,8 @@ namespace Inspection
 				text += "";
 				text = text + " and msysstmtcontrolcd.showflag IN (" + loLdcommon.gcFinancialyear + "'";
 				text = text + " and trnrecvsrqacmas.firmnumber='" + loLdcommon.gcFirmnumber + "'";
-				text = text + "" + tdStartDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
-				text = text + "" + tdEndDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdStartDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdEndDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
 				text += "";
 				text += "";
 				text += " and trnrecvsrqacmas.cages = 0 ";
@@ -435,8 +436,8 @@ namespace Inspection
 				text += "";
 				text += "";
 				text = text + " and trnrecvsrqacmas.firmnumber='" + loLdcommon.gcFirmnumber + "'";
-				text = text + "" + tdStartDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
-				text = text + "" + tdEndDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdStartDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdEndDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
 				text += "";
 				text += "";
 				text += " and trnrecvsrqacmas.cages = 0 ";
@@ -500,8 +501,8 @@ namespace Inspection
 				text += "";
 				text += "";
 				text = text + " and trnrecvsrqacmas.firmnumber='" + loLdcommon.gcFirmnumber + "'";
-				text = text + "" + tdStartDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
-				text = text + "" + tdEndDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdStartDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdEndDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
 				text += "";
 				text += "";
 				if (tnEntireProduct == 0)
@@ -521,7 +522,7 @@ namespace Inspection
 				text += "";
 				text += "";
 				text += "";
-				text = text + "" + tdStartDate.ToString("yyyy/MM/dd") + "";
+				text = text + "" + tdStartDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "";
 				text += "";
 				text += "";
 				text += "";
@@ -564,8 +565,8 @@ namespace Inspection
 				text += "";
 				text += "";
 				text = text + "" + loLdcommon.gcFirmnumber + "'";
-				text = text + "" + tdStartDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
-				text = text + "" + tdStartDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdStartDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdStartDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
 				text += "";
 				text += "";
 				text += "";
@@ -595,7 +596,7 @@ namespace Inspection
 				text += "";
 				text += "";
 				text = text + "" + loLdcommon.gcFirmnumber + "'";
-				text = text + "" + tdStartDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdStartDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
 				if (tnEntireProduct == 0)
 				{
 					text = text + " and trnrecvsrqacmas.productcode in ( SELECT COLUMN_VALUE FROM TABLE (DBMS_UTILITY.comma_to_table ('" + tcProductfilter.Replace("{", "''") + " ";
@@ -612,7 +613,7 @@ namespace Inspection
 				text += "";
 				text += "";
 				text += "";
-				text = text + "" + tdEndDate.ToString("yyyy/MM/dd") + "";
+				text = text + "" + tdEndDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "";
 				text += "";
 				text += "";
 				text += "";
@@ -640,7 +641,7 @@ namespace Inspection
 				text += "";
 				text += "";
 				text = text + " and trnrecvsrqacmas.firmnumber='" + loLdcommon.gcFirmnumber + "'";
-				text = text + "" + tdEndDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdEndDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
 				if (tnEntireProduct == 0)
 				{
 					text = text + " and trnrecvsrqacmas.productcode in ( SELECT COLUMN_VALUE FROM TABLE (DBMS_UTILITY.comma_to_table ('" + tcProductfilter.Replace("{", "''") + " ";
@@ -685,8 +686,8 @@ namespace Inspection
 				text += "";
 				text += "";
 				text = text + "" + loLdcommon.gcFirmnumber + "'";
-				text = text + "" + tdStartDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
-				text = text + "" + tdEndDate.ToString("yyyy/MM/dd") + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdStartDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
+				text = text + "" + tdEndDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture) + "', 'YYYY/MM/DD') ";
 				text += value.Replace("SYSFIRMCLIENTMAS", "").Replace("SYSFIRMCUSTOMERMAS", "sysfirmcustomermas");
 				if (string.IsNullOrEmpty(value) && !string.IsNullOrEmpty(tcStartclientcode) && !string.IsNullOrEmpty(tcEndclientcode))
 				{
@@ -877,11 +878,11 @@ namespace Inspection
 			catch (Exception ex)
 			{
 				int num = 0;
-				if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "\\b\\d+"))
+				if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, ":line [0-9]+"))
 				{
-					if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "\\b\\d+").Index > 0)
+					if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, ":line [0-9]+").Index > 0)
 					{
-						num = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("ine ", 0) + 6));
+						num = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, ":line ([0-9]+)").Groups[1].Value);
 					}
 				}
 				loLdcommon.gcErrormessage = "Error encountered : " + ex.Message + Environment.NewLine + "Line No: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " : -  " + num;
