@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -124,9 +125,9 @@ namespace Inspection
             catch (Exception ex)
             {
                 var liLinenumber = 0;
-                if (Regex.IsMatch(ex.StackTrace, "line"))
-                    if (Regex.Match(ex.StackTrace, "line").Index > 0)
-                        liLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @"line (\d+)", RegexOptions.RightToLeft).Groups[1].Value);
+                if (Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
+                    if (Regex.Match(ex.StackTrace, @":line [0-9]+").Index > 0)
+                        liLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
 // ReSharper disable PossibleNullReferenceException
                 loLdcommon.gcErrormessage = "??????????? " + ex.Message + System.Environment.NewLine +
                                             "??????????? Last function executed ( " + MethodBase.GetCurrentMethod().Name +
@@ -138,6 +139,7 @@ namespace Inspection
             }
             finally
             {
+                loTextstreamwriter?.Dispose();
                 loLdcommon.moDataadapter?.Dispose();
                 loLdcommon.moDataadapter = null;
                 loLdcommon.gcConn?.Dispose();
@@ -184,14 +186,14 @@ namespace Inspection
                 lcExchangepath = lcFilepath + "ExpInspBookOfAccounts" + loLdcommon.gcUserid.Trim() + "_" + DateTime.Now.ToString("ddMMyyyy") + ".txt";
                 loTextstreamwriter = new StreamWriter(lcExchangepath);
                 for (var i = 0; i <= (loResultsetdataset01.Rows.Count - 1); i++)
-                    loTextstreamwriter.WriteLine((Convert.ToDateTime(loResultsetdataset01.Rows[i]["inspdat"])).ToString("MM/dd/yyyy").Trim() + "," +
-                    (string.IsNullOrEmpty(Convert.ToString(loResultsetdataset01.Rows[i]["efdate"])) ? string.Empty : (Convert.ToDateTime(loResultsetdataset01.Rows[i]["efdate"])).ToString("MM/dd/yyyy").Trim()) + "," + System.Convert.ToString(loResultsetdataset01.Rows[i]["entnumber"]).Trim() + "," +
+                    loTextstreamwriter.WriteLine((Convert.ToDateTime(loResultsetdataset01.Rows[i]["inspdat"])).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture).Trim() + "," +
+                    (string.IsNullOrEmpty(Convert.ToString(loResultsetdataset01.Rows[i]["efdate"])) ? string.Empty : (Convert.ToDateTime(loResultsetdataset01.Rows[i]["efdate"])).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture).Trim()) + "," + System.Convert.ToString(loResultsetdataset01.Rows[i]["entnumber"]).Trim() + "," +
                     System.Convert.ToString(loResultsetdataset01.Rows[i]["enname"]).Trim() + "," + System.Convert.ToString(loResultsetdataset01.Rows[i]["omname"]).Trim() + "," +
                     System.Convert.ToString(loResultsetdataset01.Rows[i]["oinsomname"]).Trim() + "," + System.Convert.ToString(loResultsetdataset01.Rows[i]["oinspectorname"]).Trim() + "," +
                     System.Convert.ToString(loResultsetdataset01.Rows[i]["eentadd"]).Trim() + "," +
                     System.Convert.ToString(loResultsetdataset01.Rows[i]["easubdst"]).Trim() + "," + System.Convert.ToString(loResultsetdataset01.Rows[i]["eaprov"]).Trim() + "," +
                     System.Convert.ToString(loResultsetdataset01.Rows[i]["eatel"]).Trim() + "," +
-                    System.Convert.ToDouble(loResultsetdataset01.Rows[i]["prmday"]).ToString().Trim() + "," + System.Convert.ToDouble(loResultsetdataset01.Rows[i]["peoday"]).ToString().Trim() + "," + System.Convert.ToDouble(loResultsetdataset01.Rows[i]["pfday"]).ToString().Trim() + "," +
+                    System.Convert.ToDouble(loResultsetdataset01.Rows[i]["prmday"]).ToString(CultureInfo.InvariantCulture).Trim() + "," + System.Convert.ToDouble(loResultsetdataset01.Rows[i]["peoday"]).ToString(CultureInfo.InvariantCulture).Trim() + "," + System.Convert.ToDouble(loResultsetdataset01.Rows[i]["pfday"]).ToString(CultureInfo.InvariantCulture).Trim() + "," +
                     System.Convert.ToString(loResultsetdataset01.Rows[i]["inspnote"]));
                 loTextstreamwriter?.Close();
                 loTextstreamwriter?.Dispose();
@@ -203,9 +205,9 @@ namespace Inspection
             catch (Exception ex)
             {
                 var liLinenumber = 0;
-                if (Regex.IsMatch(ex.StackTrace, "line"))
-                    if (Regex.Match(ex.StackTrace, "line").Index > 0)
-                        liLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @"line (\d+)", RegexOptions.RightToLeft).Groups[1].Value);
+                if (Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
+                    if (Regex.Match(ex.StackTrace, @":line [0-9]+").Index > 0)
+                        liLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                 // ReSharper disable PossibleNullReferenceException
                 loLdcommon.gcErrormessage = "??????????? " + ex.Message + Environment.NewLine +
                                             "??????????? Last function executed ( " + MethodBase.GetCurrentMethod().Name +
@@ -217,6 +219,7 @@ namespace Inspection
             }
             finally
             {
+                loTextstreamwriter?.Dispose();
                 loLdcommon.moDataadapter?.Dispose();
                 loLdcommon.moDataadapter = null;
                 loLdcommon.gcConn?.Dispose();
