@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Data;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -16,6 +17,7 @@ namespace Inspection
             string lcSQLQuery = string.Empty;
             string clclientcondition = string.Empty;
             string lcMarginclientCondition = string.Empty;
+            string[] laClientfilter = new string[0];
             string lcFinancialsorting = loLdcommon.gcFinancialsorting.Trim();
 
             try
@@ -45,11 +47,12 @@ namespace Inspection
 
                 if (tcClientcodefilter != null && tcClientcodefilter.Trim() != string.Empty)
                 {
-                    clclientcondition = " and (b.cclientcode in (" + tcClientcodefilter.Replace("'", "''") + "))";
+                    laClientfilter = tcClientcodefilter.Split(',');
+                    clclientcondition = " and (b.cclientcode in (" + string.Join(",", laClientfilter.Select((lcCode, lnIndex) => ":clientfilter" + lnIndex)) + "))";
                 }
                 else if (tcClientCode != null && tcClientCode.Trim() != string.Empty)
                 {
-                    clclientcondition = " and (b.cclientcode = '" + tcClientCode + "')";
+                    clclientcondition = " and (b.cclientcode = :clientcode)";
                 }
 
 
@@ -111,7 +114,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "     GROUP BY   B.CCLIENTCODE,A.CCLIENTNAME,cchequenumber,CFUNDSCRIPTYPE,CBRANCHCODE,A.CPROCESSTYPE,DTRANSTRANDATE, ";
                 lcSQLQuery = lcSQLQuery + "     CVCHNUMBER  ,CVCHRDESCRIPTION,CFUNDSCRIPTYPE,C.CNAME,c.corderby,c.ctype,dchequedate,corder,dtranstrandate,ctranstrancode ";
                 lcSQLQuery = lcSQLQuery + "     UNION ";
-                lcSQLQuery = lcSQLQuery + "     SELECT " + tcClientCode + "   CCLIENTCODE,B.CNAME   CCLIENTNAME , '' CSCRIPTYPE,'04'  CBRANCHCODE, ";
+                lcSQLQuery = lcSQLQuery + "     SELECT :clientcode   CCLIENTCODE,B.CNAME   CCLIENTNAME , '' CSCRIPTYPE,'04'  CBRANCHCODE, ";
                 lcSQLQuery = lcSQLQuery + "     '1' CPROCESSTYPE , TO_CHAR(DTRANSTRANDATE,'DD/MM/YYYY') DTRANSTRANDATE, ";
                 lcSQLQuery = lcSQLQuery + "     CVCHNUMBER  ,CVCHRDESCRIPTION,'' VOUCHER_SCRIP,'"+tnVirtualLedger+ "' corder,sum(idebit) DEBIT , ";
                 lcSQLQuery = lcSQLQuery + "     sum(icredit) CREDIT,cchequenumber,C.CNAME BANK, '' ctype,dchequedate,dtranstrandate dvoucherdate,0. ibalance,ctranstrancode,0.idays ";
@@ -138,7 +141,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "     GROUP BY   B.CCLIENTCODE,B.CNAME,cchequenumber,CFUNDSCRIPTYPE,CBRANCHCODE,A.CPROCESSTYPE,DTRANSTRANDATE, ";
                 lcSQLQuery = lcSQLQuery + "     CVCHNUMBER  ,CVCHRDESCRIPTION,CFUNDSCRIPTYPE,C.CNAME,c.corderby,c.ctype,dchequedate,corder,dtranstrandate,ctranstrancode ";
                 lcSQLQuery = lcSQLQuery + "  UNION ALL";
-                lcSQLQuery = lcSQLQuery + "  SELECT " + tcClientCode + " CCLIENTCODE,A.cscripname   CCLIENTNAME,A.CSCRIPTYPE,'09'  CBRANCHCODE,";
+                lcSQLQuery = lcSQLQuery + "  SELECT :clientcode CCLIENTCODE,A.cscripname   CCLIENTNAME,A.CSCRIPTYPE,'09'  CBRANCHCODE,";
                 lcSQLQuery = lcSQLQuery + "  '2' CPROCESSTYPE,TO_CHAR(B.DDATE,'DD/MM/YYYY') DTRANSTRANDATE,";
                 lcSQLQuery = lcSQLQuery + "  LPAD(B.CINVNO,10,0)  CVCHNUMBER,B.CPARTYNAME CVCHRDESCRIPTION ,";
                 lcSQLQuery = lcSQLQuery + "  CASE WHEN SUBSTR(CVARIETYCODE,1,2) = 'DP' AND CVCHRDESCRIPTION LIKE '%CHARGE%' THEN CSCRIPCODE ";
@@ -164,7 +167,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + Convert.ToString(tnEpn80 == 1 ? "'ACS','EBC','LACS','BDE','EBH','BIR','STC','SEC','ATC','EBH1','EBU','EBU1','LEBU','BSTT','LSTT','LEBS1','LEBS2','LEBS','LEBH1','LSTC','LSERV','KKCESS','SERV','BLFC','BFSC'" : "'ACS','BSI','SI','EBC','LACS','BDE','EBH','BIR','STC','SEC','ATC','SCHARGE','BSERV','LEBU1','BLFC','BFSC'");
                 lcSQLQuery = lcSQLQuery + "  ) ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CFIRMID = '" + loLdcommon.gcFirmnumber + "' AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
-                lcSQLQuery = lcSQLQuery + "  AND A.CLEDGERCODE = '" + tcClientCode + "'";
+                lcSQLQuery = lcSQLQuery + "  AND A.CLEDGERCODE = :clientcode";
                 lcSQLQuery = lcSQLQuery + Convert.ToString(tcProductfilter == "" ? "" : tcProductfilter);
                 lcSQLQuery = lcSQLQuery + "  GROUP BY A.cscripname , B.CINVNO , B.CPARTYNAME , B.DDATE,B.cmltclientcode,A.CSCRIPTYPE  ";
                 lcSQLQuery = lcSQLQuery + "  ,CASE WHEN SUBSTR(CVARIETYCODE,1,2) = 'DP' AND CVCHRDESCRIPTION LIKE '%CHARGE%' THEN CSCRIPCODE ";
@@ -174,7 +177,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "	 (CASE WHEN INSTR(CVCHRDESCRIPTION,'-') = 0  THEN 1 ELSE INSTR(CVCHRDESCRIPTION,'-')+1 END),INSTR(CVCHRDESCRIPTION,'@')) END";
                 lcSQLQuery = lcSQLQuery + "  ,CDRCR,dtranstrandate ";
                 lcSQLQuery = lcSQLQuery + " UNION ALL";
-                lcSQLQuery = lcSQLQuery + "  SELECT " + tcClientCode + " CCLIENTCODE,A.cscripname   CCLIENTNAME,A.CSCRIPTYPE,'09'  CBRANCHCODE,";
+                lcSQLQuery = lcSQLQuery + "  SELECT :clientcode CCLIENTCODE,A.cscripname   CCLIENTNAME,A.CSCRIPTYPE,'09'  CBRANCHCODE,";
                 lcSQLQuery = lcSQLQuery + "  '2' CPROCESSTYPE,TO_CHAR(B.DDATE,'DD/MM/YYYY') DTRANSTRANDATE,";
                 lcSQLQuery = lcSQLQuery + "  LPAD(B.CINVNO,10,0) CVCHNUMBER,B.CPARTYNAME CVCHRDESCRIPTION ,";
                 lcSQLQuery = lcSQLQuery + "  CASE WHEN SUBSTR(CVARIETYCODE,1,2) = 'DP' AND CVCHRDESCRIPTION LIKE '%CHARGE%' THEN CSCRIPCODE ";
@@ -197,7 +200,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  AND   B.CLEDGERSNAP IN ('BLCK')  ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CBROKTAXCODE = (SELECT CCHARACTER FROM DATASET WHERE CPARAMETER = 'BLOCKLTN_TAX' AND  CFIRMID = '" + loLdcommon.gcFirmnumber + "')   ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CFIRMID = '" + loLdcommon.gcFirmnumber + "' AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
-                lcSQLQuery = lcSQLQuery + "  AND A.CLEDGERCODE = '" + tcClientCode + "'";
+                lcSQLQuery = lcSQLQuery + "  AND A.CLEDGERCODE = :clientcode";
                 lcSQLQuery = lcSQLQuery + Convert.ToString(tcProductfilter == "" ? "" : tcProductfilter);
                 lcSQLQuery = lcSQLQuery + "  GROUP BY A.cscripname , B.CINVNO , B.CPARTYNAME , B.DDATE,B.cmltclientcode,A.CSCRIPTYPE  ";
                 lcSQLQuery = lcSQLQuery + "  ,CASE WHEN SUBSTR(CVARIETYCODE,1,2) = 'DP' AND CVCHRDESCRIPTION LIKE '%CHARGE%' THEN CSCRIPCODE ";
@@ -206,7 +209,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  ELSE SUBSTR(CVCHRDESCRIPTION,INSTR(CVCHRDESCRIPTION,'-')+1,INSTR(CVCHRDESCRIPTION,'@')) END";
                 lcSQLQuery = lcSQLQuery + "  ,CDRCR,dtranstrandate ";
                 lcSQLQuery = lcSQLQuery + " UNION ";
-                lcSQLQuery = lcSQLQuery + " SELECT " + tcClientCode + " CCLIENTCODE,A.cscripname  CCLIENTNAME,A.CSCRIPTYPE,'09'  CBRANCHCODE, ";
+                lcSQLQuery = lcSQLQuery + " SELECT :clientcode CCLIENTCODE,A.cscripname  CCLIENTNAME,A.CSCRIPTYPE,'09'  CBRANCHCODE, ";
                 lcSQLQuery = lcSQLQuery + " '2' CPROCESSTYPE, TO_CHAR(B.DDATE,'DD/MM/YYYY') DTRANSTRANDATE, ";
                 lcSQLQuery = lcSQLQuery + " TO_CHAR(B.CINVNO) CVCHNUMBER,B.CPARTYNAME CVCHRDESCRIPTION , ";
                 lcSQLQuery = lcSQLQuery + " B.CINVNO CVOUCHER_SCRIP,'0'  corder, ";
@@ -224,12 +227,12 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  AND   B.IQTY <> 0 AND B.NTRDRATE + B.IBROKRATE <> 0   and b.cdrcr='C'   ";
                 lcSQLQuery = lcSQLQuery + "  AND   B.CLEDGERSNAP IN ('BIND')  ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CFIRMID = '" + loLdcommon.gcFirmnumber + "' AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
-                lcSQLQuery = lcSQLQuery + "  AND B.CLEDGERCODE = '" + tcClientCode + "'";
+                lcSQLQuery = lcSQLQuery + "  AND B.CLEDGERCODE = :clientcode";
                 lcSQLQuery = lcSQLQuery + Convert.ToString(tcProductfilter == "" ? "" : tcProductfilter);
                 lcSQLQuery = lcSQLQuery + "  GROUP BY A.cscripname , B.CINVNO ,B.CPARTYNAME , B.DDATE,B.cmltclientcode,A.CSCRIPTYPE  ";
                 lcSQLQuery = lcSQLQuery + "  ,CDRCR,dtranstrandate  ";
                 lcSQLQuery = lcSQLQuery + "  UNION ALL ";
-                lcSQLQuery = lcSQLQuery + "  SELECT " + tcClientCode + " CCLIENTCODE, A.CSCRIPNAME   CCLIENTNAME ,A.CSCRIPTYPE, '09'      CBRANCHCODE,";
+                lcSQLQuery = lcSQLQuery + "  SELECT :clientcode CCLIENTCODE, A.CSCRIPNAME   CCLIENTNAME ,A.CSCRIPTYPE, '09'      CBRANCHCODE,";
                 lcSQLQuery = lcSQLQuery + "  '1' CPROCESSTYPE,TO_CHAR(B.DDATE,'DD/MM/YYYY') DTRANSTRANDATE, NVL(A.CSCRIPCODE,B.CINVNO) CVCHNUMBER,B.CPARTYNAME CVCHRDESCRIPTION , ";
                 lcSQLQuery = lcSQLQuery + " NVL(A.CSCRIPCODE,B.CINVNO) CVOUCHER_SCRIP ,'0'  corder,(CASE WHEN CDRCR = 'D' THEN ROUND(NVL(B.INETAMOUNT,0.00),2) ELSE 0 END) DEBIT,      ";
                 lcSQLQuery = lcSQLQuery + " (CASE WHEN CDRCR = 'C' THEN ROUND(NVL(B.INETAMOUNT,0.00),2) ELSE 0 END) CREDIT,'' cchequenumber,'' BANK,'' ctype, '' dchequedate,dtranstrandate dvoucherdate,0. ibalance,'' ctranstrancode,0.idays ";
@@ -243,7 +246,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + " AND   B.IQTY <> 0 AND  NVL(B.INETAMOUNT,0) <> 0 AND B.NTRDRATE + B.IBROKRATE <> 0   and b.cdrcr='C'   ";
                 lcSQLQuery = lcSQLQuery + " AND   A.CBROKTAXCODE <> '0' ";
                 lcSQLQuery = lcSQLQuery + " AND   A.CFIRMID = '" + loLdcommon.gcFirmnumber + "' AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
-                lcSQLQuery = lcSQLQuery + " AND A.CLEDGERCODE = '" + tcClientCode + "'";
+                lcSQLQuery = lcSQLQuery + " AND A.CLEDGERCODE = :clientcode";
                 lcSQLQuery = lcSQLQuery + Convert.ToString(tcProductfilter == "" ? "" : tcProductfilter);
                 lcSQLQuery = lcSQLQuery + " GROUP BY A.cscripname , B.CINVNO ,B.CPARTYNAME , B.DDATE ,B.cmltclientcode,A.CSCRIPTYPE , ";
                 lcSQLQuery = lcSQLQuery + " A.CSCRIPCODE ,CDRCR,dtranstrandate ";
@@ -259,6 +262,10 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  end;";
 
                 loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSQLQuery, loLdcommon.gcConn);
+                loLdcommon.moDataadapter.SelectCommand.BindByName = true;
+                loLdcommon.moDataadapter.SelectCommand.Parameters.Add("clientcode", (object)tcClientCode ?? DBNull.Value);
+                for (int lnIndex = 0; lnIndex < laClientfilter.Length; lnIndex++)
+                    loLdcommon.moDataadapter.SelectCommand.Parameters.Add("clientfilter" + lnIndex, laClientfilter[lnIndex].Trim().Trim('\''));
                 int lnFill = loLdcommon.moDataadapter.Fill(loDatatable);
                 string lcChequenumber = string.Empty;
                 string lcBank = string.Empty;
