@@ -174,7 +174,8 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  WHEN (SUBSTR(CVARIETYCODE,1,2) IN ('ON','OT','MT') OR SUBSTR(CVCHNUMBER,3,2) = 'CU') AND CVCHRDESCRIPTION LIKE '%BROKERAGE%' THEN CSCRIPCODE ";
                 lcSQLQuery = lcSQLQuery + "  WHEN CVCHRDESCRIPTION LIKE '%ADVISORY FEES%' THEN CSCRIPCODE ";
                 lcSQLQuery = lcSQLQuery + "  ELSE SUBSTR(CVCHRDESCRIPTION,";
-                lcSQLQuery = lcSQLQuery + "	 (CASE WHEN INSTR(CVCHRDESCRIPTION,'-') = 0  THEN 1 ELSE INSTR(CVCHRDESCRIPTION,'-')+1 END),INSTR(CVCHRDESCRIPTION,'@')) END";
+                lcSQLQuery = lcSQLQuery + "  (CASE WHEN instr(' '||CVCHRDESCRIPTION,'-') = 0  THEN 0 ELSE instr(' '||CVCHRDESCRIPTION,'-')END )+";
+                lcSQLQuery = lcSQLQuery + "	 (CASE WHEN INSTR(CVCHRDESCRIPTION,'-') = 0  THEN 1 ELSE INSTR(CVCHRDESCRIPTION,'-')+1 END),(INSTR(CVCHRDESCRIPTION,'@')-(instr(' '||CVCHRDESCRIPTION,'-')))) END";
                 lcSQLQuery = lcSQLQuery + "  ,CDRCR,dtranstrandate ";
                 lcSQLQuery = lcSQLQuery + " UNION ALL";
                 lcSQLQuery = lcSQLQuery + "  SELECT :clientcode CCLIENTCODE,A.cscripname   CCLIENTNAME,A.CSCRIPTYPE,'09'  CBRANCHCODE,";
@@ -185,8 +186,8 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  WHEN CVCHRDESCRIPTION LIKE '%ADVISORY FEES%' THEN CSCRIPCODE ";
                 lcSQLQuery = lcSQLQuery + "  ELSE SUBSTR(CVCHRDESCRIPTION,INSTR(CVCHRDESCRIPTION,'-')+1,INSTR(CVCHRDESCRIPTION,'@')+1) END";
                 lcSQLQuery = lcSQLQuery + "  CVOUCHER_SCRIP ,'0'  corder,";
-                lcSQLQuery = lcSQLQuery + "  (CASE WHEN CDRCR = 'D' THEN ROUND(NVL(B.INETAMOUNT,0.00),2) ELSE 0 END) DEBIT,";
-                lcSQLQuery = lcSQLQuery + "  (CASE WHEN CDRCR = 'C' THEN ROUND(NVL(B.INETAMOUNT,0.00),2) ELSE 0 END) CREDIT,";
+                lcSQLQuery = lcSQLQuery + "  (CASE WHEN CDRCR = 'D' THEN ROUND(sum(NVL(B.INETAMOUNT,0.00)),2) ELSE 0 END) DEBIT,";
+                lcSQLQuery = lcSQLQuery + "  (CASE WHEN CDRCR = 'C' THEN ROUND(sum(NVL(B.INETAMOUNT,0.00)),2) ELSE 0 END) CREDIT,";
                 lcSQLQuery = lcSQLQuery + "  '' cchequenumber,";
                 lcSQLQuery = lcSQLQuery + "  '' BANK,'' ctype, '' dchequedate,dtranstrandate dvoucherdate,0. ibalance,'' ctranstrancode,0.idays  ";
                 lcSQLQuery = lcSQLQuery + "  FROM MULTICLIENTLEDGER A,MULTIEXCHTRAN B  ";
@@ -206,7 +207,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  ,CASE WHEN SUBSTR(CVARIETYCODE,1,2) = 'DP' AND CVCHRDESCRIPTION LIKE '%CHARGE%' THEN CSCRIPCODE ";
                 lcSQLQuery = lcSQLQuery + "  WHEN (SUBSTR(CVARIETYCODE,1,2) IN ('ON','OT','MT') OR SUBSTR(CVCHNUMBER,3,2) = 'CU') AND CVCHRDESCRIPTION LIKE '%BROKERAGE%' THEN CSCRIPCODE ";
                 lcSQLQuery = lcSQLQuery + "  WHEN CVCHRDESCRIPTION LIKE '%ADVISORY FEES%' THEN CSCRIPCODE ";
-                lcSQLQuery = lcSQLQuery + "  ELSE SUBSTR(CVCHRDESCRIPTION,INSTR(CVCHRDESCRIPTION,'-')+1,INSTR(CVCHRDESCRIPTION,'@')) END";
+                lcSQLQuery = lcSQLQuery + "  ELSE SUBSTR(CVCHRDESCRIPTION,INSTR(CVCHRDESCRIPTION,'-')+1,INSTR(CVCHRDESCRIPTION,'@')+1) END";
                 lcSQLQuery = lcSQLQuery + "  ,CDRCR,dtranstrandate ";
                 lcSQLQuery = lcSQLQuery + " UNION ";
                 lcSQLQuery = lcSQLQuery + " SELECT :clientcode CCLIENTCODE,A.cscripname  CCLIENTNAME,A.CSCRIPTYPE,'09'  CBRANCHCODE, ";
@@ -234,8 +235,8 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  UNION ALL ";
                 lcSQLQuery = lcSQLQuery + "  SELECT :clientcode CCLIENTCODE, A.CSCRIPNAME   CCLIENTNAME ,A.CSCRIPTYPE, '09'      CBRANCHCODE,";
                 lcSQLQuery = lcSQLQuery + "  '1' CPROCESSTYPE,TO_CHAR(B.DDATE,'DD/MM/YYYY') DTRANSTRANDATE, NVL(A.CSCRIPCODE,B.CINVNO) CVCHNUMBER,B.CPARTYNAME CVCHRDESCRIPTION , ";
-                lcSQLQuery = lcSQLQuery + " NVL(A.CSCRIPCODE,B.CINVNO) CVOUCHER_SCRIP ,'0'  corder,(CASE WHEN CDRCR = 'D' THEN ROUND(NVL(B.INETAMOUNT,0.00),2) ELSE 0 END) DEBIT,      ";
-                lcSQLQuery = lcSQLQuery + " (CASE WHEN CDRCR = 'C' THEN ROUND(NVL(B.INETAMOUNT,0.00),2) ELSE 0 END) CREDIT,'' cchequenumber,'' BANK,'' ctype, '' dchequedate,dtranstrandate dvoucherdate,0. ibalance,'' ctranstrancode,0.idays ";
+                lcSQLQuery = lcSQLQuery + " NVL(A.CSCRIPCODE,B.CINVNO) CVOUCHER_SCRIP ,'0'  corder,(CASE WHEN CDRCR = 'D' THEN ROUND(sum(NVL(B.INETAMOUNT,0.00)),2) ELSE 0 END) DEBIT,      ";
+                lcSQLQuery = lcSQLQuery + " (CASE WHEN CDRCR = 'C' THEN ROUND(sum(NVL(B.INETAMOUNT,0.00)),2) ELSE 0 END) CREDIT,'' cchequenumber,'' BANK,'' ctype, '' dchequedate,dtranstrandate dvoucherdate,0. ibalance,'' ctranstrancode,0.idays ";
                 lcSQLQuery = lcSQLQuery + " FROM MULTICLIENTLEDGER A,MULTIEXCHTRAN B ";
                 lcSQLQuery = lcSQLQuery + " WHERE (DTRANSTRANDATE BETWEEN '" + tdStartDate.ToString("dd/MMM/yyyy") + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy") + "')  ";
                 lcSQLQuery = lcSQLQuery + " AND   A.CFIRMID = B.CFIRMID AND     A.CYEARMONTH  = B.CYEARMONTH  ";
