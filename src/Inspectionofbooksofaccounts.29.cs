@@ -307,10 +307,10 @@ namespace Inspection
             catch (System.Exception ex)
             {
                 int lnerrorloc = 0;
-                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "line [0-9]"))
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
                 {
-                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line [0-9]").Index > 0)
-                        lnerrorloc = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf("line", 0) + 6)));
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line [0-9]+").Index > 0)
+                        lnerrorloc = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                 }
                 loLdcommon.gcErrormessage = "Error : (LOB) " + ex.Message + Environment.NewLine + "Method Name: " + MethodBase.GetCurrentMethod().Name + ". Error at" + lnerrorloc;
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
