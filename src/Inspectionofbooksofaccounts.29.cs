@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Data;
 using System.Reflection;
@@ -82,7 +83,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "     ( ";
                 lcSQLQuery = lcSQLQuery + "     SELECT CPARTYCODE,CTYPE,CNAME,corderby FROM ACCOUNTS.bankdetails WHERE CFIRMID= '" + loLdcommon.gcFirmnumber + "' ";
                 lcSQLQuery = lcSQLQuery + "     ) C ON A.CCHEQUENUMBER =C.CPARTYCODE ";
-                lcSQLQuery = lcSQLQuery + " WHERE (dtranstrandate BETWEEN '" + tdStartDate.ToString("dd/MMM/yyyy") + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy") + "') ";
+                lcSQLQuery = lcSQLQuery + " WHERE (dtranstrandate BETWEEN '" + tdStartDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "') ";
                 lcSQLQuery = lcSQLQuery + "     AND A.CFIRMID = '" + loLdcommon.gcFirmnumber + "'";
                 lcSQLQuery = lcSQLQuery + "     AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
                 lcSQLQuery = lcSQLQuery + "     AND A.CCHQPAYACCODE = B.CCLIENTCODE(+) ";
@@ -102,7 +103,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "     ( ";
                 lcSQLQuery = lcSQLQuery + "     SELECT CPARTYCODE,CTYPE,CNAME,corderby FROM ACCOUNTS.bankdetails WHERE CFIRMID= '" + loLdcommon.gcFirmnumber + "' ";
                 lcSQLQuery = lcSQLQuery + "     ) C ON b.CLONGNAME =C.CPARTYCODE ";
-                lcSQLQuery = lcSQLQuery + " WHERE (dtranstrandate BETWEEN '" + tdStartDate.ToString("dd/MMM/yyyy") + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy") + "') ";
+                lcSQLQuery = lcSQLQuery + " WHERE (dtranstrandate BETWEEN '" + tdStartDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "') ";
                 lcSQLQuery = lcSQLQuery + "     AND A.CFIRMID = '" + loLdcommon.gcFirmnumber + "'";
                 lcSQLQuery = lcSQLQuery + "     AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
                 lcSQLQuery = lcSQLQuery + "     AND A.CCHQPAYACCODE = B.CCLIENTCODE(+) ";
@@ -123,7 +124,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "     ( ";
                 lcSQLQuery = lcSQLQuery + "     SELECT CPARTYCODE,CTYPE,CNAME,corderby FROM ACCOUNTS.bankdetails WHERE CFIRMID= '" + loLdcommon.gcFirmnumber + "' ";
                 lcSQLQuery = lcSQLQuery + "     ) C ON B.CLONGNAME =C.CPARTYCODE ";
-                lcSQLQuery = lcSQLQuery + "     WHERE (dtranstrandate BETWEEN '" + tdStartDate.ToString("dd/MMM/yyyy") + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy") + "') ";
+                lcSQLQuery = lcSQLQuery + "     WHERE (dtranstrandate BETWEEN '" + tdStartDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "') ";
                 lcSQLQuery = lcSQLQuery + "     AND A.CFIRMID = '" + loLdcommon.gcFirmnumber + "'";
                 lcSQLQuery = lcSQLQuery + "     AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
                 lcSQLQuery = lcSQLQuery + "     AND A.CLEDGERCODE = B.CCLIENTCODE(+) ";
@@ -156,7 +157,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  '' cchequenumber,";
                 lcSQLQuery = lcSQLQuery + "  '' BANK,'' ctype, '' dchequedate,dtranstrandate dvoucherdate,0. ibalance,'' ctranstrancode,0.idays  ";
                 lcSQLQuery = lcSQLQuery + "  FROM MULTICLIENTLEDGER A,MULTIEXCHTRAN B ";
-                lcSQLQuery = lcSQLQuery + "  WHERE ( DTRANSTRANDATE  BETWEEN  '" + tdStartDate.ToString("dd/MMM/yyyy") + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy") + "') ";
+                lcSQLQuery = lcSQLQuery + "  WHERE ( DTRANSTRANDATE  BETWEEN  '" + tdStartDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "') ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CFIRMID = B.CFIRMID AND     A.CYEARMONTH  = B.CYEARMONTH  ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CMLTCLIENTCODE  = B.cmltclientcode AND A.CEXCHCODE = B.CEXCHCODE AND A.CSEGMENT = B.CSEGMENT AND A.CCLIENTCODE = B.CCLIENTCODE ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CCONTRACTNO  = B.CCONTRACTNO  AND A.CVARIETY = B.CVARIETY   AND A.CVARIETYCODE = B.CVARIETYCODE   AND A.CSCRIPTYPE  = B.CSCRIPTYPE  AND A.CSCRIPCODE  = B.CSCRIPCODE";
@@ -191,7 +192,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  '' cchequenumber,";
                 lcSQLQuery = lcSQLQuery + "  '' BANK,'' ctype, '' dchequedate,dtranstrandate dvoucherdate,0. ibalance,'' ctranstrancode,0.idays  ";
                 lcSQLQuery = lcSQLQuery + "  FROM MULTICLIENTLEDGER A,MULTIEXCHTRAN B  ";
-                lcSQLQuery = lcSQLQuery + "  WHERE (DTRANSTRANDATE   BETWEEN '" + tdStartDate.ToString("dd/MMM/yyyy") + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy") + "') ";
+                lcSQLQuery = lcSQLQuery + "  WHERE (DTRANSTRANDATE   BETWEEN '" + tdStartDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "') ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CFIRMID = B.CFIRMID AND     A.CYEARMONTH  = B.CYEARMONTH  ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CMLTCLIENTCODE  = B.cmltclientcode AND A.CEXCHCODE = B.CEXCHCODE AND A.CSEGMENT = B.CSEGMENT AND A.CCLIENTCODE = B.CCLIENTCODE  ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CCONTRACTNO  = B.CCONTRACTNO  AND A.CVARIETY = B.CVARIETY   AND A.CVARIETYCODE = B.CVARIETYCODE   AND A.CSCRIPTYPE  = B.CSCRIPTYPE  AND A.CSCRIPCODE  = B.CSCRIPCODE ";
@@ -219,7 +220,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + " '' cchequenumber, ";
                 lcSQLQuery = lcSQLQuery + " '' BANK,'' ctype, '' dchequedate,dtranstrandate dvoucherdate,0. ibalance,'' ctranstrancode,0.idays  ";
                 lcSQLQuery = lcSQLQuery + " FROM MULTICLIENTLEDGER A,MULTIEXCHTRAN B  ";
-                lcSQLQuery = lcSQLQuery + " WHERE (DTRANSTRANDATE BETWEEN '" + tdStartDate.ToString("dd/MMM/yyyy") + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy") + "') ";
+                lcSQLQuery = lcSQLQuery + " WHERE (DTRANSTRANDATE BETWEEN '" + tdStartDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "') ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CFIRMID = B.CFIRMID AND     A.CYEARMONTH  = B.CYEARMONTH  ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CMLTCLIENTCODE  = B.cmltclientcode AND A.CEXCHCODE = B.CEXCHCODE AND A.CSEGMENT = B.CSEGMENT AND A.CCLIENTCODE = B.CCLIENTCODE  ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CCONTRACTNO  = B.CCONTRACTNO  AND A.CVARIETY = B.CVARIETY   AND A.CVARIETYCODE = B.CVARIETYCODE   AND A.CSCRIPTYPE  = B.CSCRIPTYPE  AND A.CSCRIPCODE  = B.CSCRIPCODE ";
@@ -238,7 +239,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + " NVL(A.CSCRIPCODE,B.CINVNO) CVOUCHER_SCRIP ,'0'  corder,(CASE WHEN CDRCR = 'D' THEN ROUND(sum(NVL(B.INETAMOUNT,0.00)),2) ELSE 0 END) DEBIT,      ";
                 lcSQLQuery = lcSQLQuery + " (CASE WHEN CDRCR = 'C' THEN ROUND(sum(NVL(B.INETAMOUNT,0.00)),2) ELSE 0 END) CREDIT,'' cchequenumber,'' BANK,'' ctype, '' dchequedate,dtranstrandate dvoucherdate,0. ibalance,'' ctranstrancode,0.idays ";
                 lcSQLQuery = lcSQLQuery + " FROM MULTICLIENTLEDGER A,MULTIEXCHTRAN B ";
-                lcSQLQuery = lcSQLQuery + " WHERE (DTRANSTRANDATE BETWEEN '" + tdStartDate.ToString("dd/MMM/yyyy") + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy") + "')  ";
+                lcSQLQuery = lcSQLQuery + " WHERE (DTRANSTRANDATE BETWEEN '" + tdStartDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "' AND '" + tdEndDate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + "')  ";
                 lcSQLQuery = lcSQLQuery + " AND   A.CFIRMID = B.CFIRMID AND     A.CYEARMONTH  = B.CYEARMONTH  ";
                 lcSQLQuery = lcSQLQuery + " AND   A.CMLTCLIENTCODE  = B.cmltclientcode AND A.CEXCHCODE = B.CEXCHCODE AND A.CSEGMENT = B.CSEGMENT AND A.CCLIENTCODE = B.CCLIENTCODE  ";
                 lcSQLQuery = lcSQLQuery + " AND   A.CCONTRACTNO  = B.CCONTRACTNO  AND A.CVARIETY = B.CVARIETY   AND A.CVARIETYCODE = B.CVARIETYCODE   AND A.CSCRIPTYPE  = B.CSCRIPTYPE  AND A.CSCRIPCODE  = B.CSCRIPCODE ";
