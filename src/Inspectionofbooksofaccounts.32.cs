@@ -153,7 +153,7 @@ namespace Inspection
                 ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
+                             FILETYPE='91' AND to_char(day,'DD')='" + SubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
                 ";
                 lcSql += @" FROM DUAL
                                                UNION ALL
@@ -245,7 +245,7 @@ namespace Inspection
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
+                             FILETYPE='71' AND to_char(day,'DD')='" + SubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
@@ -295,7 +295,7 @@ namespace Inspection
                 {
                     if (System.Text.RegularExpressions.Regex.Match(Ex.StackTrace, @"\.cs:line").Index > 0)
                     {
-                        lcMessagePart = Convert.ToString(Ex.StackTrace.Substring(Ex.StackTrace.IndexOf(@"\", 0) + 6));
+                        lcMessagePart = System.Text.RegularExpressions.Regex.Match(Ex.StackTrace, @":line ([0-9]+)").Groups[1].Value;
                     }
 
                 }

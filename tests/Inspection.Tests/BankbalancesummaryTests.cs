@@ -37,7 +37,7 @@ namespace Inspection.Tests
             Assert.Equal(new[]
             {
                 "- 0 0 69", "1003 2003 3003 1273", "1003 5003 4003 1053", "2003 3003 4003 2373", "3003 2003 4003 3463",
-                "4003 3003 2003 3103", "5003 6003 1003 5543", "6003 1003 5003 11993", "6003 5003 4003 6563"
+                "4003 3003 2003 4093", "5003 6003 1003 5543", "6003 1003 5003 6593", "6003 5003 4003 6563"
             }, loTable.Rows.Cast<DataRow>().Select(Row).OrderBy(r => r, StringComparer.Ordinal));
             Assert.Equal(loTable.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["DEPOSITE"])).OrderBy(n => n),
                 loTable.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["DEPOSITE"])));
@@ -59,6 +59,8 @@ namespace Inspection.Tests
             Assert.Null(new Inspectionofbooksofaccounts().bankbalancesummary(loContext, gdEnd));
             Assert.StartsWith("Failed to execute", loContext.gcErrormessage);
             Assert.Contains("more than one row", loContext.gcErrormessage);
+            Assert.EndsWith(";Files.cs:Line Number" + Database.SourceLine("Inspectionofbooksofaccounts.32.cs", "moDataadapter.Fill(loDatatable)"),
+                loContext.gcErrormessage);
             Assert.Null(loContext.gcConn);
         }
 
