@@ -91,15 +91,17 @@ namespace Inspection
                         {
                             if (loLdcommon.gaSubbranchho.Length > 75 && loLdcommon.gnIndividuallogin != 1)
                             {
-                                lcbranchcode = " AND (leader_subbranch_code IN (SELECT DISTINCT leader_subbranch_code FROM tds";
+                                // tds's columns stay in capitals, so that the queries' Replace of the
+                                // outer column name leaves the sub-select reading tds.
+                                lcbranchcode = " AND (leader_subbranch_code IN (SELECT DISTINCT LEADER_SUBBRANCH_CODE FROM tds";
                                 lcbranchcode = lcbranchcode + " WHERE firm_number='" + SqlText(loLdcommon.gcFirmnumber) + "' AND login_id='" + SqlText(loLdcommon.gcUserid) + "'";
                                 lcbranchcode = lcbranchcode + " AND respective_reports IN ('Y','B')))";
 
-                                lcbranchcode1 = " AND (subho_branchcode IN (SELECT DISTINCT subho_branchcode FROM tds";
+                                lcbranchcode1 = " AND (subho_branchcode IN (SELECT DISTINCT SUBHO_BRANCHCODE FROM tds";
                                 lcbranchcode1 = lcbranchcode1 + " WHERE firm_number='" + SqlText(loLdcommon.gcFirmnumber) + "' AND login_id='" + SqlText(loLdcommon.gcUserid) + "'";
                                 lcbranchcode1 = lcbranchcode1 + " AND respective_reports IN ('Y','B')))";
 
-                                lcbranchcode2 = " AND (branch_code IN (SELECT DISTINCT branch_code FROM tds";
+                                lcbranchcode2 = " AND (branch_code IN (SELECT DISTINCT BRANCH_CODE FROM tds";
                                 lcbranchcode2 = lcbranchcode2 + " WHERE firm_number='" + SqlText(loLdcommon.gcFirmnumber) + "' AND login_id='" + SqlText(loLdcommon.gcUserid) + "'";
                                 lcbranchcode2 = lcbranchcode2 + " AND respective_reports IN ('Y','B')))";
 
@@ -110,7 +112,7 @@ namespace Inspection
                                 lcbranchcode1 = " AND (";
                                 lcbranchcode2 = " AND (";
 
-                                for (int i = 0; i < loLdcommon.gaSubbranchho.Length - 1; i++)
+                                for (int i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                                 {
                                     lcbranchcode = lcbranchcode + "leader_subbranch_code='" + SqlText(loLdcommon.gaSubbranchho[i]) + "'";
                                     lcbranchcode1 = lcbranchcode1 + "subho_branchcode='" + SqlText(loLdcommon.gaSubbranchho[i]) + "'";
@@ -130,6 +132,12 @@ namespace Inspection
                                             lcbranchcode2 = lcbranchcode2 + ")";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcbranchcode = lcbranchcode + ")";
+                                        lcbranchcode1 = lcbranchcode1 + ")";
+                                        lcbranchcode2 = lcbranchcode2 + ")";
                                     }
                                 }
 
@@ -182,6 +190,10 @@ namespace Inspection
                                                 lcOuterquery = lcOuterquery + ")";
                                                 break;
                                             }
+                                        }
+                                        else
+                                        {
+                                            lcOuterquery = lcOuterquery + ")";
                                         }
                                     }
                                 }

@@ -106,6 +106,25 @@ namespace Inspection.Tests
             DataTable loTable = Run(loContext, 0, 0);
             Assert.True(loTable != null, loContext.gcErrormessage);
             Assert.Equal(new[] { "C1" }, Users(loTable));
+
+            // A sub-branch login: its list with no trailing blank, a family filter list likewise, and
+            // over 75 sub-branches, which tds narrows to BR2 (so C1's imported debit on BR1 stays out).
+            foreach (var (laSubho, laFamily, lcUser) in new[] { (new[] { "BR1" }, new string[0], "C1"),
+                (new[] { "BR1", "BR2", "" }, new[] { "BR2" }, "C2"), (Enumerable.Repeat("BR1", 76).ToArray(), new string[0], "C2") })
+            {
+                if (laSubho.Length > 75)
+                    Database.Exec(@"INSERT INTO tds VALUES ('1','tester','BR2','BR2','BR2','Y');
+                        INSERT INTO bosnachimportmaster VALUES ('1','MF001','C1','ACC1','IFSC1','BR1',1000,10,'2024-03-10',null,null,21,null,'DC')");
+                var loSubho = Database.Context();
+                loSubho.gcBranchid = "H2";
+                loSubho.gnSubho = 1;
+                loSubho.gaSubbranchho = laSubho;
+                loSubho.gnFamilyfilter = laFamily.Length;
+                loSubho.gaSubbranchcode = laFamily;
+                DataTable loSubhoTable = Run(loSubho, 0, 0);
+                Assert.True(loSubhoTable != null, loSubho.gcErrormessage);
+                Assert.Equal(new[] { lcUser }, Users(loSubhoTable));
+            }
         }
 
         [Fact]
