@@ -60,6 +60,10 @@ namespace Inspection
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        gcSubsql2 += StringTable.GetString(400);
+                                    }
                                 }
                                 if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1
                                         || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1) //직원계좌 조회,영업가족 조회
@@ -114,6 +118,10 @@ namespace Inspection
                                                 break;
                                             }
                                         }
+                                        else
+                                        {
+                                            gcSubsql3 += StringTable.GetString(400);
+                                        }
                                     }
                                 }
                             }
@@ -136,7 +144,7 @@ namespace Inspection
                 gcSSql = AppendSql(gcSSql, 624519, 624570, 624710, 624850, 624947, 625079, 625211, 625288, 625383, 625488, 625613);
                 gcSSql = gcSSql + StringTable.GetString(625696) + tdStartdate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
                 gcSSql = gcSSql + StringTable.GetString(625828) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(75756);
-                gcSSql = gcSSql + StringTable.GetString(625960) + loLdcommon.gcFirmnumber + StringTable.GetString(386);
+                gcSSql = gcSSql + StringTable.GetString(625960) + loLdcommon.gcFirmnumber + StringTable.GetString(386) + gcSubsql2 + gcSubsql3;
                 gcSSql = AppendSql(gcSSql, 626075, 626227, 626371, 626392, 626441, 626502, 626708, 626771, 626822,
                                    626877, 626946, 627005, 627118, 627231, 627403, 627518, 627621, 627728);
                 if (tnAngleselection == 1)
@@ -179,7 +187,7 @@ namespace Inspection
                 {
                     if (Conversion.Val(Regex.Match(ex.StackTrace, StringTable.GetString(13633)).Index) > 0)
                     {
-                        lnLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6));
+                        lnLine = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
                 }
 
@@ -195,9 +203,9 @@ namespace Inspection
             }
             finally
             {
-                loLdcommon.moDataadapter.Dispose();
+                loLdcommon.moDataadapter?.Dispose();
                 loLdcommon.moDataadapter = null;
-                loLdcommon.gcConn.Dispose();
+                loLdcommon.gcConn?.Dispose();
                 loLdcommon.gcConn = null;
             }
         }
