@@ -60,6 +60,10 @@ namespace Inspection
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcbranchcondtion = lcbranchcondtion + StringTable.GetString(400);
+                                    }
                                 }
                                 //条件的过滤，业务后台规定了人员属性（介绍人、客服、客服经理、人员），系统可以过滤登陆者选择的人员属性如果没有过滤登陆者不能看属性下的人员
                                 if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1
@@ -108,6 +112,10 @@ namespace Inspection
                                                 lcdear2condtion = lcdear2condtion + StringTable.GetString(400);
                                                 break;
                                             }
+                                        }
+                                        else
+                                        {
+                                            lcdear2condtion = lcdear2condtion + StringTable.GetString(400);
                                         }
                                     }
                                 }
@@ -192,7 +200,7 @@ namespace Inspection
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(570583) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
                     lcSqlcommand += StringTable.GetString(570109);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(570708);
-                    lcSqlcommand = lcSqlcommand + StringTable.GetString(570821) + lcbranchcondtion.Replace(StringTable.GetString(181184), StringTable.GetString(570934));
+                    lcSqlcommand = lcSqlcommand + StringTable.GetString(570821) + (lcbranchcondtion + lcdear2condtion).Replace(StringTable.GetString(181184), StringTable.GetString(570934));
                     lcSqlcommand += StringTable.GetString(199871);
                     lcSqlcommand += StringTable.GetString(570975);
                     lcSqlcommand += StringTable.GetString(571070);
@@ -290,7 +298,7 @@ namespace Inspection
                     lcSqlcommand += StringTable.GetString(2726);
                     lcSqlcommand += StringTable.GetString(583117);
                     lcSqlcommand += StringTable.GetString(583198);
-                    lcSqlcommand = lcSqlcommand + StringTable.GetString(583291) + loLdcommon.gcFirmnumber + StringTable.GetString(386) + lcbranchcondtion;
+                    lcSqlcommand = lcSqlcommand + StringTable.GetString(583291) + loLdcommon.gcFirmnumber + StringTable.GetString(386) + lcbranchcondtion + lcdear2condtion;
                     lcSqlcommand += StringTable.GetString(583364);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(583445) + tdStartdate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(583532) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
@@ -412,7 +420,7 @@ namespace Inspection
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(570347) + loLdcommon.gcFirmnumber + StringTable.GetString(386);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(570458) + tdStartdate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(570583) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
-                    lcSqlcommand = lcSqlcommand + StringTable.GetString(591436) + lcbranchcondtion.Replace(StringTable.GetString(181184), StringTable.GetString(570934));
+                    lcSqlcommand = lcSqlcommand + StringTable.GetString(591436) + (lcbranchcondtion + lcdear2condtion).Replace(StringTable.GetString(181184), StringTable.GetString(570934));
                     lcSqlcommand += StringTable.GetString(199871);
                     lcSqlcommand += StringTable.GetString(570975);
                     lcSqlcommand += StringTable.GetString(571070);
@@ -553,7 +561,7 @@ namespace Inspection
                     lcSqlcommand += StringTable.GetString(608759);
                     lcSqlcommand += StringTable.GetString(608840);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(608933) + loLdcommon.gcFirmnumber + StringTable.GetString(386);
-                    lcSqlcommand = lcSqlcommand + StringTable.GetString(609006) + lcbranchcondtion.Replace(StringTable.GetString(181184), StringTable.GetString(609087));
+                    lcSqlcommand = lcSqlcommand + StringTable.GetString(609006) + (lcbranchcondtion + lcdear2condtion).Replace(StringTable.GetString(181184), StringTable.GetString(609087));
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(178651) + tdStartdate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
                     lcSqlcommand = lcSqlcommand + StringTable.GetString(178738) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
                     lcSqlcommand += StringTable.GetString(583619);
@@ -620,7 +628,7 @@ namespace Inspection
                 {
                     if (Conversion.Val(Regex.Match(loErr.StackTrace, StringTable.GetString(13633)).Index) > 0)
                     {
-                        lnRow = Convert.ToInt32(loErr.StackTrace.Substring(loErr.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6));
+                        lnRow = Convert.ToInt32(Regex.Match(loErr.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
                 }
                 loLdcommon.gcErrormessage = StringTable.GetString(13657) + loErr.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + lnRow.ToString();
