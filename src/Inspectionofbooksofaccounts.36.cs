@@ -3,8 +3,9 @@
  * the shared ldclasslibrary object, and returns a DataTable of client settlement and ledger
  * balances for the firm between two dates. The caller must pass an already open connection in
  * loLdcommon.gcConn. Status comes back through loLdcommon.gcErrormessage, and the method returns
- * null on any failure. A branch or sub-broker filter is built first from the login fields in
- * loLdcommon and then spliced into the query three times, with some text swapped at each spot.
+ * null on any failure. A branch or sub-broker filter, and a staff filter when a filter flag is
+ * set, are built first from the login fields in loLdcommon and then spliced into the query three
+ * times, with some text swapped at each spot.
  * Whatever happens, the adapter and connection are disposed and cleared, so each call uses up the
  * connection.
  */
@@ -95,10 +96,11 @@ namespace Inspection
                                     // with a quote. The opening text comes from StringTable.
                                     loSubeBrokers += StringTable.GetString(355) + QuoteSafe(loLdcommon.gaSubbranchho[ln]) + "'";
                                     // A comma is added only when a next element exists and is not
-                                    // blank. A blank next element appends StringTable text 400 and
-                                    // ends the loop. Example: {"A","B","",""} writes A, then a
-                                    // comma, then B, then the closing text, and stops.
+                                    // blank. A blank next element, or none, appends StringTable text
+                                    // 400 and ends the loop. Example: {"A","B","",""} and {"A","B"}
+                                    // both write A, then a comma, then B, then the closing text.
                                     if (ln + 1 <= loLdcommon.gaSubbranchho.Length - 1)
+                                    {
                                         if (loLdcommon.gaSubbranchho[ln + 1].Trim() != string.Empty)
                                             loSubeBrokers += ", ";
                                         else
@@ -106,6 +108,9 @@ namespace Inspection
                                             loSubeBrokers += StringTable.GetString(400);
                                             break;  // break functionality added to handle the rare condition when somehow we are expecting more items in array but first blank element in array can be found in the middle of array
                                         }
+                                    }
+                                    else
+                                        loSubeBrokers += StringTable.GetString(400);
                                 }
 
                                 // Code added to avoid the errors when sub broker logs in
@@ -138,6 +143,7 @@ namespace Inspection
                                             loSubqueryin = loSubqueryin + StringTable.GetString(672) + loLdcommon.gaSubbranchcode[ln] + "'";
 
                                         if (ln + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
+                                        {
                                             if (loLdcommon.gaSubbranchcode[ln + 1].Trim() != string.Empty)
                                                 loSubqueryin += ", ";
                                             else
@@ -145,6 +151,9 @@ namespace Inspection
                                                 loSubqueryin += StringTable.GetString(400);
                                                 break;  // break functionality added to handle the rare condition when somehow we are expecting more items in array but first blank element in array can be found in the middle of array
                                             }
+                                        }
+                                        else
+                                            loSubqueryin += StringTable.GetString(400);
                                     }
                                 }
                             }
@@ -185,9 +194,9 @@ namespace Inspection
                 // the branch filter.
                 lcCommand = lcCommand + StringTable.GetString(613881) + QuoteSafe(loLdcommon.gcFirmnumber) + "'";
                 lcCommand += StringTable.GetString(613964);
-                // The first splice uses the branch filter exactly as built; when it is empty,
-                // nothing is added.
-                lcCommand = lcCommand + StringTable.GetString(614049) + loSubeBrokers;
+                // The first splice uses the branch filter, followed by the staff filter, exactly as
+                // built; when they are empty, nothing is added.
+                lcCommand = lcCommand + StringTable.GetString(614049) + loSubeBrokers + loSubqueryin;
                 lcCommand += StringTable.GetString(614134);
                 lcCommand += StringTable.GetString(614181);
                 lcCommand += StringTable.GetString(614252);
@@ -202,9 +211,9 @@ namespace Inspection
                 lcCommand += StringTable.GetString(614699);
                 lcCommand += StringTable.GetString(614812);
                 lcCommand = lcCommand + StringTable.GetString(614883) + QuoteSafe(loLdcommon.gcFirmnumber) + "'";
-                // Every occurrence of one StringTable text in the filter is swapped for another
+                // Every occurrence of one StringTable text in the filters is swapped for another
                 // before this second splice. An empty filter passes through unchanged.
-                lcCommand = lcCommand + StringTable.GetString(614970) + loSubeBrokers.Replace(StringTable.GetString(181184), StringTable.GetString(609087));
+                lcCommand = lcCommand + StringTable.GetString(614970) + (loSubeBrokers + loSubqueryin).Replace(StringTable.GetString(181184), StringTable.GetString(609087));
                 lcCommand += StringTable.GetString(615061);
                 lcCommand += StringTable.GetString(615106);
                 lcCommand += StringTable.GetString(615179);
@@ -244,7 +253,7 @@ namespace Inspection
                 lcCommand += StringTable.GetString(618457);
                 lcCommand += StringTable.GetString(618599);
                 // The third splice swaps the same text as before, but for a different replacement.
-                lcCommand = lcCommand + StringTable.GetString(618733) + QuoteSafe(loLdcommon.gcFirmnumber) + "'" + loSubeBrokers.Replace(StringTable.GetString(181184), StringTable.GetString(618788));
+                lcCommand = lcCommand + StringTable.GetString(618733) + QuoteSafe(loLdcommon.gcFirmnumber) + "'" + (loSubeBrokers + loSubqueryin).Replace(StringTable.GetString(181184), StringTable.GetString(618788));
                 // The extra clause is added when settled assets are not considered, that is for 0.
                 // Any other value, including 1, leaves it out.
                 if (tnConsiderassettle == 0)
@@ -275,12 +284,13 @@ namespace Inspection
             }
             catch (Exception Ex)
             {
-                // Stays 0 unless the stack trace ends with ":line" and a number.
+                // Stays 0 unless the stack trace ends with ":line" and a number; the number is then
+                // read from the first ":line N" marker.
                 int ErrLine = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(Ex.StackTrace, @":line \d+$"))
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(Ex.StackTrace, @":line \d+$").Index) > 0)
-                        ErrLine = Convert.ToInt32(Ex.StackTrace.Substring(Ex.StackTrace.IndexOf(":line", 0) + 6));
+                        ErrLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(Ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                 }
 
                 // Includes the method name and the parsed line number, which is 0 when none was
