@@ -424,7 +424,7 @@ public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
             {
                 if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0)
                 {
-                    nLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
+                    nLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                 }
             }
             loLdcommon.gcErrormessage = "BLL; Error Number: " + ex.Message + Environment.NewLine + "Procedure: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Line: " + nLine.ToString();

@@ -663,15 +663,17 @@ namespace Inspection
 
                 string methodname = System.Reflection.MethodBase.GetCurrentMethod().Name;
 
-                // Only a stack trace with a ":line N" marker yields a line number: the digits of
-                // the first such marker.
+                // Only a stack trace with a ":line N" marker yields a line number. The substring
+                // starts six characters after the first occurrence of resource string 13644, and its
+                // leading digits become the line number. If nothing parses, TryParse leaves 0.
                 if (Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
                 {
                     // Conversion.Val turns the integer match index into a number, so a match at
                     // index 0 is skipped and any later position passes.
                     if (Conversion.Val(Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0)
                     {
-                        lnerrorline = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
+                        string lcLinetext = ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6);
+                        int.TryParse(Regex.Match(lcLinetext, @"^\s*\d+").Value, out lnerrorline);
                     }
                 }
 

@@ -106,7 +106,7 @@ namespace Inspection
                                         {
                                             if (!(loLdcommon.gaSubbranchcode[i + 1].Trim() == string.Empty))
                                             {
-                                                lcAccountfilter += " or ";
+                                                lcAccountfilter += StringTable.GetString(391);
                                             }
                                             else
                                             {
@@ -644,7 +644,7 @@ namespace Inspection
                 {
                     if ((Conversion.Val(Regex.Match(loException.StackTrace, StringTable.GetString(13633)).Index) > 0))
                     {
-                        lnLine = Convert.ToInt32(Regex.Match(loException.StackTrace, @":line ([0-9]+)").Groups[1].Value);
+                        lnLine = Convert.ToInt32(Regex.Match(loException.StackTrace.Substring(loException.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                     }
                 }
                 loLdcommon.gcErrormessage = StringTable.GetString(13657) + loException.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + lnLine.ToString();

@@ -671,9 +671,9 @@ namespace Inspection
                 Int32 lnLineNo = 0;
                 if (Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
                 {
-                    // The digits of the first ":line N" marker give the line number.
+                    // The first digits after marker 13644 give the line number.
                     if (Conversion.Val(Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0)
-                        lnLineNo = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
+                        lnLineNo = Convert.ToInt32(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                 }
 
                 // The message joins the exception text, the method name from reflection and the

@@ -66,7 +66,7 @@ namespace Inspection
                                         { lcfilter6 = lcfilter6 + "BRANCHCODE='" + loLdcommon.gaSubbranchcode[I] + Resources.StringTable.GetString(386); }
 
                                         if ((I + 1) <= (loLdcommon.gaSubbranchcode.Length - 1))
-                                        { if (loLdcommon.gaSubbranchcode[I + 1].Trim() != string.Empty) { lcfilter6 += " or "; } else { lcfilter6 += ")"; break; } }
+                                        { if (loLdcommon.gaSubbranchcode[I + 1].Trim() != string.Empty) { lcfilter6 += Resources.StringTable.GetString(391); } else { lcfilter6 += ")"; break; } }
                                         else { lcfilter6 += ")"; }
                                     }
                                 }

@@ -341,7 +341,7 @@ namespace Inspection
 				{
 					if (Conversion.Val((object)Regex.Match(sqlEx.StackTrace, StringTable.GetString(13633)).Index) > 0.0)
 					{
-						line = Convert.ToInt32(Regex.Match(sqlEx.StackTrace, @":line ([0-9]+)").Groups[1].Value);
+						line = Convert.ToInt32(Regex.Match(sqlEx.StackTrace.Substring(sqlEx.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
 					}
 				}
 				loLdcommon.gcErrormessage = StringTable.GetString(13657) + sqlEx.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + line.ToString();

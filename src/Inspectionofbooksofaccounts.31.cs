@@ -996,7 +996,7 @@ namespace Inspection
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, StringTable.GetString(13633)).Index > 0)
                     {
-                        pnErrLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
+                        pnErrLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                     }
                 }
 

@@ -628,7 +628,7 @@ namespace Inspection
                 {
                     if (Conversion.Val(Regex.Match(loErr.StackTrace, StringTable.GetString(13633)).Index) > 0)
                     {
-                        lnRow = Convert.ToInt32(Regex.Match(loErr.StackTrace, @":line ([0-9]+)").Groups[1].Value);
+                        lnRow = Convert.ToInt32(Regex.Match(loErr.StackTrace.Substring(loErr.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                     }
                 }
                 loLdcommon.gcErrormessage = StringTable.GetString(13657) + loErr.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + lnRow.ToString();

@@ -187,7 +187,7 @@ namespace Inspection
                 {
                     if (Conversion.Val(Regex.Match(ex.StackTrace, StringTable.GetString(13633)).Index) > 0)
                     {
-                        lnLine = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
+                        lnLine = Convert.ToInt32(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                     }
                 }
 

@@ -311,12 +311,12 @@ namespace Inspection
             {
                 int lnerrlineno = 0;
                 // lnerrlineno stays 0 unless pattern 13633 matches the stack trace at an index
-                // above 0. The number is then read from the digits of the first ":line N".
+                // above 0. The number is then read from the first digits after marker 13644.
                 if (IsMatch(exp.StackTrace, StringTable.GetString(13633)))
                 {
                     if (Conversion.Val(Match(exp.StackTrace, StringTable.GetString(13633)).Index) > 0d)
                     {
-                        lnerrlineno = Convert.ToInt32(Match(exp.StackTrace, @":line ([0-9]+)").Groups[1].Value);
+                        lnerrlineno = Convert.ToInt32(Match(exp.StackTrace.Substring(exp.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                     }
                 }
 

@@ -202,7 +202,7 @@ namespace Inspection
 					{ 
 						if (Convert.ToDouble(Microsoft.VisualBasic.Conversion.Val(Regex.Match(ex.StackTrace,":line [0-9]+").Index))>0)
 						{ 
-							da=Convert.ToInt32(Regex.Match(ex.StackTrace,":line ([0-9]+)").Groups[1].Value);
+							da=Convert.ToInt32(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
 						}
 					}
 					loLdcommon.gcErrormessage = "13J_Error While Loading Inspection. - " + ex.Message + System.Environment.NewLine + "Inspectionofbooksofaccounts-" + MethodBase.GetCurrentMethod().Name + "_" + da;

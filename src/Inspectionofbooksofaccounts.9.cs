@@ -206,7 +206,7 @@ namespace Inspection
                 {
                     if (Conversion.Val((Regex.Match(ex.StackTrace, ":line [0-9]+")).Index) > 0)
                     {
-                        lnLineno = Convert.ToInt32(Regex.Match(ex.StackTrace, ":line ([0-9]+)").Groups[1].Value);
+                        lnLineno = Convert.ToInt32(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error :: " + ex.Message + Environment.NewLine + ":: Error in Procedure :: " + MethodBase.GetCurrentMethod().Name + " :: Line no:: " + lnLineno.ToString();
