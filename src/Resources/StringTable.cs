@@ -17,7 +17,7 @@ namespace Resources
                 Byte[] bytes = Convert.FromBase64String(text);
                 text = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
                 Stream manifestResourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(text);
-                stringBytes = ceffbaa7201610e266ea8a7520d0c97b1.caa455e9e336332c17827b121eb66ba11(0x61, manifestResourceStream);
+                stringBytes = StringHeapLoader.Load(0x61, manifestResourceStream);
             }
         }
 

@@ -59,7 +59,7 @@ namespace Inspection.Tests
             Assert.Null(new Inspectionofbooksofaccounts().bankbalancesummary(loContext, gdEnd));
             Assert.StartsWith("Failed to execute", loContext.gcErrormessage);
             Assert.Contains("more than one row", loContext.gcErrormessage);
-            Assert.EndsWith(";Files.cs:Line Number" + Database.SourceLine("Inspectionofbooksofaccounts.32.cs", "moDataadapter.Fill(loDatatable)"),
+            Assert.EndsWith(";Files.cs:Line Number" + Database.SourceLine("Inspectionofbooksofaccounts.Bankbalancesummary.cs", "moDataadapter.Fill(loDatatable)"),
                 loContext.gcErrormessage);
             Assert.Null(loContext.gcConn);
         }

@@ -97,7 +97,7 @@ namespace Inspection.Tests
             var loBad = Database.Context();
             Assert.Null(new Inspectionofbooksofaccounts().getRegdofficedet(gdStart, gdEnd, loBad));
             Assert.StartsWith("Error: ", loBad.gcErrormessage);
-            int lnLine = Database.SourceLine("InspectionOfBooksOfAccounts.6.cs", "moDataadapter.Fill(loTbl)");
+            int lnLine = Database.SourceLine("Inspectionofbooksofaccounts.Regdofficedet.cs", "moDataadapter.Fill(loTbl)");
             Assert.EndsWith("Stack Trace: getRegdofficedet :Line:" + lnLine, loBad.gcErrormessage);
             Assert.Null(loBad.gcConn);
         }

@@ -141,7 +141,7 @@ namespace Inspection.Tests
             var loBad = Database.Context();
             Assert.Null(new Inspectionofbooksofaccounts().getSebiTurnTab(0, gdStart, gdEnd, "IN (", loBad, 0));
             Assert.StartsWith("Error :", loBad.gcErrormessage);
-            int lnLine = Database.SourceLine("inspectionofbooksofaccounts.18.cs", "moDataadapter.Fill(loCheckDatatable)");
+            int lnLine = Database.SourceLine("Inspectionofbooksofaccounts.SebiTurnTab.cs", "moDataadapter.Fill(loCheckDatatable)");
             Assert.EndsWith("Procedure Name :getSebiTurnTab, Line No :" + lnLine, loBad.gcErrormessage);
             Assert.Null(loBad.gcConn);
         }

@@ -8,9 +8,9 @@ namespace Resources
     /// encoding are the code's hidden strings: neither ships here, so the heap stays empty and a
     /// report that reads it fails.
     /// </summary>
-    internal static class ceffbaa7201610e266ea8a7520d0c97b1
+    internal static class StringHeapLoader
     {
-        internal static Byte[] caa455e9e336332c17827b121eb66ba11(Int32 tnKey, Stream toStream)
+        internal static Byte[] Load(Int32 tnKey, Stream toStream)
         {
             return Array.Empty<Byte>();
         }
