@@ -76,7 +76,7 @@ namespace Inspection
                             inttot = 0;
                             for (inttot = 0; inttot <= loLdcommon.gaSubbranchho.Length - 1; inttot++)
                             {
-                                lcBranchlimit = lcBranchlimit + "'" + Sqlquote(loLdcommon.gaSubbranchho[inttot]) + "',";
+                                lcBranchlimit = lcBranchlimit + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchho[inttot]) + "',";
                                 if (inttot + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                 {
                                     if (loLdcommon.gaSubbranchho[inttot + 1].Trim() == string.Empty)
@@ -95,7 +95,7 @@ namespace Inspection
                         {
 
                             lcBranchlimit = " and trmhed_vw.branchcd  in (SELECT branchcode ";
-                            lcBranchlimit = lcBranchlimit + "FROM rbrmst" + loLdcommon.gcFirmnumber + " WHERE parentcode ='" + Sqlquote(loLdcommon.gcUserid) + "' ";
+                            lcBranchlimit = lcBranchlimit + "FROM rbrmst" + loLdcommon.gcFirmnumber + " WHERE parentcode ='" + EscapeSqlLiteral(loLdcommon.gcUserid) + "' ";
                             lcBranchlimit = lcBranchlimit + ") /* #GetBranch#* */";
                         }
 
@@ -111,36 +111,36 @@ namespace Inspection
                             {
                                 if (loLdcommon.gnFamilyfilter == 1)
                                 {
-                                    lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                    lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                 }
                                 else if (loLdcommon.gnSubFamilyfilter == 1)
                                 {
-                                    lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                    lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                 }
                                 else if (loLdcommon.gnDealerfilter == 1)
                                 {
-                                    lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                    lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                 }
                                 else if (loLdcommon.gnCurDealerfilter == 1)
                                 {
-                                    lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                    lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                 }
                                 else if (loLdcommon.gnCrossdealerfilter == 1)
                                 {
-                                    lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "', " +
-                                    		"'" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                    lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "', " +
+                                    		"'" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                 }
                                 else if (loLdcommon.gnTeamleaderfilter == 1)
                                 {
-                                    lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                    lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                 }
                                 else if (loLdcommon.gnIntroducerfilter == 1)
                                 {
-                                    lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                    lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                 }
                                 else
                                 {
-                                    lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                    lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                 }
                                 if (inttot + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                 {
@@ -159,7 +159,7 @@ namespace Inspection
                     }
                     else
                     {
-                        lcBranchlimit = " and trmhed_vw.branchcd  in ('" + Sqlquote(loLdcommon.gcBranchcode) + "') ";
+                        lcBranchlimit = " and trmhed_vw.branchcd  in ('" + EscapeSqlLiteral(loLdcommon.gcBranchcode) + "') ";
 
                     }
                 }
@@ -248,7 +248,7 @@ namespace Inspection
                                 inttot = 0;
                                 for (inttot = 0; inttot <= loLdcommon.gaSubbranchho.Length - 1; inttot++)
                                 {
-                                    lcBranchlimit = lcBranchlimit + "'" + Sqlquote(loLdcommon.gaSubbranchho[inttot]) + "',";
+                                    lcBranchlimit = lcBranchlimit + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchho[inttot]) + "',";
                                     if (inttot + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                     {
                                         if (loLdcommon.gaSubbranchho[inttot + 1].Trim() == string.Empty)
@@ -266,7 +266,7 @@ namespace Inspection
                             else
                             {
                                 lcBranchlimit = " and branchcode  in (SELECT branchcode ";
-                                lcBranchlimit = lcBranchlimit + "FROM rbrmst" + loLdcommon.gcFirmnumber + " WHERE parentcode ='" + Sqlquote(loLdcommon.gcUserid) + "' ";
+                                lcBranchlimit = lcBranchlimit + "FROM rbrmst" + loLdcommon.gcFirmnumber + " WHERE parentcode ='" + EscapeSqlLiteral(loLdcommon.gcUserid) + "' ";
                                 lcBranchlimit = lcBranchlimit + ") /* #GetBranch#* */";
                             }
 
@@ -283,36 +283,36 @@ namespace Inspection
                                 {
                                     if (loLdcommon.gnFamilyfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else if (loLdcommon.gnSubFamilyfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else if (loLdcommon.gnDealerfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else if (loLdcommon.gnCurDealerfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else if (loLdcommon.gnCrossdealerfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "', " +
-                                        		"'" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "', " +
+                                        		"'" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else if (loLdcommon.gnTeamleaderfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else if (loLdcommon.gnIntroducerfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + "'" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     if (inttot + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                     {
@@ -331,7 +331,7 @@ namespace Inspection
                         }
                         else
                         {
-                            lcBranchlimit = " and branchcode  in ('" + Sqlquote(loLdcommon.gcBranchcode) + "') /*#Limit#* */";
+                            lcBranchlimit = " and branchcode  in ('" + EscapeSqlLiteral(loLdcommon.gcBranchcode) + "') /*#Limit#* */";
 
                         }
                     }
@@ -404,7 +404,7 @@ namespace Inspection
                                 inttot = 0;
                                 for (inttot = 0; inttot <= loLdcommon.gaSubbranchho.Length - 1; inttot++)
                                 {
-                                    lcBranchlimit = lcBranchlimit + "'" + Sqlquote(loLdcommon.gaSubbranchho[inttot]) + "',";
+                                    lcBranchlimit = lcBranchlimit + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchho[inttot]) + "',";
                                     if (inttot + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                     {
                                         if (loLdcommon.gaSubbranchho[inttot + 1].Trim() == string.Empty)
@@ -422,7 +422,7 @@ namespace Inspection
                             else
                             {
                                 lcBranchlimit = " and branchcode  in (SELECT branchcode ";
-                                lcBranchlimit = lcBranchlimit + "FROM rbrmst" + loLdcommon.gcFirmnumber + " WHERE parentcode ='" + Sqlquote(loLdcommon.gcUserid) + "' ";
+                                lcBranchlimit = lcBranchlimit + "FROM rbrmst" + loLdcommon.gcFirmnumber + " WHERE parentcode ='" + EscapeSqlLiteral(loLdcommon.gcUserid) + "' ";
                                 lcBranchlimit = lcBranchlimit + ") /* #GetBranch#* */";
                             }
 
@@ -438,36 +438,36 @@ namespace Inspection
                                 {
                                     if (loLdcommon.gnFamilyfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else if (loLdcommon.gnSubFamilyfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else if (loLdcommon.gnDealerfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else if (loLdcommon.gnCurDealerfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else if (loLdcommon.gnCrossdealerfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "', " +
-                                                "'" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "', " +
+                                                "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else if (loLdcommon.gnTeamleaderfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else if (loLdcommon.gnIntroducerfilter == 1)
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + " '" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     else
                                     {
-                                        lcBranchlimit1 = lcBranchlimit1 + "'" + Sqlquote(loLdcommon.gaSubbranchcode[inttot]) + "',";
+                                        lcBranchlimit1 = lcBranchlimit1 + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[inttot]) + "',";
                                     }
                                     if (inttot + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                     {
@@ -486,7 +486,7 @@ namespace Inspection
                         }
                         else
                         {
-                            lcBranchlimit = " and branchcode  in ('" + Sqlquote(loLdcommon.gcBranchcode) + "') ";
+                            lcBranchlimit = " and branchcode  in ('" + EscapeSqlLiteral(loLdcommon.gcBranchcode) + "') ";
                         }
                     }
                 }
@@ -573,11 +573,6 @@ namespace Inspection
                 loLdcommon.gcConn = null;
 
             }
-        }
-
-        private static string Sqlquote(string tcValue)
-        {
-            return tcValue == null ? null : tcValue.Replace("'", "''");
         }
     }
 }

@@ -88,7 +88,7 @@ namespace Inspection
                                 // is checked, so a blank first entry is still appended.
                                 for (lnArrayCnt = 0; lnArrayCnt <= (loLdcommon.gaSubbranchho.Length - 1); lnArrayCnt++)
                                 {
-                                    lcSubbranc = lcSubbranc + StringTable.GetString(13738) + EscapeSqlValue(loLdcommon.gaSubbranchho[lnArrayCnt]) + "'";
+                                    lcSubbranc = lcSubbranc + StringTable.GetString(13738) + EscapeSqlLiteral(loLdcommon.gaSubbranchho[lnArrayCnt]) + "'";
                                     // The last element has no successor, so no trailing " union
                                     // all " is written.
                                     if ((lnArrayCnt + 1) <= (loLdcommon.gaSubbranchho.Length - 1))
@@ -108,7 +108,7 @@ namespace Inspection
                             else
                             {
                                 lcSubbranc = StringTable.GetString(13771);
-                                lcSubbranc = lcSubbranc + StringTable.GetString(899) + EscapeSqlValue(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeSqlValue(loLdcommon.gcUserid) + "'";
+                                lcSubbranc = lcSubbranc + StringTable.GetString(899) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeSqlLiteral(loLdcommon.gcUserid) + "'";
                                 lcSubbranc += StringTable.GetString(1033);
                             }
                         }
@@ -133,13 +133,13 @@ namespace Inspection
                 lcSqlstr += StringTable.GetString(14341);
                 lcSqlstr += StringTable.GetString(14398);
                 lcSqlstr += StringTable.GetString(14455);
-                lcSqlstr = lcSqlstr + StringTable.GetString(14512) + EscapeSqlValue(loLdcommon.gcFirmnumber) + StringTable.GetString(14569);
+                lcSqlstr = lcSqlstr + StringTable.GetString(14512) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(14569);
                 lcSqlstr += StringTable.GetString(14644);
                 lcSqlstr += StringTable.GetString(14657);
                 lcSqlstr += StringTable.GetString(14686);
                 lcSqlstr += StringTable.GetString(14731);
                 lcSqlstr += StringTable.GetString(1423);
-                lcSqlstr = lcSqlstr + StringTable.GetString(14818) + EscapeSqlValue(loLdcommon.gcFirmnumber) + "'";
+                lcSqlstr = lcSqlstr + StringTable.GetString(14818) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 lcSqlstr += StringTable.GetString(14889);
                 // Dates are inserted as text in "dd/MMM/yyyy" form, closed by fragment 2195. The
                 // month abbreviation and the separator are the invariant culture's, whatever the
@@ -162,7 +162,7 @@ namespace Inspection
                 lcSqlstr += StringTable.GetString(15904);
                 lcSqlstr += StringTable.GetString(15949);
                 lcSqlstr += StringTable.GetString(16040);
-                lcSqlstr = lcSqlstr + StringTable.GetString(16095) + EscapeSqlValue(loLdcommon.gcFirmnumber) + "'";
+                lcSqlstr = lcSqlstr + StringTable.GetString(16095) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 lcSqlstr += StringTable.GetString(16172);
                 lcSqlstr = lcSqlstr + StringTable.GetString(16259) + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.GetString(2195);
                 lcSqlstr = lcSqlstr + StringTable.GetString(16348) + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + StringTable.GetString(2195);
@@ -211,7 +211,7 @@ namespace Inspection
                 lcSqlstr += StringTable.GetString(19431);
                 lcSqlstr += StringTable.GetString(19544);
                 lcSqlstr += StringTable.GetString(19603);
-                lcSqlstr = lcSqlstr + StringTable.GetString(19706) + EscapeSqlValue(loLdcommon.gcFirmnumber) + "'" + lcSubbranc;
+                lcSqlstr = lcSqlstr + StringTable.GetString(19706) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'" + lcSubbranc;
                 lcSqlstr += StringTable.GetString(19767);
                 lcSqlstr += StringTable.GetString(19840);
                 lcSqlstr += StringTable.GetString(19935);
@@ -257,7 +257,7 @@ namespace Inspection
                 lcSqlstr += StringTable.GetString(19431);
                 lcSqlstr += StringTable.GetString(21624);
                 lcSqlstr += StringTable.GetString(21709);
-                lcSqlstr = lcSqlstr + StringTable.GetString(19706) + EscapeSqlValue(loLdcommon.gcFirmnumber) + "'" + lcSubbranc;
+                lcSqlstr = lcSqlstr + StringTable.GetString(19706) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'" + lcSubbranc;
                 lcSqlstr += StringTable.GetString(19767);
                 // This second block uses only the end date, unlike the earlier blocks, which take
                 // both dates.
@@ -323,16 +323,6 @@ namespace Inspection
                 loLdcommon.gcConn?.Dispose();
                 loLdcommon.gcConn = null;
             }
-        }
-
-        /// <summary>
-        /// Doubles each single quote so a value placed inside a quoted SQL literal stays one
-        /// literal: "a'b" becomes "a''b". Null is returned as null, and string concatenation then
-        /// adds nothing for it.
-        /// </summary>
-        private static string EscapeSqlValue(string tcValue)
-        {
-            return tcValue == null ? null : tcValue.Replace("'", "''");
         }
     }
 }

@@ -94,7 +94,7 @@ namespace Inspection
                                 {
                                     // Each code has its quotes doubled by QuoteSafe and is closed
                                     // with a quote. The opening text comes from StringTable.
-                                    loSubeBrokers += StringTable.GetString(355) + QuoteSafe(loLdcommon.gaSubbranchho[ln]) + "'";
+                                    loSubeBrokers += StringTable.GetString(355) + EscapeSqlLiteral(loLdcommon.gaSubbranchho[ln]) + "'";
                                     // A comma is added only when a next element exists and is not
                                     // blank. A blank next element, or none, appends StringTable text
                                     // 400 and ends the loop. Example: {"A","B","",""} and {"A","B"}
@@ -163,12 +163,12 @@ namespace Inspection
                                 // and user id, so its length does not grow with the sub-branch
                                 // list.
                                 loSubeBrokers = StringTable.GetString(727);
-                                loSubeBrokers = loSubeBrokers + StringTable.GetString(899) + QuoteSafe(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + QuoteSafe(loLdcommon.gcUserid) + "'";
+                                loSubeBrokers = loSubeBrokers + StringTable.GetString(899) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeSqlLiteral(loLdcommon.gcUserid) + "'";
                                 loSubeBrokers += StringTable.GetString(1033);
                             }
                         }
                         else
-                            loSubeBrokers = " and gub_usparent_cd ='" + QuoteSafe(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
+                            loSubeBrokers = " and gub_usparent_cd ='" + EscapeSqlLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
                     }
                 }
 
@@ -192,7 +192,7 @@ namespace Inspection
                 lcCommand += StringTable.GetString(613812);
                 // The quoted firm number is written in three places, each tied to one splice of
                 // the branch filter.
-                lcCommand = lcCommand + StringTable.GetString(613881) + QuoteSafe(loLdcommon.gcFirmnumber) + "'";
+                lcCommand = lcCommand + StringTable.GetString(613881) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 lcCommand += StringTable.GetString(613964);
                 // The first splice uses the branch filter, followed by the staff filter, exactly as
                 // built; when they are empty, nothing is added.
@@ -210,7 +210,7 @@ namespace Inspection
                 lcCommand += StringTable.GetString(614626);
                 lcCommand += StringTable.GetString(614699);
                 lcCommand += StringTable.GetString(614812);
-                lcCommand = lcCommand + StringTable.GetString(614883) + QuoteSafe(loLdcommon.gcFirmnumber) + "'";
+                lcCommand = lcCommand + StringTable.GetString(614883) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 // Every occurrence of one StringTable text in the filters is swapped for another
                 // before this second splice. An empty filter passes through unchanged.
                 lcCommand = lcCommand + StringTable.GetString(614970) + (loSubeBrokers + loSubqueryin).Replace(StringTable.GetString(181184), StringTable.GetString(609087));
@@ -253,7 +253,7 @@ namespace Inspection
                 lcCommand += StringTable.GetString(618457);
                 lcCommand += StringTable.GetString(618599);
                 // The third splice swaps the same text as before, but for a different replacement.
-                lcCommand = lcCommand + StringTable.GetString(618733) + QuoteSafe(loLdcommon.gcFirmnumber) + "'" + (loSubeBrokers + loSubqueryin).Replace(StringTable.GetString(181184), StringTable.GetString(618788));
+                lcCommand = lcCommand + StringTable.GetString(618733) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'" + (loSubeBrokers + loSubqueryin).Replace(StringTable.GetString(181184), StringTable.GetString(618788));
                 // The extra clause is added when settled assets are not considered, that is for 0.
                 // Any other value, including 1, leaves it out.
                 if (tnConsiderassettle == 0)
@@ -317,15 +317,6 @@ namespace Inspection
                     loLdcommon.gcConn.Dispose();
                 loLdcommon.gcConn = null;
             }
-        }
-
-        /// <summary>
-        /// Doubles each single quote so the value can sit inside a SQL string literal. Example:
-        /// O'Neil becomes O''Neil. A null returns null, which concatenates as empty text.
-        /// </summary>
-        private static string QuoteSafe(string tcValue)
-        {
-            return tcValue == null ? null : tcValue.Replace("'", "''");
         }
     }
 }

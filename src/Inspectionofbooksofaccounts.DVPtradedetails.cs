@@ -90,7 +90,7 @@ namespace Inspection
                                 // never added. Without a blank entry, 400 follows the last entry.
                                 while (lnI <= loLdcommon.gaSubbranchho.Length - 1)
                                 {
-                                    lcSub_head = lcSub_head + StringTable.GetString(355) + EscapeDvpSqlValue(loLdcommon.gaSubbranchho[lnI]) + StringTable.GetString(386);
+                                    lcSub_head = lcSub_head + StringTable.GetString(355) + EscapeSqlLiteral(loLdcommon.gaSubbranchho[lnI]) + StringTable.GetString(386);
                                     if (lnI + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                     {
                                         if (loLdcommon.gaSubbranchho[lnI + 1].Trim() != "")
@@ -126,33 +126,33 @@ namespace Inspection
                                         // first match counts.
                                         if (loLdcommon.gnFamilyfilter == 1)
                                         {
-                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(416) + EscapeDvpSqlValue(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
+                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(416) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnSubFamilyfilter == 1)
                                         {
-                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(449) + EscapeDvpSqlValue(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
+                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(449) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnDealerfilter == 1)
                                         {
-                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(488) + EscapeDvpSqlValue(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
+                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(488) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnCurDealerfilter == 1)
                                         {
-                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(529) + EscapeDvpSqlValue(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
+                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(529) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnTeamleaderfilter == 1)
                                         {
-                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(578) + EscapeDvpSqlValue(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
+                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(578) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnIntroducerfilter == 1)
                                         {
-                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(621) + EscapeDvpSqlValue(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
+                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(621) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
                                         }
                                         else
                                         {
                                             // Reached when, among the flags in the outer
                                             // condition, only the relationship flag is set.
-                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(672) + EscapeDvpSqlValue(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
+                                            lcSub_head1 = lcSub_head1 + StringTable.GetString(672) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[lnI]) + StringTable.GetString(386);
                                         }
 
                                         // Same separator rule as the sub-branch head list: a blank
@@ -185,7 +185,7 @@ namespace Inspection
                                 // carries the escaped firm number and user id between fragments
                                 // instead.
                                 lcSub_head = StringTable.GetString(727);
-                                lcSub_head = lcSub_head + StringTable.GetString(899) + EscapeDvpSqlValue(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeDvpSqlValue(loLdcommon.gcUserid) + StringTable.GetString(386);
+                                lcSub_head = lcSub_head + StringTable.GetString(899) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeSqlLiteral(loLdcommon.gcUserid) + StringTable.GetString(386);
                                 lcSub_head = lcSub_head + StringTable.GetString(1033);
                             }
                         }
@@ -193,7 +193,7 @@ namespace Inspection
                         {
                             // Without gnSubho the filter holds one escaped branch code between two
                             // fragments.
-                            lcSub_head = StringTable.GetString(1118) + EscapeDvpSqlValue(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
+                            lcSub_head = StringTable.GetString(1118) + EscapeSqlLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
                         }
                     }
                 }
@@ -222,7 +222,7 @@ namespace Inspection
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(33855);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(33926);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(34033);
-                lcStrsqlquery = lcStrsqlquery + StringTable.GetString(34132) + EscapeDvpSqlValue(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
+                lcStrsqlquery = lcStrsqlquery + StringTable.GetString(34132) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(34187);
                 // Both dates go into the text through the format string in fragment 2174, each
                 // followed by fragment 2195; the second block formats them the same way, so a
@@ -267,7 +267,7 @@ namespace Inspection
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(36777);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(36844);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(36951);
-                lcStrsqlquery = lcStrsqlquery + StringTable.GetString(37048) + EscapeDvpSqlValue(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
+                lcStrsqlquery = lcStrsqlquery + StringTable.GetString(37048) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(37107);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(37174) + tdStartdate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
                 lcStrsqlquery = lcStrsqlquery + StringTable.GetString(37243) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
@@ -343,15 +343,6 @@ namespace Inspection
                 loLdcommon.gcConn?.Dispose();
                 loLdcommon.gcConn = null;
             }
-        }
-
-        /// <summary>
-        /// Doubles every single quote so a value stays inside its SQL string literal: it's becomes
-        /// it''s. A null value returns null, which the string concatenation above treats as empty.
-        /// </summary>
-        private static string EscapeDvpSqlValue(string lcValue)
-        {
-            return lcValue == null ? null : lcValue.Replace("'", "''");
         }
     }
 }

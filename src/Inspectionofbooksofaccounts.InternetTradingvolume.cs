@@ -25,15 +25,6 @@ namespace Inspection
     /// </summary>
     public partial class Inspectionofbooksofaccounts : BllDisposable
     {
-        /// <summary>
-        /// Doubles every single quote so a value keeps its quotes inside a quoted SQL literal; for
-        /// example O'Neil becomes O''Neil. Null stays null, and C# string concatenation then writes
-        /// null as an empty string, so a null firm number ends up as ''.
-        /// </summary>
-        private static string SqlQuote(string tcValue)
-        {
-            return tcValue == null ? null : tcValue.Replace("'", "''");
-        }
 
         /// <summary>
         /// Returns the filled table on success, which may have zero rows. It returns null on a
@@ -112,7 +103,7 @@ namespace Inspection
                                 // 'B1' , 'B2'  )". { "B1", "B2" } gives the same text.
                                 for (int i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                                 {
-                                    lcBranchfilter = lcBranchfilter + " '" + SqlQuote(loLdcommon.gaSubbranchho[i]) + "' ";
+                                    lcBranchfilter = lcBranchfilter + " '" + EscapeSqlLiteral(loLdcommon.gaSubbranchho[i]) + "' ";
                                     if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                     {
                                         // Because of Trim, an entry made only of spaces also
@@ -146,34 +137,34 @@ namespace Inspection
                                     {
                                         if (loLdcommon.gnFamilyfilter == 1)
                                         {
-                                            lcBranchfilter1 = lcBranchfilter1 + " family_scode = '" + SqlQuote(loLdcommon.gaSubbranchcode[i]) + "' ";
+                                            lcBranchfilter1 = lcBranchfilter1 + " family_scode = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "' ";
                                         }
                                         else if (loLdcommon.gnSubFamilyfilter == 1)
                                         {
-                                            lcBranchfilter1 = lcBranchfilter1 + " subfamily_scode = '" + SqlQuote(loLdcommon.gaSubbranchcode[i]) + "' ";
+                                            lcBranchfilter1 = lcBranchfilter1 + " subfamily_scode = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "' ";
                                         }
                                         else if (loLdcommon.gnDealerfilter == 1)
                                         {
-                                            lcBranchfilter1 = lcBranchfilter1 + " dealer_code = '" + SqlQuote(loLdcommon.gaSubbranchcode[i]) + "' ";
+                                            lcBranchfilter1 = lcBranchfilter1 + " dealer_code = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "' ";
                                         }
                                         else if (loLdcommon.gnCurDealerfilter == 1)
                                         {
-                                            lcBranchfilter1 = lcBranchfilter1 + " cur_dealer_code = '" + SqlQuote(loLdcommon.gaSubbranchcode[i]) + "' ";
+                                            lcBranchfilter1 = lcBranchfilter1 + " cur_dealer_code = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "' ";
                                         }
                                         else if (loLdcommon.gnTeamleaderfilter == 1)
                                         {
-                                            lcBranchfilter1 = lcBranchfilter1 + " teammgr_code = '" + SqlQuote(loLdcommon.gaSubbranchcode[i]) + "' ";
+                                            lcBranchfilter1 = lcBranchfilter1 + " teammgr_code = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "' ";
                                         }
                                         else if (loLdcommon.gnIntroducerfilter == 1)
                                         {
-                                            lcBranchfilter1 = lcBranchfilter1 + " intro_code = '" + SqlQuote(loLdcommon.gaSubbranchcode[i]) + "' ";
+                                            lcBranchfilter1 = lcBranchfilter1 + " intro_code = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "' ";
                                         }
                                         else
                                         {
                                             // Reached only when gnRelationshipfilter is the one
                                             // flag set, because the enclosing condition requires
                                             // at least one of the seven flags.
-                                            lcBranchfilter1 = lcBranchfilter1 + " account_manager = '" + SqlQuote(loLdcommon.gaSubbranchcode[i]) + "' ";
+                                            lcBranchfilter1 = lcBranchfilter1 + " account_manager = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "' ";
                                         }
                                         // Uses the same rule as the branch list, with "or" in place
                                         // of the comma before each next entry that is not blank,
@@ -208,7 +199,7 @@ namespace Inspection
                                 // 1033 supplies the rest of this condition, so the text here is
                                 // not complete without it.
                                 lcBranchfilter = "and ((( branch_id in ( Select branch_id from online.firm where  mother_firmnumber=";
-                                lcBranchfilter = lcBranchfilter + "'" + SqlQuote(loLdcommon.gcFirmnumber) + "'" + " and login_id='" + SqlQuote(loLdcommon.gcUserid) + "' ";
+                                lcBranchfilter = lcBranchfilter + "'" + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'" + " and login_id='" + EscapeSqlLiteral(loLdcommon.gcUserid) + "' ";
                                 lcBranchfilter = lcBranchfilter + StringTable.GetString(1033);
                             }
                         }
@@ -216,7 +207,7 @@ namespace Inspection
                         {
                             // Without gnSubho the user sees only the one branch in gcBranchcode,
                             // quoted the same way as the list entries.
-                            lcBranchfilter = " and branch_Code in ( '" + SqlQuote(loLdcommon.gcBranchcode) + "' ) ";
+                            lcBranchfilter = " and branch_Code in ( '" + EscapeSqlLiteral(loLdcommon.gcBranchcode) + "' ) ";
                         }
                     }
                 }
@@ -282,7 +273,7 @@ namespace Inspection
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(168077);
                 // First of six places where the quoted firm number sits between two fragments.
                 // Each of them is followed by fragment 386.
-                lcSqlcmd = lcSqlcmd + StringTable.GetString(168164) + SqlQuote(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
+                lcSqlcmd = lcSqlcmd + StringTable.GetString(168164) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(168243);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(168330);
                 // First splice point of the branch and role filters. When the user has no branch
@@ -305,7 +296,7 @@ namespace Inspection
                 // 160065 here, 163332 and 181527 later.
                 if (!string.IsNullOrEmpty(tcExchangefilter))
                 {
-                    lcSqlcmd = lcSqlcmd + StringTable.GetString(169091) + SqlQuote(tcExchangefilter).Replace(StringTable.GetString(160062), StringTable.GetString(160065)) + StringTable.GetString(138991);
+                    lcSqlcmd = lcSqlcmd + StringTable.GetString(169091) + EscapeSqlLiteral(tcExchangefilter).Replace(StringTable.GetString(160062), StringTable.GetString(160065)) + StringTable.GetString(138991);
                 }
                 // The first splice point ends here, and the fragments that follow do not depend on
                 // any argument.
@@ -424,7 +415,7 @@ namespace Inspection
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(177788);
                 // Second splice point for the firm number, quoted and followed by fragment 386 as
                 // before.
-                lcSqlcmd = lcSqlcmd + StringTable.GetString(177934) + SqlQuote(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
+                lcSqlcmd = lcSqlcmd + StringTable.GetString(177934) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(178015);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(178104);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(178193);
@@ -444,7 +435,7 @@ namespace Inspection
                 // Same exchange rule as the first splice point, but 160062 becomes 163332 here.
                 if (!string.IsNullOrEmpty(tcExchangefilter))
                 {
-                    lcSqlcmd = lcSqlcmd + StringTable.GetString(178825) + SqlQuote(tcExchangefilter).Replace(StringTable.GetString(160062), StringTable.GetString(163332)) + StringTable.GetString(138991);
+                    lcSqlcmd = lcSqlcmd + StringTable.GetString(178825) + EscapeSqlLiteral(tcExchangefilter).Replace(StringTable.GetString(160062), StringTable.GetString(163332)) + StringTable.GetString(138991);
                 }
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(178892);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(178925);
@@ -470,7 +461,7 @@ namespace Inspection
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(180167);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(180284);
                 // Third splice point for the firm number.
-                lcSqlcmd = lcSqlcmd + StringTable.GetString(180361) + SqlQuote(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
+                lcSqlcmd = lcSqlcmd + StringTable.GetString(180361) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(180452);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(180598);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(180746);
@@ -486,7 +477,7 @@ namespace Inspection
                 if (!string.IsNullOrEmpty(tcExchangefilter))
                 {
                     // Same exchange rule again, with 160062 becoming 181527.
-                    lcSqlcmd = lcSqlcmd + StringTable.GetString(181450) + SqlQuote(tcExchangefilter).Replace(StringTable.GetString(160062), StringTable.GetString(181527)) + StringTable.GetString(138991);
+                    lcSqlcmd = lcSqlcmd + StringTable.GetString(181450) + EscapeSqlLiteral(tcExchangefilter).Replace(StringTable.GetString(160062), StringTable.GetString(181527)) + StringTable.GetString(138991);
                 }
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(181584);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(181613);
@@ -569,13 +560,13 @@ namespace Inspection
                 // The closing part of the statement inserts the quoted firm number three more
                 // times, each followed by fragment 386, and adds no further argument-dependent
                 // text.
-                lcSqlcmd = lcSqlcmd + StringTable.GetString(77317) + SqlQuote(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
+                lcSqlcmd = lcSqlcmd + StringTable.GetString(77317) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(189400);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(189523);
-                lcSqlcmd = lcSqlcmd + StringTable.GetString(189665) + SqlQuote(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
+                lcSqlcmd = lcSqlcmd + StringTable.GetString(189665) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(189768);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(189920);
-                lcSqlcmd = lcSqlcmd + StringTable.GetString(190041) + SqlQuote(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
+                lcSqlcmd = lcSqlcmd + StringTable.GetString(190041) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(190134);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(190276);
                 lcSqlcmd = lcSqlcmd + StringTable.GetString(190353);

@@ -49,7 +49,7 @@ namespace Inspection
                         lcUserInfoCondition = " AND A.subbroker IN (";
                         for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                         {
-                          lcUserInfoCondition = lcUserInfoCondition + "'" + Sqlquote(loLdcommon.gaSubbranchho[i]) + "',";
+                          lcUserInfoCondition = lcUserInfoCondition + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchho[i]) + "',";
                           if ((i + 1) <= loLdcommon.gaSubbranchho.Length - 1)
                           {
                             if (loLdcommon.gaSubbranchho[i + 1].Trim() != string.Empty)
@@ -75,31 +75,31 @@ namespace Inspection
                           {
                             if (loLdcommon.gnFamilyfilter == 1)
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             else if (loLdcommon.gnSubFamilyfilter == 1)
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             else if (loLdcommon.gnDealerfilter == 1)
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             else if (loLdcommon.gnCurDealerfilter == 1)
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             else if (loLdcommon.gnTeamleaderfilter == 1)
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             else if (loLdcommon.gnIntroducerfilter == 1)
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             else
                             {
-                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "',";
+                              lcUserInfoParaAmcDealerFilter = lcUserInfoParaAmcDealerFilter + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "',";
                             }
                             if ((i + 1) <= loLdcommon.gaSubbranchcode.Length - 1)
                             {
@@ -123,14 +123,14 @@ namespace Inspection
                       else
                       {
                         lcUserInfoCondition = " AND (EXISTS (SELECT X.SUBBROKER FROM UAM_SUBBROKER_RIGHTS X WHERE X.FIRM_NO = '"
-                            + Sqlquote(loLdcommon.gcFirmnumber) + "' AND  X.USER_ID = '"
-                            + Sqlquote(loLdcommon.gcUserid) + "' AND A.SUBBROKER = X.SUBBROKER)";
+                            + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "' AND  X.USER_ID = '"
+                            + EscapeSqlLiteral(loLdcommon.gcUserid) + "' AND A.SUBBROKER = X.SUBBROKER)";
                         lcUserInfoCondition = lcUserInfoCondition + " OR (1 = 2)) ";
                       }
                     }
                     else
                     {
-                      lcUserInfoCondition = " AND A.BRANCH_CODE = '" + Sqlquote(loLdcommon.gcBranchcode) + "'";
+                      lcUserInfoCondition = " AND A.BRANCH_CODE = '" + EscapeSqlLiteral(loLdcommon.gcBranchcode) + "'";
                     }
                   }
                   lcExchangefiltercond  = tcExchangefilter.Replace ("<XXXXXXXXXXXXXXXXLDINSERTXXXXXXXXXXXXXXXXXX>", "A.EXCHANGE");

@@ -50,7 +50,7 @@ namespace Inspection
 							lcGhbrsleadertype=" and u.Gsbrsleadertype in (";
 							for (int ji = 0; ji <= loLdcommon.gaSubbranchho.Length-1; ji++)
 							{
-								lcGhbrsleadertype=lcGhbrsleadertype+StringTable.GetString(355)+SqlQuote(loLdcommon.gaSubbranchho[ji])+"'";
+								lcGhbrsleadertype=lcGhbrsleadertype+StringTable.GetString(355)+EscapeSqlLiteral(loLdcommon.gaSubbranchho[ji])+"'";
 								if (ji + 1 <= loLdcommon.gaSubbranchho.Length - 1)
 								{
 									if (loLdcommon.gaSubbranchho[ji + 1].Trim() != string.Empty)
@@ -75,31 +75,31 @@ namespace Inspection
 								{
 									if (loLdcommon.gnFamilyfilter==1)
 									{
-										lcGhfilter=lcGhfilter+"u.IDFAMILY='"+ SqlQuote(loLdcommon.gaSubbranchcode[ji]) +"'";
+										lcGhfilter=lcGhfilter+"u.IDFAMILY='"+ EscapeSqlLiteral(loLdcommon.gaSubbranchcode[ji]) +"'";
 									}
 									else if (loLdcommon.gnSubFamilyfilter==1)
 									{
-										lcGhfilter=lcGhfilter+"u.IDSUBFAMILY='"+ SqlQuote(loLdcommon.gaSubbranchcode[ji]) +"'";
+										lcGhfilter=lcGhfilter+"u.IDSUBFAMILY='"+ EscapeSqlLiteral(loLdcommon.gaSubbranchcode[ji]) +"'";
 									}
 									else if ( loLdcommon.gnDealerfilter==1 )
 									{
-										lcGhfilter=lcGhfilter+"u.RF_DEALER_ID_1='"+ SqlQuote(loLdcommon.gaSubbranchcode[ji]) +"'";
+										lcGhfilter=lcGhfilter+"u.RF_DEALER_ID_1='"+ EscapeSqlLiteral(loLdcommon.gaSubbranchcode[ji]) +"'";
 									}
 									else if (loLdcommon.gnCurDealerfilter==1)
 									{
-										lcGhfilter=lcGhfilter+"v.UF_DEALER_ID_1='"+ SqlQuote(loLdcommon.gaSubbranchcode[ji]) +"'";
+										lcGhfilter=lcGhfilter+"v.UF_DEALER_ID_1='"+ EscapeSqlLiteral(loLdcommon.gaSubbranchcode[ji]) +"'";
 									}
 									else if (loLdcommon.gnTeamleaderfilter==1 )
 									{
-										lcGhfilter=lcGhfilter+"u.TEAM_LEADER_ID='"+ SqlQuote(loLdcommon.gaSubbranchcode[ji]) +"'";
+										lcGhfilter=lcGhfilter+"u.TEAM_LEADER_ID='"+ EscapeSqlLiteral(loLdcommon.gaSubbranchcode[ji]) +"'";
 									}
 									else if (loLdcommon.gnIntroducerfilter==1)
 									{
-										lcGhfilter=lcGhfilter+"u.RF_INTRODUCER_ID_1='"+ SqlQuote(loLdcommon.gaSubbranchcode[ji]) +"'";
+										lcGhfilter=lcGhfilter+"u.RF_INTRODUCER_ID_1='"+ EscapeSqlLiteral(loLdcommon.gaSubbranchcode[ji]) +"'";
 									}
 									else
 									{
-										lcGhfilter=lcGhfilter+"u.IDCARDGROUP='"+SqlQuote(loLdcommon.gaSubbranchcode[ji])+"'";
+										lcGhfilter=lcGhfilter+"u.IDCARDGROUP='"+EscapeSqlLiteral(loLdcommon.gaSubbranchcode[ji])+"'";
 									}
 									
 									if (ji + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
@@ -124,13 +124,13 @@ namespace Inspection
 							else
 							{
 								lcGhbrsleadertype=" and u.gsbrsleadertype in (";
-								lcGhbrsleadertype=lcGhbrsleadertype+StringTable.GetString(899)+SqlQuote(loLdcommon.gcFirmnumber)+"_"+SqlQuote(loLdcommon.gcUserid)+"'";
+								lcGhbrsleadertype=lcGhbrsleadertype+StringTable.GetString(899)+EscapeSqlLiteral(loLdcommon.gcFirmnumber)+"_"+EscapeSqlLiteral(loLdcommon.gcUserid)+"'";
 								lcGhbrsleadertype=lcGhbrsleadertype+StringTable.GetString(1033);
 							}
 						}
 						else
 						{
-							lcGhbrsleadertype=" and u.gsbrsleadertype in ('" + SqlQuote(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
+							lcGhbrsleadertype=" and u.gsbrsleadertype in ('" + EscapeSqlLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
 						}
 					}
 
@@ -156,7 +156,7 @@ namespace Inspection
 					lcSqlstatement += StringTable.GetString(65567);
 					lcSqlstatement += StringTable.GetString(65648);
 					lcSqlstatement += StringTable.GetString(65751);
-					lcSqlstatement = lcSqlstatement + StringTable.GetString(65846) + SqlQuote(loLdcommon.gcFirmnumber) + StringTable.GetString(4234);
+					lcSqlstatement = lcSqlstatement + StringTable.GetString(65846) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(4234);
 					lcSqlstatement += StringTable.GetString(65907);
 					lcSqlstatement = lcSqlstatement + StringTable.GetString(65980) + tdStartdate.ToString("yyyy/MM/dd") + "', 'yyyy/mm/dd')";
 					lcSqlstatement = lcSqlstatement + StringTable.GetString(66053) + tdEnddate.ToString("yyyy/MM/dd") + "', 'yyyy/mm/dd')";
@@ -174,7 +174,7 @@ namespace Inspection
 					lcSqlstatement += StringTable.GetString(67100);
 					lcSqlstatement += StringTable.GetString(67173);
 					lcSqlstatement += StringTable.GetString(65567);
-					lcSqlstatement = lcSqlstatement + StringTable.GetString(67234) + SqlQuote(loLdcommon.gcFirmnumber) + "'";
+					lcSqlstatement = lcSqlstatement + StringTable.GetString(67234) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
 					lcSqlstatement += StringTable.GetString(67301);
 					lcSqlstatement += StringTable.GetString(67406);
 					lcSqlstatement += StringTable.GetString(67463);

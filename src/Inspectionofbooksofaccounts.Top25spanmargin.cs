@@ -101,7 +101,7 @@ namespace Inspection
                                 // without a blank entry is closed after its last entry.
                                 for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                                 {
-                                    lcRestrictionClause = lcRestrictionClause + "'" + Sqlquote(loLdcommon.gaSubbranchho[i]) + "'";
+                                    lcRestrictionClause = lcRestrictionClause + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchho[i]) + "'";
                                     if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                     {
                                         if (loLdcommon.gaSubbranchho[i + 1].Trim() != string.Empty)
@@ -139,38 +139,38 @@ namespace Inspection
                                         // clicode.
                                         if (loLdcommon.gnFamilyfilter == 1)
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.clicodefamilyungroup='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.clicodefamilyungroup='" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
                                         else if (loLdcommon.gnSubFamilyfilter == 1)
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.subfamily_code='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.subfamily_code='" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
                                         else if (loLdcommon.gnDealerfilter == 1)
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.dealer_code='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.dealer_code='" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
                                         else if (loLdcommon.gnCurDealerfilter == 1)
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.curdealer='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.curdealer='" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
 
                                         }
                                         else if (loLdcommon.gnCrossdealerfilter == 1)
                                         {
                                             // Cross-dealer matching accepts the code either as the
                                             // dealer_code or as the client's own clicode.
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.dealer_code='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "' or clientdetail.clicode='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.dealer_code='" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "' or clientdetail.clicode='" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
                                         else if (loLdcommon.gnTeamleaderfilter == 1)
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.team_leader='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.team_leader='" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
                                         else if (loLdcommon.gnIntroducerfilter == 1)
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.introducer='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.introducer='" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
                                         else
                                         {
-                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.clicode='" + Sqlquote(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcRestrictionClauseSub = lcRestrictionClauseSub + "clientdetail.clicode='" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         }
 
                                         if (i + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
@@ -204,7 +204,7 @@ namespace Inspection
                                 // :firmnumber bind) with client_category 'SUBBROKER' that were
                                 // created by the current user.
                                 lcRestrictionClause = "and (clientdetail.subbranch in ";
-                                lcRestrictionClause = lcRestrictionClause + "(select dlc.subbranch from dmat_ledgerclosing dlc where firmnumber=:firmnumber and client_category='SUBBROKER' and created_by='" + Sqlquote(loLdcommon.gcUserid) + "'";
+                                lcRestrictionClause = lcRestrictionClause + "(select dlc.subbranch from dmat_ledgerclosing dlc where firmnumber=:firmnumber and client_category='SUBBROKER' and created_by='" + EscapeSqlLiteral(loLdcommon.gcUserid) + "'";
                                 lcRestrictionClause += ")) ";
                                 #endregion
                             }
@@ -212,7 +212,7 @@ namespace Inspection
                         }
                         else
                         {
-                            lcRestrictionClause = "and clientdetail.subbranch='" + Sqlquote(loLdcommon.gcBranchcode) + "'";
+                            lcRestrictionClause = "and clientdetail.subbranch='" + EscapeSqlLiteral(loLdcommon.gcBranchcode) + "'";
                         }
                         #endregion
                     }

@@ -32,14 +32,6 @@ namespace Inspection
     public partial class Inspectionofbooksofaccounts : BllDisposable
     {
         /// <summary>
-        /// Doubles every single quote so a value can sit inside a quoted SQL literal, e.g. O'Neil
-        /// becomes O''Neil; null passes through as null.
-        /// </summary>
-        private static string EscapeLiteral(string tcValue)
-        {
-            return tcValue == null ? null : tcValue.Replace("'", "''");
-        }
-        /// <summary>
         /// Returns the filled table, or null on any refusal or error, with the reason left in
         /// loLdcommon.gcErrormessage. The caller's connection must already be open, and the finally
         /// block disposes it whatever the outcome.
@@ -104,7 +96,7 @@ namespace Inspection
                                 // same text.
                                 for (Inx = 0; (Inx <= (loLdcommon.gaSubbranchho.Length - 1)); Inx++)
                                 {
-                                    lcBranchstring =  lcBranchstring + "'" + EscapeLiteral(loLdcommon.gaSubbranchho[Inx]) + "'";
+                                    lcBranchstring =  lcBranchstring + "'" + EscapeSqlLiteral(loLdcommon.gaSubbranchho[Inx]) + "'";
 
                                     if ((Inx + 1 <= loLdcommon.gaSubbranchho.Length - 1))
                                     {
@@ -141,31 +133,31 @@ namespace Inspection
                                         // quote after the escaped code.
                                         if ((loLdcommon.gnFamilyfilter == 1))
                                         {
-                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(416) + EscapeLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
+                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(416) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
                                         }
                                         else if ((loLdcommon.gnSubFamilyfilter == 1))
                                         {
-                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(449) + EscapeLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
+                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(449) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
                                         }
                                         else if ((loLdcommon.gnDealerfilter == 1))
                                         {
-                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(488) + EscapeLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
+                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(488) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
                                         }
                                         else if ((loLdcommon.gnCurDealerfilter == 1))
                                         {
-                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(529) + EscapeLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
+                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(529) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
                                         }
                                         else if ((loLdcommon.gnTeamleaderfilter == 1))
                                         {
-                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(578) + EscapeLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
+                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(578) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
                                         }
                                         else if ((loLdcommon.gnIntroducerfilter == 1))
                                         {
-                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(621) + EscapeLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
+                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(621) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
                                         }
                                         else
                                         {
-                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(672) + EscapeLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
+                                            lcOtherfilter = lcOtherfilter + StringTable.GetString(672) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[Inx]) + "'";
                                         }
 
                                         if ((Inx + 1 <= loLdcommon.gaSubbranchcode.Length - 1))
@@ -193,14 +185,14 @@ namespace Inspection
                                 lcBranchstring = StringTable.GetString(727);
                                 // Firm number and user id are escaped and placed between
                                 // StringTable pieces; the last one is closed with a quote.
-                                lcBranchstring = lcBranchstring + StringTable.GetString(899) + EscapeLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeLiteral(loLdcommon.gcUserid) + "'";
+                                lcBranchstring = lcBranchstring + StringTable.GetString(899) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeSqlLiteral(loLdcommon.gcUserid) + "'";
                                 lcBranchstring += StringTable.GetString(1033);
                             }
                         }
                         else
                         {
                             // For subbranchflag='N' ---> Branch office
-                            lcBranchstring = StringTable.GetString(1118) + EscapeLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
+                            lcBranchstring = StringTable.GetString(1118) + EscapeSqlLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
                         }
                     }
                 }
@@ -228,7 +220,7 @@ namespace Inspection
                 lcCmdtxt = lcCmdtxt + StringTable.GetString(103436) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
                 // The firm number is escaped and closed with a quote, the same way as every other
                 // user value spliced in; the branch and agent/dealer filters follow it.
-                lcCmdtxt = lcCmdtxt + StringTable.GetString(103513) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'" + lcBranchstring + lcOtherfilter;
+                lcCmdtxt = lcCmdtxt + StringTable.GetString(103513) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'" + lcBranchstring + lcOtherfilter;
                 lcCmdtxt += StringTable.GetString(103576);
                 lcCmdtxt += StringTable.GetString(103641);
                 lcCmdtxt += StringTable.GetString(103706);
@@ -292,7 +284,7 @@ namespace Inspection
                 // closed exactly as above.
                 lcCmdtxt = lcCmdtxt + StringTable.GetString(106319) + tdStartdate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
                 lcCmdtxt = lcCmdtxt + StringTable.GetString(106402) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
-                lcCmdtxt = lcCmdtxt + StringTable.GetString(106485) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'" + lcBranchstring + lcOtherfilter;
+                lcCmdtxt = lcCmdtxt + StringTable.GetString(106485) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'" + lcBranchstring + lcOtherfilter;
                 lcCmdtxt += StringTable.GetString(106554);
                 lcCmdtxt += StringTable.GetString(106625);
                 lcCmdtxt += StringTable.GetString(106702);

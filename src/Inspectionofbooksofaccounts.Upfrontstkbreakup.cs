@@ -99,7 +99,7 @@ namespace Inspection
                                 lcBranchFilter = "( ";
                                 for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                                 {
-                                    lcBranchFilter = lcBranchFilter + "mbrmastbranchallocate.subbranchposted_id = '" + EscapeLiteral(loLdcommon.gaSubbranchho[i]) + "'";
+                                    lcBranchFilter = lcBranchFilter + "mbrmastbranchallocate.subbranchposted_id = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchho[i]) + "'";
                                     // The bounds test keeps the look-ahead at i + 1 inside the
                                     // array. On the last element the list is closed.
                                     if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1)
@@ -126,19 +126,19 @@ namespace Inspection
                                     for (i = 0; i <= loLdcommon.gaSubbranchcode.Length - 1; i++)
                                     {
                                         if (loLdcommon.gnFamilyfilter == 1)
-                                            lcBranchfil = lcBranchfil + " wboffaccmaster.cfamilycode = '" + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcBranchfil = lcBranchfil + " wboffaccmaster.cfamilycode = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         else if (loLdcommon.gnSubFamilyfilter == 1)
-                                            lcBranchfil = lcBranchfil + " wboffaccmaster.csubfamilycode = '" + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcBranchfil = lcBranchfil + " wboffaccmaster.csubfamilycode = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         else if (loLdcommon.gnDealerfilter == 1)
-                                            lcBranchfil = lcBranchfil + " wboffaccmaster.cdealercode = '" + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcBranchfil = lcBranchfil + " wboffaccmaster.cdealercode = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         else if (loLdcommon.gnCurDealerfilter == 1)
-                                            lcBranchfil = lcBranchfil + " wboffaccmaster.ccurdealercode = '" + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcBranchfil = lcBranchfil + " wboffaccmaster.ccurdealercode = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         else if (loLdcommon.gnTeamleaderfilter == 1)
-                                            lcBranchfil = lcBranchfil + " wboffaccmaster.cteamleader = '" + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcBranchfil = lcBranchfil + " wboffaccmaster.cteamleader = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         else if (loLdcommon.gnIntroducerfilter == 1)
-                                            lcBranchfil = lcBranchfil + " wboffaccmaster.cintrcode = '" + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcBranchfil = lcBranchfil + " wboffaccmaster.cintrcode = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         else
-                                            lcBranchfil = lcBranchfil + " wboffaccmaster.csubbroker = '" + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
+                                            lcBranchfil = lcBranchfil + " wboffaccmaster.csubbroker = '" + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + "'";
                                         // Uses the same look-ahead as the sub-branch loop: " OR "
                                         // before a non-blank next entry, or a closing ") " at the
                                         // first blank one or after the last.
@@ -159,7 +159,7 @@ namespace Inspection
                                 // sub-branch ids come from the mbrmastbranchallocate rows for this
                                 // firm number and user id, both escaped.
                                 lcBranchFilter = "mbrmastbranchallocate.subbranchposted_id In (SELECT subbranchposted_id FROM mbrmastbranchallocate ";
-                                lcBranchFilter = lcBranchFilter + " WHERE mbrmastbranchallocate.firm_number = '" + EscapeLiteral(loLdcommon.gcFirmnumber) + "'" + " AND mbrmastbranchallocate.cuser_id = '" + EscapeLiteral(loLdcommon.gcUserid) + "'";
+                                lcBranchFilter = lcBranchFilter + " WHERE mbrmastbranchallocate.firm_number = '" + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'" + " AND mbrmastbranchallocate.cuser_id = '" + EscapeSqlLiteral(loLdcommon.gcUserid) + "'";
                                 lcBranchFilter = lcBranchFilter + ")";
                             }
                         }
@@ -167,7 +167,7 @@ namespace Inspection
                         {
                             // The closing part of this comparison comes from StringTable entry
                             // 1157 and is appended directly after the escaped branch code.
-                            lcBranchFilter = "ho_id = '" + EscapeLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
+                            lcBranchFilter = "ho_id = '" + EscapeSqlLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
                         }
                     }
                 }
@@ -188,7 +188,7 @@ namespace Inspection
                     loComand += StringTable.GetString(219779);
                     // EscapeLiteral doubles any single quote in the firm number, and the appended
                     // quote closes the literal, so the value stays inside one SQL string literal.
-                    loComand = loComand + StringTable.GetString(219882) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
+                    loComand = loComand + StringTable.GetString(219882) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                     // The financial year is an integer rendered with ToString, so it is inserted
                     // without quotes or escaping.
                     loComand = loComand + StringTable.GetString(219957) + loLdcommon.gnFinancialyear.ToString() + StringTable.GetString(13528);
@@ -241,7 +241,7 @@ namespace Inspection
                     loComand += StringTable.GetString(223060);
                     loComand += StringTable.GetString(246411);
                     loComand += StringTable.GetString(223329);
-                    loComand = loComand + StringTable.GetString(219882) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
+                    loComand = loComand + StringTable.GetString(219882) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                     loComand = loComand + StringTable.GetString(219957) + loLdcommon.gnFinancialyear.ToString() + StringTable.GetString(13528);
                     loComand = loComand + StringTable.GetString(220042) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                     // This block opens the filter with fragment 223452 instead of 220131, but the
@@ -291,7 +291,7 @@ namespace Inspection
                     loComand += StringTable.GetString(219583);
                     loComand += StringTable.GetString(219668);
                     loComand += StringTable.GetString(219779);
-                    loComand = loComand + StringTable.GetString(219882) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
+                    loComand = loComand + StringTable.GetString(219882) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                     loComand = loComand + StringTable.GetString(219957) + loLdcommon.gnFinancialyear.ToString() + StringTable.GetString(13528);
                     loComand = loComand + StringTable.GetString(220042) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                     loComand = loComand + StringTable.GetString(220131) + lcBranchFilter + lcBranchfil;
@@ -306,7 +306,7 @@ namespace Inspection
                     loComand += StringTable.GetString(223060);
                     loComand += StringTable.GetString(246411);
                     loComand += StringTable.GetString(223329);
-                    loComand = loComand + StringTable.GetString(219882) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
+                    loComand = loComand + StringTable.GetString(219882) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                     loComand = loComand + StringTable.GetString(219957) + loLdcommon.gnFinancialyear.ToString() + StringTable.GetString(13528);
                     loComand = loComand + StringTable.GetString(220042) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                     loComand = loComand + StringTable.GetString(223452) + lcBranchFilter + lcBranchfil;
@@ -324,7 +324,7 @@ namespace Inspection
                 loComand += StringTable.GetString(225819);
                 loComand += StringTable.GetString(225938);
                 loComand += StringTable.GetString(226142);
-                loComand = loComand + StringTable.GetString(226294) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
+                loComand = loComand + StringTable.GetString(226294) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 loComand = loComand + StringTable.GetString(226389) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                 loComand = loComand + StringTable.GetString(226496) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                 loComand += StringTable.GetString(226603);
@@ -348,7 +348,7 @@ namespace Inspection
                     loComand += StringTable.GetString(228093);
                     loComand += StringTable.GetString(228202);
                     loComand += StringTable.GetString(228317);
-                    loComand = loComand + StringTable.GetString(228424) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
+                    loComand = loComand + StringTable.GetString(228424) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                     // The end date is used here in both the range and the single-date branches.
                     loComand = loComand + StringTable.GetString(228515) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                     loComand += StringTable.GetString(228624);
@@ -399,7 +399,7 @@ namespace Inspection
                     loComand = loComand + StringTable.GetString(231285) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(225220);
                     loComand += StringTable.GetString(228202);
                     loComand += StringTable.GetString(228317);
-                    loComand = loComand + StringTable.GetString(228424) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
+                    loComand = loComand + StringTable.GetString(228424) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                     loComand = loComand + StringTable.GetString(228515) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                     loComand += StringTable.GetString(228908);
                     loComand += StringTable.GetString(228624);
@@ -428,7 +428,7 @@ namespace Inspection
                 loComand += StringTable.GetString(147535);
                 loComand += StringTable.GetString(232225);
                 loComand += StringTable.GetString(232292);
-                loComand = loComand + StringTable.GetString(232468) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
+                loComand = loComand + StringTable.GetString(232468) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 loComand = loComand + StringTable.GetString(232575) + tdStartdate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                 loComand = loComand + StringTable.GetString(232698) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
                 loComand += StringTable.GetString(232821);
@@ -497,7 +497,7 @@ namespace Inspection
                 // After the firm number, the filter is appended with 227205 replaced by 250761, a
                 // different substitution from the other copies. Only this splice gets that
                 // version.
-                loComand = loComand + StringTable.GetString(250694) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
+                loComand = loComand + StringTable.GetString(250694) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 loComand += lcBranchFilter.Replace(StringTable.GetString(227205), StringTable.GetString(250761)) + lcBranchfil;
                 // The end date is the only date applied from here to the end of the statement.
                 loComand = loComand + StringTable.GetString(250786) + tdEnddate.ToString("dd/MMM/yyyy", CultureInfo.InvariantCulture) + StringTable.GetString(159907);
@@ -582,10 +582,10 @@ namespace Inspection
                 loComand += StringTable.GetString(254254);
                 // The firm number is inserted twice in a row with different prefixes, each time
                 // escaped and closed with a quote.
-                loComand = loComand + StringTable.GetString(254329) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
+                loComand = loComand + StringTable.GetString(254329) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 loComand += StringTable.GetString(254402);
                 loComand += StringTable.GetString(254523);
-                loComand = loComand + StringTable.GetString(254594) + EscapeLiteral(loLdcommon.gcFirmnumber) + "'";
+                loComand = loComand + StringTable.GetString(254594) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 loComand += StringTable.GetString(254665);
                 loComand += StringTable.GetString(243849);
                 loComand += StringTable.GetString(190854);

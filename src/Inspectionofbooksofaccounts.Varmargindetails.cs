@@ -81,7 +81,7 @@ namespace Inspection
                             // gives A, separator, B, closing fragment, and the loop ends.
                             for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                             {
-                                strbranch += StringTable.GetString(13738) + EscapeLiteral(loLdcommon.gaSubbranchho[i]) + StringTable.GetString(386);
+                                strbranch += StringTable.GetString(13738) + EscapeSqlLiteral(loLdcommon.gaSubbranchho[i]) + StringTable.GetString(386);
                                 if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                 {
                                     if (loLdcommon.gaSubbranchho[i + 1].Trim() != string.Empty)
@@ -116,31 +116,31 @@ namespace Inspection
                                     // relationship flag is the one set.
                                     if (loLdcommon.gnFamilyfilter == 1)
                                     {
-                                        strcode += StringTable.GetString(416) + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        strcode += StringTable.GetString(416) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     else if (loLdcommon.gnSubFamilyfilter == 1)
                                     {
-                                        strcode += StringTable.GetString(449) + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        strcode += StringTable.GetString(449) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     else if (loLdcommon.gnDealerfilter == 1)
                                     {
-                                        strcode += StringTable.GetString(488) + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        strcode += StringTable.GetString(488) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     else if (loLdcommon.gnCurDealerfilter == 1)
                                     {
-                                        strcode += StringTable.GetString(529) + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        strcode += StringTable.GetString(529) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     else if (loLdcommon.gnTeamleaderfilter == 1)
                                     {
-                                        strcode += StringTable.GetString(578) + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        strcode += StringTable.GetString(578) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     else if (loLdcommon.gnIntroducerfilter == 1)
                                     {
-                                        strcode += StringTable.GetString(621) + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        strcode += StringTable.GetString(621) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     else
                                     {
-                                        strcode += StringTable.GetString(672) + EscapeLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        strcode += StringTable.GetString(672) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     // Uses the same separator and blank-entry stop rule as the
                                     // branch list above, applied to gaSubbranchcode.
@@ -164,14 +164,14 @@ namespace Inspection
                             // Builds the branch restriction from the firm number and user id
                             // rather than from the gaSubbranchho entries.
                             strbranch = StringTable.GetString(13771);
-                            strbranch += StringTable.GetString(899) + EscapeLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeLiteral(loLdcommon.gcUserid) + StringTable.GetString(386);
+                            strbranch += StringTable.GetString(899) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeSqlLiteral(loLdcommon.gcUserid) + StringTable.GetString(386);
                             strbranch += StringTable.GetString(1033);
                         }
                     }
                     else
                     {
                         // A user without sub-branch access is limited to their own gcBranchcode.
-                        strbranch = StringTable.GetString(13945) + EscapeLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
+                        strbranch = StringTable.GetString(13945) + EscapeSqlLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
                     }
                 }
 
@@ -295,7 +295,7 @@ namespace Inspection
                     strsql += StringTable.GetString(264334);
                 }
                 // Rows are always limited to the caller's firm number.
-                strsql += StringTable.GetString(264492) + EscapeLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
+                strsql += StringTable.GetString(264492) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(386);
                 // Both dates are formatted with the same format string, resource 2174, so the
                 // format must match what the SQL fragments around them expect. Only the date parts
                 // are used; nothing else about the DateTime values reaches the query.
@@ -308,7 +308,7 @@ namespace Inspection
                 {
                     // The client filter is added only for a non-empty client code. This mirrors
                     // the two conditional blocks above.
-                    strsql += StringTable.GetString(264840) + EscapeLiteral(tcClientcode) + StringTable.GetString(386);
+                    strsql += StringTable.GetString(264840) + EscapeSqlLiteral(tcClientcode) + StringTable.GetString(386);
                 }
                 strsql += StringTable.GetString(264925);
                 strsql += StringTable.GetString(265014);

@@ -105,7 +105,7 @@ namespace Inspection
                                 // ends at i = 1.
                                 for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                                 {
-                                    lcSubBranchIDs = lcSubBranchIDs + StringTable.GetString(355) + QuoteSqlValue(loLdcommon.gaSubbranchho[i]) + StringTable.GetString(386);
+                                    lcSubBranchIDs = lcSubBranchIDs + StringTable.GetString(355) + EscapeSqlLiteral(loLdcommon.gaSubbranchho[i]) + StringTable.GetString(386);
                                     if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                     {
                                         if (loLdcommon.gaSubbranchho[i + 1].Trim() != string.Empty)
@@ -136,31 +136,31 @@ namespace Inspection
                                     {
                                         if (loLdcommon.gnFamilyfilter == 1)
                                         {
-                                            lcUserIDs = lcUserIDs + StringTable.GetString(416) + QuoteSqlValue(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                            lcUserIDs = lcUserIDs + StringTable.GetString(416) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnSubFamilyfilter == 1)
                                         {
-                                            lcUserIDs = lcUserIDs + StringTable.GetString(449) + QuoteSqlValue(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                            lcUserIDs = lcUserIDs + StringTable.GetString(449) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnDealerfilter == 1)
                                         {
-                                            lcUserIDs = lcUserIDs + StringTable.GetString(488) + QuoteSqlValue(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                            lcUserIDs = lcUserIDs + StringTable.GetString(488) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnCurDealerfilter == 1)
                                         {
-                                            lcUserIDs = lcUserIDs + StringTable.GetString(529) + QuoteSqlValue(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                            lcUserIDs = lcUserIDs + StringTable.GetString(529) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnTeamleaderfilter == 1)
                                         {
-                                            lcUserIDs = lcUserIDs + StringTable.GetString(578) + QuoteSqlValue(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                            lcUserIDs = lcUserIDs + StringTable.GetString(578) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnIntroducerfilter == 1)
                                         {
-                                            lcUserIDs = lcUserIDs + StringTable.GetString(621) + QuoteSqlValue(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                            lcUserIDs = lcUserIDs + StringTable.GetString(621) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                         }
                                         else
                                         {
-                                            lcUserIDs = lcUserIDs + StringTable.GetString(672) + QuoteSqlValue(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                            lcUserIDs = lcUserIDs + StringTable.GetString(672) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                         }
                                         if (i + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                         {
@@ -183,7 +183,7 @@ namespace Inspection
                                 // login. The firm number and user id are embedded instead of
                                 // listing each value.
                                 lcSubBranchIDs = StringTable.GetString(727);
-                                lcSubBranchIDs = lcSubBranchIDs + StringTable.GetString(899) + QuoteSqlValue(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + QuoteSqlValue(loLdcommon.gcUserid) + StringTable.GetString(386);
+                                lcSubBranchIDs = lcSubBranchIDs + StringTable.GetString(899) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeSqlLiteral(loLdcommon.gcUserid) + StringTable.GetString(386);
                                 lcSubBranchIDs = lcSubBranchIDs + StringTable.GetString(1033);
                             }
                         }
@@ -191,12 +191,12 @@ namespace Inspection
                         {
                             // Without gnSubho, the single branch code in gcBranchcode is the only
                             // restriction.
-                            lcSubBranchIDs = StringTable.GetString(1118) + QuoteSqlValue(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
+                            lcSubBranchIDs = StringTable.GetString(1118) + EscapeSqlLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
                         }
                     }
                 }
                 // Quoted once and reused wherever the firm number appears in the query.
-                string lcFirmnumber = QuoteSqlValue(loLdcommon.gcFirmnumber);
+                string lcFirmnumber = EscapeSqlLiteral(loLdcommon.gcFirmnumber);
                 // Both dates are formatted with this pattern, and each one is inserted at two
                 // separate positions of the query.
                 string lcDateformat = StringTable.GetString(2174);
@@ -309,7 +309,7 @@ namespace Inspection
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(11332) + lcFirmnumber + StringTable.GetString(386);
                 // Only the first four characters of gcFinancialyear are used. A shorter value
                 // makes Substring throw, which ends in the catch block.
-                lcSqlcommand = lcSqlcommand + StringTable.GetString(11435) + QuoteSqlValue(loLdcommon.gcFinancialyear.Substring(0, 4)) + StringTable.GetString(386);
+                lcSqlcommand = lcSqlcommand + StringTable.GetString(11435) + EscapeSqlLiteral(loLdcommon.gcFinancialyear.Substring(0, 4)) + StringTable.GetString(386);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(11526);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(11768);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(11865) + lcFirmnumber + StringTable.GetString(386);
@@ -394,16 +394,6 @@ namespace Inspection
                 loLdcommon.gcConn.Dispose();
                 loLdcommon.gcConn = null;
             }
-        }
-
-        /// <summary>
-        /// Doubles each single quote so the value can sit inside a quoted literal, for example
-        /// O'Neil becomes O''Neil. Null is returned as null, which concatenation then treats as
-        /// empty text.
-        /// </summary>
-        private static string QuoteSqlValue(string tcValue)
-        {
-            return tcValue == null ? null : tcValue.Replace("'", "''");
         }
     }
 }
