@@ -1,13 +1,10 @@
 using System;
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 using System.Data;
 using System.Globalization;
 using BLL;
 using Oracle.ManagedDataAccess.Client;
-using Microsoft.Win32;
 using System.Text.RegularExpressions;
-using System.Diagnostics;
 using System.Reflection;
 
 namespace Inspection
@@ -28,7 +25,7 @@ namespace Inspection
         if (loLdcommon.gcConn.State != ConnectionState.Open)
         {
           loLdcommon.gcErrormessage = "Database Connection is closed !";
-          return (DataTable) null;
+          return null;
         }
         if (Environment.Is64BitOperatingSystem)
         {
@@ -37,12 +34,12 @@ namespace Inspection
             loLdcommon.gcErrormessage = "Pls open the application on 64 BIT Mode / login ID !";
             if (loLdcommon.gcConn.State == ConnectionState.Open)
               loLdcommon.gcConn.Close();
-            return (DataTable) null;
+            return null;
           }
         }
         loDatatable = new DataTable();
-        string str = csqlstmt + "Select row_id,CONTACTS.TITLE,CONTACTS.FIRSTNAME,CONTACTS.LASTNAME,CASHSHEET.INSTRUMENTNUMBER, CASHSHEET.PAYMENTMODECOD,";
-        csqlstmt = str + " CASHSHEET.VOUCHERTYPE,CASHSHEET.CORPORATEBRANCH,CASHSHEET.AGREEMENTID,CASHSHEET.SELLERLEDGERCODE,CASHSHEET.TYPE,round(CASHSHEET.AMOUNT,2) AMOUNT,";
+        csqlstmt += "Select row_id,CONTACTS.TITLE,CONTACTS.FIRSTNAME,CONTACTS.LASTNAME,CASHSHEET.INSTRUMENTNUMBER, CASHSHEET.PAYMENTMODECOD,";
+        csqlstmt += " CASHSHEET.VOUCHERTYPE,CASHSHEET.CORPORATEBRANCH,CASHSHEET.AGREEMENTID,CASHSHEET.SELLERLEDGERCODE,CASHSHEET.TYPE,round(CASHSHEET.AMOUNT,2) AMOUNT,";
         csqlstmt += "             CASHSHEET.SESSIONSHIFT,CASHSHEET.RECORDNAME,CASHSHEET.APPLICATIONOTHERTYPE,CASHSHEET.PAYMENTDATE, CASHSHEET.VOUCHERNUMBER,CASHSHEET.ACCOUNTDATE";
         csqlstmt += "             ,CASHSHEET.PARTYPIC,CASHSHEET.UPDATETABLE,CASHSHEET.ACKNO,CASHSHEET.AGREEMENTDATE,CASHSHEET.FIRMNUMBER,CASHSHEET.FINANCIALYEAR,CASHSHEET.STATUS, CASHSHEET.USERCODE,";
         csqlstmt += "             CASHSHEET.ENTRYDATE,CASHSHEET.ROWID,CASHSHEET.PAYMENTCALLEDBY,CASHSHEET.EXTFIELD01,CASHSHEET.EXTFIELD02,CASHSHEET.EXTFIELD03,CASHSHEET.EXTFIELD04,CASHSHEET.EXTFIELD05,CASHSHEET.ELECTRONICPAYMENT,CASHSHEET.MANAUALINVOICECODE,";
@@ -54,8 +51,8 @@ namespace Inspection
         csqlstmt = csqlstmt + " And CASHSHEET.FINANCIALYEAR = " + loLdcommon.gnFinancialyear.ToString() + " ";
         csqlstmt += " And CASHSHEET.TYPE <> 'L'";
         csqlstmt = csqlstmt + " And CASHSHEET.ACCOUNTDATE >= to_date('" + tdStartDate.ToString("dd.MMM.yyyy", CultureInfo.InvariantCulture) + "','dd.MON.yyyy') and CASHSHEET.ACCOUNTDATE <= to_date('" + tdEndDate.ToString("dd.MMM.yyyy", CultureInfo.InvariantCulture) + "','dd.MON.yyyy') ";
-        str = csqlstmt + "            And CASHSHEET.ACKDATE  >= to_date('" + tdStartDate.ToString("dd.MMM.yyyy", CultureInfo.InvariantCulture) + "','dd.MON.yyyy') and CASHSHEET.ACKDATE  <= to_date('" + tdEndDate.ToString("dd.MMM.yyyy", CultureInfo.InvariantCulture) + "','dd.MON.yyyy') ";
-        csqlstmt = str + "             And CASHSHEET.RECORDNAME = DATA.CODE(+) ";
+        csqlstmt = csqlstmt + "            And CASHSHEET.ACKDATE  >= to_date('" + tdStartDate.ToString("dd.MMM.yyyy", CultureInfo.InvariantCulture) + "','dd.MON.yyyy') and CASHSHEET.ACKDATE  <= to_date('" + tdEndDate.ToString("dd.MMM.yyyy", CultureInfo.InvariantCulture) + "','dd.MON.yyyy') ";
+        csqlstmt += "             And CASHSHEET.RECORDNAME = DATA.CODE(+) ";
         csqlstmt += " and cashsheet.type not in ('B','V') ";
         csqlstmt += "             and cashsheet.rowid not in ";
         csqlstmt += "                                        (select adjustedwith from cashsheet ";
@@ -63,52 +60,52 @@ namespace Inspection
         csqlstmt = csqlstmt + "                                            and cashsheet.financialyear =  " + loLdcommon.gnFinancialyear.ToString() + " ";
         csqlstmt = csqlstmt + "                                            And cashsheet.ACKDATE  >= to_date('" + tdStartDate.ToString("dd.MMM.yyyy", CultureInfo.InvariantCulture) + "','dd.MON.yyyy') and cashsheet.ACKDATE  <= to_date('" + tdEndDate.ToString("dd.MMM.yyyy", CultureInfo.InvariantCulture) + "','dd.MON.yyyy') ";
         csqlstmt += "                                            and cashsheet.adjustedwith is not null and cashsheet.status <> 0 ";
-        str = csqlstmt + "                                         )" + " And CASHSHEET.CONTACTCODE = CONTACTS.CODE";
-        csqlstmt = str + " ORDER BY 2,21,12,7,16";
+        csqlstmt = csqlstmt + "                                         )" + " And CASHSHEET.CONTACTCODE = CONTACTS.CODE";
+        csqlstmt += " ORDER BY 2,21,12,7,16";
 
         loLdcommon.moDataadapter = new OracleDataAdapter(csqlstmt, loLdcommon.gcConn);
         loLdcommon.moDataadapter.SelectCommand.BindByName = true;
         loLdcommon.moDataadapter.SelectCommand.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
-        int num = (int) loLdcommon.moDataadapter.Fill(loDatatable);
+        loLdcommon.moDataadapter.Fill(loDatatable);
         correctname = string.Empty;
-        for (int index = 0; index <= loDatatable.Rows.Count - 1; ++index)
+        for (int i = 0; i <= loDatatable.Rows.Count - 1; ++i)
         {
-          if (Convert.ToInt16(loDatatable.Rows[index]["CASHSHEET/2/1"]) == (short) 1)
+          if (Convert.ToInt16(loDatatable.Rows[i]["CASHSHEET/2/1"]) == 1)
           {
-            correctname = this.fnCorrectname(Convert.ToString(loDatatable.Rows[index]["CONTACTS/2/1"]), (short) 1, loLdcommon);
-            loDatatable.Rows[index]["CONTACTS/2/1"] = (object) correctname;
+            correctname = fnCorrectname(Convert.ToString(loDatatable.Rows[i]["CONTACTS/2/1"]), 1, loLdcommon);
+            loDatatable.Rows[i]["CONTACTS/2/1"] = correctname;
           }
         }
         loDatatable.AcceptChanges();
         loLdcommon.gcErrormessage = "Row Count = " + loDatatable.Rows.Count.ToString();
         if (loLdcommon.gcConn.State == ConnectionState.Open)
           loLdcommon.gcConn.Close();
-        csqlstmt = (string) null;
+        csqlstmt = null;
         return loDatatable;
       }
       catch (Exception ex)
       {
-        int result = 0;
+        int lnLinenumber = 0;
         if (Regex.IsMatch(ex.StackTrace, "line ([0-9]+)"))
         {
           Match match = Regex.Match(ex.StackTrace, "line ([0-9]+)");
           if (match.Index > 0)
-            result = Convert.ToInt32(match.Groups[1].Value);
+            lnLinenumber = Convert.ToInt32(match.Groups[1].Value);
         }
-        loLdcommon.gcErrormessage = "Error -" + ex.Message + Environment.NewLine + "Error Location -" + MethodBase.GetCurrentMethod().Name + " Error Line No-" + result.ToString();
+        loLdcommon.gcErrormessage = "Error -" + ex.Message + Environment.NewLine + "Error Location -" + MethodBase.GetCurrentMethod().Name + " Error Line No-" + lnLinenumber.ToString();
         if (loLdcommon.gcConn.State == ConnectionState.Open)
           loLdcommon.gcConn.Close();
         loLdcommon.WriteToErrorLog("Methodname : " + MethodBase.GetCurrentMethod().Name, ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid + loLdcommon.gcLoginipaddress, csqlstmt);
-        return (DataTable) null;
+        return null;
       }
       finally
       {
         if (loLdcommon.moDataadapter != null)
           loLdcommon.moDataadapter.Dispose();
-        loLdcommon.moDataadapter = (OracleDataAdapter) null;
+        loLdcommon.moDataadapter = null;
         if (loLdcommon.gcConn != null)
           loLdcommon.gcConn.Dispose();
-        loLdcommon.gcConn = (OracleConnection) null;
+        loLdcommon.gcConn = null;
       }
     }
 
@@ -119,7 +116,7 @@ namespace Inspection
     {
       try
       {
-        string lcResult = (string) null;
+        string lcResult = null;
         int lnIndex;
         if (!string.IsNullOrWhiteSpace(lcstring))
         {
@@ -148,18 +145,18 @@ namespace Inspection
       }
       catch (Exception ex)
       {
-        int result = 0;
+        int lnLinenumber = 0;
         if (Regex.IsMatch(ex.StackTrace, "line ([0-9]+)"))
         {
           Match match = Regex.Match(ex.StackTrace, "line ([0-9]+)");
           if (match.Index > 0)
-            result = Convert.ToInt32(match.Groups[1].Value);
+            lnLinenumber = Convert.ToInt32(match.Groups[1].Value);
         }
-        loLdcommon.gcErrormessage = "Error -" + ex.Message + Environment.NewLine + "Error Location -" + MethodBase.GetCurrentMethod().Name + " Error Line No-" + result.ToString();
+        loLdcommon.gcErrormessage = "Error -" + ex.Message + Environment.NewLine + "Error Location -" + MethodBase.GetCurrentMethod().Name + " Error Line No-" + lnLinenumber.ToString();
         if (loLdcommon.gcConn.State == ConnectionState.Open)
           loLdcommon.gcConn.Close();
         loLdcommon.WriteToErrorLog("Methodname : fnCorrectname", ex.StackTrace, loLdcommon.gcErrormessage, "", "", "");
-        return (string) null;
+        return null;
       }
     }
   }
