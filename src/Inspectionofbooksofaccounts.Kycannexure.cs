@@ -160,7 +160,7 @@ namespace Inspection
                 lcSqlcmd = lcSqlcmd + Resources.StringTable.GetString(272044);
                 #endregion
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlcmd, loLdcommon.gcConn);
-                int i = loLdcommon.moDataadapter.Fill(dtCombo);
+                loLdcommon.moDataadapter.Fill(dtCombo);
                 loLdcommon.gcErrormessage = "Record found:" + dtCombo.Rows.Count.ToString();
                 if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open) { loLdcommon.gcConn.Close();    }
                 lcSqlcmd = null;
