@@ -1,6 +1,4 @@
 using System;
-using System.Linq;
-using System.Text;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
@@ -143,7 +141,7 @@ namespace Inspection
                 sqlstring += StringTable.GetString(43450);
                 sqlstring += StringTable.GetString(43505);
                 loLdcommon.moDataadapter = new OracleDataAdapter(sqlstring, loLdcommon.gcConn);
-                Int32 abc = (loLdcommon.moDataadapter.Fill(loDatatable));
+                loLdcommon.moDataadapter.Fill(loDatatable);
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();
@@ -156,16 +154,16 @@ namespace Inspection
             }
             catch (Exception loError)
             {
-                Int32 loLinenumber = 0;
+                Int32 lnLinenumber = 0;
                 if ((Regex.IsMatch(loError.StackTrace, ":line [0-9]+")))
                 {
                     if (Conversion.Val(Regex.Match(loError.StackTrace, ":line [0-9]+").Index) > 0)
                     {
-                        loLinenumber = Convert.ToInt32(Regex.Match(loError.StackTrace, ":line ([0-9]+)").Groups[1].Value);
+                        lnLinenumber = Convert.ToInt32(Regex.Match(loError.StackTrace, ":line ([0-9]+)").Groups[1].Value);
                     };
                 };
 
-                loLdcommon.gcErrormessage = ("Error : " + loError.Message + Environment.NewLine + " Error in Function :" + MethodBase.GetCurrentMethod().Name + " Error Line : " + loLinenumber);
+                loLdcommon.gcErrormessage = ("Error : " + loError.Message + Environment.NewLine + " Error in Function :" + MethodBase.GetCurrentMethod().Name + " Error Line : " + lnLinenumber);
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();
