@@ -36,10 +36,7 @@ namespace Inspection
             {
                 if (loVelmera.gcConn.State != ConnectionState.Open)
                 {
-                    {
-                        var withBlock = loVelmera;
-                        withBlock.gcErrormessage = StringTable.GetString(1);
-                    }
+                    loVelmera.gcErrormessage = StringTable.GetString(1);
                     return null;
                 }
 
@@ -47,10 +44,7 @@ namespace Inspection
                 {
                     if (!Environment.Is64BitProcess)
                     {
-                        {
-                            var withBlock = loVelmera;
-                            withBlock.gcErrormessage = StringTable.GetString(205);
-                        }
+                        loVelmera.gcErrormessage = StringTable.GetString(205);
                         if (loVelmera.gcConn.State == ConnectionState.Open)
                         {
                             loVelmera.gcConn.Close();
@@ -975,10 +969,7 @@ namespace Inspection
                 ds.TableName = StringTable.GetString(522011);
                 loDataset.Tables.Add(ds);
 
-                {
-                    var withBlock = loVelmera;
-                    withBlock.gcErrormessage = StringTable.GetString(13626) + loDataset.Tables[0].Rows.Count.ToString();
-                }
+                loVelmera.gcErrormessage = StringTable.GetString(13626) + loDataset.Tables[0].Rows.Count.ToString();
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -1000,34 +991,28 @@ namespace Inspection
                     }
                 }
 
+                loVelmera.gcErrormessage = StringTable.GetString(13657) + ex.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + pnErrLine.ToString();
+                if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
-                    var withBlock = loVelmera;
-                    withBlock.gcErrormessage = StringTable.GetString(13657) + ex.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + pnErrLine.ToString();
-                    if (loVelmera.gcConn.State == ConnectionState.Open)
-                    {
-                        loVelmera.gcConn.Close();
-                    }
-
-                    loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, lcSqlQuery);
+                    loVelmera.gcConn.Close();
                 }
+
+                loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, lcSqlQuery);
 
                 return null;
             }
             finally
             {
+                if (loVelmera.moDataadapter != null)
                 {
-                    var withBlock = loVelmera;
-                    if (withBlock.moDataadapter != null)
-                    {
-                        withBlock.moDataadapter.Dispose();
-                        withBlock.moDataadapter = null;
-                    }
+                    loVelmera.moDataadapter.Dispose();
+                    loVelmera.moDataadapter = null;
+                }
 
-                    if (withBlock.gcConn != null)
-                    {
-                        withBlock.gcConn.Dispose();
-                        withBlock.gcConn = null;
-                    }
+                if (loVelmera.gcConn != null)
+                {
+                    loVelmera.gcConn.Dispose();
+                    loVelmera.gcConn = null;
                 }
             }
         }
