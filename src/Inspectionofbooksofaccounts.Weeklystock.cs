@@ -6,8 +6,6 @@ namespace Inspection
     using System.IO;
     using System.Linq;
     using System.Reflection;
-    using System.Text.RegularExpressions;
-    using Ldcommon;
     using Oracle.ManagedDataAccess.Client;
     using Resources;
 
@@ -53,7 +51,7 @@ namespace Inspection
                     }
                 }
 
-                DataTable ids = new DataTable();
+                DataTable loDematTable = new DataTable();
                 if (!string.IsNullOrWhiteSpace(tcClientcodefilter))
                 {
                     lcClientCode = StringTable.GetString(493865) + tcClientcodefilter.Replace(StringTable.GetString(160062), StringTable.GetString(493916)) + StringTable.GetString(138991);
@@ -62,7 +60,7 @@ namespace Inspection
                 {
                     lcClientCode = StringTable.GetString(493865) + tcClientCode + StringTable.GetString(138991);
                 }
-                DataTable ds;
+                DataTable loSaudaTable;
 
                 if (tnImportedfile == 1)
                 {
@@ -82,8 +80,8 @@ namespace Inspection
 
                         while (loStreamReader.Peek() != -1)
                         {
-                            string[] lcReadLine = loStreamReader.ReadLine().Split('|');
-                            loClientNames.Add(lcReadLine[0]);
+                            string[] laReadLine = loStreamReader.ReadLine().Split('|');
+                            loClientNames.Add(laReadLine[0]);
                         }
 
                         if (loStreamReader != null)
@@ -101,11 +99,11 @@ namespace Inspection
                             loOraclecommand.CommandType = CommandType.Text;
                             loOraclecommand.BindByName = true;
 
-                            loOraclecommand.ArrayBindCount = Convert.ToInt32(loClientNames.Count());
+                            loOraclecommand.ArrayBindCount = loClientNames.Count();
                             loparam.Value = loClientNames.ToArray();
                             loOraclecommand.Parameters?.Clear();
                             loOraclecommand.Parameters.Add(loparam);
-                            Int32 lnCount = loOraclecommand.ExecuteNonQuery();
+                            loOraclecommand.ExecuteNonQuery();
 
                             if (null != loparam)
                             {
@@ -824,11 +822,11 @@ namespace Inspection
                     lcSqlQuery += StringTable.GetString(513397);
                     lcSqlQuery += StringTable.GetString(513438);
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSqlQuery, loVelmera.gcConn);
-                    Int32 lnRecords = loVelmera.moDataadapter.Fill(ids);
+                    loVelmera.moDataadapter.Fill(loDematTable);
                 }
 
-                ids.TableName = StringTable.GetString(513483);
-                loDataset.Tables.Add(ids);
+                loDematTable.TableName = StringTable.GetString(513483);
+                loDataset.Tables.Add(loDematTable);
                 if (!string.IsNullOrWhiteSpace(tcClientcodefilter))
                 {
                     lcClientCode = StringTable.GetString(513504) + tcClientcodefilter.Replace(StringTable.GetString(160062), StringTable.GetString(513549)) + StringTable.GetString(138991);
@@ -838,7 +836,7 @@ namespace Inspection
                     lcClientCode = StringTable.GetString(513504) + tcClientCode + StringTable.GetString(138991);
                 }
 
-                ds = new DataTable();
+                loSaudaTable = new DataTable();
                 lcSqlQuery = string.Empty;
                 {
                     lcSqlQuery += StringTable.GetString(513592);
@@ -963,11 +961,11 @@ namespace Inspection
                     lcSqlQuery += StringTable.GetString(521778);
                     lcSqlQuery += StringTable.GetString(521839);
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSqlQuery, loVelmera.gcConn);
-                    Int32 lnRecords = loVelmera.moDataadapter.Fill(ds);
+                    loVelmera.moDataadapter.Fill(loSaudaTable);
                 }
 
-                ds.TableName = StringTable.GetString(522011);
-                loDataset.Tables.Add(ds);
+                loSaudaTable.TableName = StringTable.GetString(522011);
+                loDataset.Tables.Add(loSaudaTable);
 
                 loVelmera.gcErrormessage = StringTable.GetString(13626) + loDataset.Tables[0].Rows.Count.ToString();
 
@@ -982,16 +980,16 @@ namespace Inspection
             }
             catch (Exception ex)
             {
-                System.Int32 pnErrLine = 0;
+                System.Int32 lnErrLine = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, StringTable.GetString(13633)))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, StringTable.GetString(13633)).Index > 0)
                     {
-                        pnErrLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
+                        lnErrLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                     }
                 }
 
-                loVelmera.gcErrormessage = StringTable.GetString(13657) + ex.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + pnErrLine.ToString();
+                loVelmera.gcErrormessage = StringTable.GetString(13657) + ex.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + lnErrLine.ToString();
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
