@@ -627,11 +627,9 @@ namespace Inspection
                 // The adapter is stored on loLdcommon rather than in a local variable. The finally
                 // block disposes it and sets it back to null on every path.
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlcmd, loLdcommon.gcConn);
-                int lnresult;
                 // DbDataAdapter.Fill leaves an already open connection open, so the connection is
-                // closed explicitly next. The count it returns equals the number of rows added to
-                // the table.
-                lnresult = loLdcommon.moDataadapter.Fill(loDatatable);
+                // closed explicitly next.
+                loLdcommon.moDataadapter.Fill(loDatatable);
 
                 // On success the message is set to the row count, for example "No record : 0" for
                 // an empty result. A non-empty gcErrormessage therefore does not by itself mean
