@@ -1,9 +1,7 @@
 using System;
 using System.Data;
-using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using Inspection;
 using Ldcommon;
 using Microsoft.VisualBasic;
 using Oracle.ManagedDataAccess.Client;
@@ -628,7 +626,7 @@ namespace Inspection
                 lcSqlcommand += StringTable.GetString(246164);
                 lcSqlcommand += StringTable.GetString(246342);
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlcommand, loLdcommon.gcConn);
-                int lnData = loLdcommon.moDataadapter.Fill(loFilldata);
+                loLdcommon.moDataadapter.Fill(loFilldata);
                 loLdcommon.gcErrormessage = StringTable.GetString(13626) + loFilldata.Rows.Count.ToString();
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
