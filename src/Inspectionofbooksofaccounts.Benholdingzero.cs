@@ -617,7 +617,7 @@ namespace Inspection
                         // Substring keeps everything from the found marker plus 6 characters to
                         // the end of the trace, so the captured text can span several frames. If
                         // the marker is absent, IndexOf returns -1 and the cut starts at offset 5.
-                        lcMethodName = Convert.ToString(loEx.StackTrace.Substring(loEx.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6));
+                        lcMethodName = loEx.StackTrace.Substring(loEx.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6);
                     }
                 }
 
