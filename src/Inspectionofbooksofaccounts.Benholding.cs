@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using System.Data;
 using BLL;
 using Oracle.ManagedDataAccess.Client;
@@ -621,7 +620,7 @@ namespace Inspection
                                 StringTable.GetString(371847) + StringTable.GetString(371979) + StringTable.GetString(372113);
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlcommand, loLdcommon.gcConn);
-                int rowaffected = loLdcommon.moDataadapter.Fill(loDt_details);
+                loLdcommon.moDataadapter.Fill(loDt_details);
 
                 if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                 lcSqlcommand = null;
@@ -630,16 +629,16 @@ namespace Inspection
             }
             catch (System.Exception e)
             {
-                String logline = string.Empty;
+                String lcLogline = string.Empty;
                 if (Regex.IsMatch(e.StackTrace, @"\b\w* line \b\d{1,6}\b.*"))
                 {
                     if (Regex.Match(e.StackTrace, @"\b\w* line \b\d{1,6}\b.*").Index > 0)
                     {
-                        logline = Convert.ToString(e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 6));
+                        lcLogline = e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 6);
                     }
                 }
 
-                loLdcommon.gcErrormessage = " Exception: " + e.Message + System.Environment.NewLine + " Source: " + MethodBase.GetCurrentMethod().Name + "  Function Line: " + logline;
+                loLdcommon.gcErrormessage = " Exception: " + e.Message + System.Environment.NewLine + " Source: " + MethodBase.GetCurrentMethod().Name + "  Function Line: " + lcLogline;
                 loLdcommon.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, e.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, "0000", lcSqlcommand);
 
                 if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
