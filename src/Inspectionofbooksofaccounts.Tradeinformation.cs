@@ -1,6 +1,5 @@
 using BLL;
 using Ldcommon;
-using Microsoft.VisualBasic;
 using Oracle.ManagedDataAccess.Client;
 using Resources;
 using System;
@@ -615,7 +614,7 @@ namespace Inspection
                     lcSqlcommand += StringTable.GetString(591104);
                 }
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlcommand, loLdcommon.gcConn);
-                int iRow = loLdcommon.moDataadapter.Fill(loDatatable);
+                loLdcommon.moDataadapter.Fill(loDatatable);
                 if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                 loLdcommon.gcErrormessage = StringTable.GetString(13626) + loDatatable.Rows.Count.ToString();
                 lcSqlcommand = null;
@@ -626,7 +625,7 @@ namespace Inspection
                 int lnRow = 0;
                 if (Regex.IsMatch(loErr.StackTrace, StringTable.GetString(13633)))
                 {
-                    if (Conversion.Val(Regex.Match(loErr.StackTrace, StringTable.GetString(13633)).Index) > 0)
+                    if (Regex.Match(loErr.StackTrace, StringTable.GetString(13633)).Index > 0)
                     {
                         lnRow = Convert.ToInt32(Regex.Match(loErr.StackTrace.Substring(loErr.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                     }
