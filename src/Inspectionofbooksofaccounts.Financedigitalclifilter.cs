@@ -4,8 +4,6 @@ using System.IO;
 using System.Reflection;
 using Oracle.ManagedDataAccess.Client;
 using BLL;
-using Ldcommon;
-using LdAddon;
 using System.Linq;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -43,7 +41,7 @@ namespace Inspection
             DataTable tmptbl = new DataTable();
             string lcbranchcode, lcbranchcode1, lcbranchcode2;
             string lcOuterquery, lcProcessquery;
-            DataTable ltmptbl, ltdigitalfiles;
+            DataTable loFiletable, loDigitalfiles;
             DateTime trailstartdate;
             try
             {
@@ -212,7 +210,7 @@ namespace Inspection
                 {
                     if (System.IO.File.Exists(tcImportedfile))
                     {
-                        List<string> ltImportFileslist = new List<string>();
+                        List<string> loImportFileslist = new List<string>();
                         OracleTransaction loTransaction = null;
 
                         //command with a transaction on the connection
@@ -221,52 +219,52 @@ namespace Inspection
                         loCmd.Transaction = loTransaction;
 
                         //stream reader for reading txt file to list variable for inserting into oracle table
-                        StreamReader sr = File.OpenText (tcImportedfile);
+                        StreamReader loReader = File.OpenText (tcImportedfile);
                         List<string> loFilteredlist = new List<string>();
-                        while (sr.Peek() != -1)
+                        while (loReader.Peek() != -1)
                         {
-                            string[] lcData = sr.ReadLine().Split('|');
-                            loFilteredlist.Add(lcData[0]);
+                            string[] laData = loReader.ReadLine().Split('|');
+                            loFilteredlist.Add(laData[0]);
                         }
-                        if (sr != null)
+                        if (loReader != null)
                         {
-                            sr.Close();
+                            loReader.Close();
                         }
                         if (loFilteredlist.Count > 0)
                         {
-                            OracleParameter lcfileparameter = new OracleParameter("p_filename",OracleDbType.Char, 10, ParameterDirection.Input);
+                            OracleParameter loFileparameter = new OracleParameter("p_filename",OracleDbType.Char, 10, ParameterDirection.Input);
                             lcqry = "INSERT INTO imported_filename (filename) VALUES (:p_filename)";
                             loCmd.CommandText = lcqry;
                             loCmd.CommandType = CommandType.Text;
                             loCmd.BindByName = true;
-                            loCmd.ArrayBindCount = Convert.ToInt32 (loFilteredlist.Count());
-                            lcfileparameter.Value = loFilteredlist.ToArray();
+                            loCmd.ArrayBindCount = loFilteredlist.Count();
+                            loFileparameter.Value = loFilteredlist.ToArray();
                             loCmd.Parameters?.Clear();
-                            loCmd.Parameters.Add(lcfileparameter);
+                            loCmd.Parameters.Add(loFileparameter);
 
-                            int lcRowuint = loCmd.ExecuteNonQuery();
+                            loCmd.ExecuteNonQuery();
                            
-                            lcfileparameter?.Dispose();
-                            lcfileparameter = null;
+                            loFileparameter?.Dispose();
+                            loFileparameter = null;
                         }
                         if (loTransaction != null)
                         {
                             loTransaction.Commit();
                         }
-                        sr?.Dispose();
-                        sr = null;
+                        loReader?.Dispose();
+                        loReader = null;
                         loCmd?.Parameters.Clear();
                         loCmd?.Dispose();
                         loCmd = null;
                         loTransaction?.Dispose();
                         loTransaction = null;
-                        ltImportFileslist?.Clear();
-                        ltImportFileslist = null;
+                        loImportFileslist?.Clear();
+                        loImportFileslist = null;
                     }
                 }
 
                 lcqry = string.Empty;
-                ltdigitalfiles = new DataTable();
+                loDigitalfiles = new DataTable();
                 trailstartdate = tdStartdate.AddDays(-730);
 
                 //bounced transactions
@@ -513,10 +511,10 @@ namespace Inspection
                         tmptbl.Dispose();
                         tmptbl = null;
                     }
-                    if (ltdigitalfiles != null)
+                    if (loDigitalfiles != null)
                     {
-                        ltdigitalfiles.Dispose();
-                        ltdigitalfiles = null;
+                        loDigitalfiles.Dispose();
+                        loDigitalfiles = null;
                     }
                     return null;
                 }
@@ -526,15 +524,15 @@ namespace Inspection
                     {
                         loLdcommon.gcConn.Close();
                     }
-                    if (ltdigitalfiles != null)
+                    if (loDigitalfiles != null)
                     {
-                        ltdigitalfiles.Dispose();
-                        ltdigitalfiles = null;
+                        loDigitalfiles.Dispose();
+                        loDigitalfiles = null;
                     }
                     lcqry = null;
                     return tmptbl;
                 }
-                ltmptbl = new DataTable();
+                loFiletable = new DataTable();
                 lcqry = ("SELECT '2018-11-26' bredirectionjvdate, (ldccfsc.firmrefno) firmrefno,(ldccfsc.firmusername) firmusername, ");
                 lcqry = lcqry + ("(ldccfsc.respstatus) respstatus, (ldccfsc.fileno) fileno, (ldccfsc.userid) userid, ");
                 lcqry = lcqry + ("(ldccfsc.noof_records) noof_records, (ldccfsc.firmrefno2) firmrefno2, (ldccfsc.firmusername2) firmusername2, ");
@@ -547,7 +545,7 @@ namespace Inspection
                 lcqry = lcqry + ("FROM ldccfsc ");
                 lcqry = lcqry + ("WHERE 1= 2 ");
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcqry, loLdcommon.gcConn);
-                loLdcommon.moDataadapter.Fill(ltmptbl);
+                loLdcommon.moDataadapter.Fill(loFiletable);
                 for (int i = 0; i <= tmptbl.Rows.Count - 1; i++)
                 {
                     string lcFilepath;
@@ -563,37 +561,37 @@ namespace Inspection
                             lcFilepath = tcFilepath + "CLI_Schedule_" + tdEnddate.ToString("ddMMyyyy") + Convert.ToString(tmptbl.Rows[i]["returnedmicrofilename"]).Trim() + ".pdf";
                             break;
                     }
-                    DataRow ltnewRow = ltmptbl.NewRow();
-                    ltnewRow["firmrefno"] = Convert.ToString(loLdcommon.gcFirmnumber);
-                    ltnewRow["firmusername"] = Convert.ToString(loLdcommon.gcFinancialyear);
-                    ltnewRow["firmrefno2"] = tmptbl.Rows[i]["returnedmicrofilename"];
-                    ltnewRow["firmrefno3"] = tmptbl.Rows[i]["original_digital_status"];
-                    ltnewRow["firmrefno4"] = Convert.ToString("");
-                    ltnewRow["respstatus"] = tdTransactiondate;
-                    ltnewRow["fileno"] = "";
-                    ltnewRow["userid"] = "";
-                    ltnewRow["noof_records"] = 0;
-                    ltnewRow["features"] = lcFilepath;
-                    ltnewRow["firmusername2"] = Convert.ToString("");
-                    ltnewRow["firmusername3"] = Convert.ToString("");
-                    ltnewRow["firmusername4"] = tmptbl.Rows[i]["firmusername4"];
-                    ltnewRow["respstatus2"] = tmptbl.Rows[i]["bsr_code"];
-                    ltnewRow["respstatus3"] = tmptbl.Rows[i]["respstatus3"];
-                    ltnewRow["respstatus4"] = tmptbl.Rows[i]["dli_user"];
-                    ltnewRow["dli_nach_rejected"] = 0;
-                    ltnewRow["dli_nach_rejectedamt"] = tmptbl.Rows[i]["micr_code"];
-                    ltnewRow["processingdate"] = tmptbl.Rows[i]["processingdate"];
+                    DataRow loNewrow = loFiletable.NewRow();
+                    loNewrow["firmrefno"] = loLdcommon.gcFirmnumber;
+                    loNewrow["firmusername"] = loLdcommon.gcFinancialyear;
+                    loNewrow["firmrefno2"] = tmptbl.Rows[i]["returnedmicrofilename"];
+                    loNewrow["firmrefno3"] = tmptbl.Rows[i]["original_digital_status"];
+                    loNewrow["firmrefno4"] = "";
+                    loNewrow["respstatus"] = tdTransactiondate;
+                    loNewrow["fileno"] = "";
+                    loNewrow["userid"] = "";
+                    loNewrow["noof_records"] = 0;
+                    loNewrow["features"] = lcFilepath;
+                    loNewrow["firmusername2"] = "";
+                    loNewrow["firmusername3"] = "";
+                    loNewrow["firmusername4"] = tmptbl.Rows[i]["firmusername4"];
+                    loNewrow["respstatus2"] = tmptbl.Rows[i]["bsr_code"];
+                    loNewrow["respstatus3"] = tmptbl.Rows[i]["respstatus3"];
+                    loNewrow["respstatus4"] = tmptbl.Rows[i]["dli_user"];
+                    loNewrow["dli_nach_rejected"] = 0;
+                    loNewrow["dli_nach_rejectedamt"] = tmptbl.Rows[i]["micr_code"];
+                    loNewrow["processingdate"] = tmptbl.Rows[i]["processingdate"];
                     if (System.IO.File.Exists(lcFilepath))
                     {
-                        ltnewRow["processed_from"] = Convert.ToString("Y");
+                        loNewrow["processed_from"] = "Y";
                     }
                     else
                     {
-                        ltnewRow["processed_from"] = Convert.ToString("N");
+                        loNewrow["processed_from"] = "N";
                     }
 
 
-                    ltmptbl.Rows.Add(ltnewRow);
+                    loFiletable.Rows.Add(loNewrow);
                 }
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
@@ -602,9 +600,9 @@ namespace Inspection
                 lcqry = null;
                 tmptbl?.Dispose();
                 tmptbl = null;
-                ltdigitalfiles?.Dispose();
-                ltdigitalfiles = null;
-                return ltmptbl.DefaultView.ToTable();
+                loDigitalfiles?.Dispose();
+                loDigitalfiles = null;
+                return loFiletable.DefaultView.ToTable();
             }
             catch (Exception err)
             {
@@ -612,7 +610,7 @@ namespace Inspection
                 if (Regex.IsMatch(err.StackTrace, "at (.*?) at"))
                 {
                     if (Regex.Match(err.StackTrace, "at (.*?) at").Index > 0)
-                        methodName = Convert.ToString(err.StackTrace.Substring(err.StackTrace.IndexOf("in", 0) + 6));
+                        methodName = err.StackTrace.Substring(err.StackTrace.IndexOf("in", 0) + 6);
                 }
                 loLdcommon.gcErrormessage = "METHODNAME :" + err.Message + Environment.NewLine + "MESSAGE :" + MethodBase.GetCurrentMethod().Name + " Query:" + methodName;
                 loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, err.StackTrace, loLdcommon.gcErrormessage, "", "", lcqry);
