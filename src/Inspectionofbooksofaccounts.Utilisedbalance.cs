@@ -134,15 +134,15 @@ namespace Inspection
 				string lcDatecriteria = null;
 				string lcDealerfilcriteria = null;
 				string lcFirmcriteria = null;
-				DateTime ltTransactionplusone = tdTransactiondate.AddDays(Convert.ToDouble(1));
-				DateTime ltTransactiondatefrom = tdTransactiondate.AddDays(Convert.ToDouble(tnTotaldays1 * -1));
-				DateTime ltTransactiondateto = tdTransactiondate.AddDays(Convert.ToDouble(tnTotaldays2 * -1));
-				DateTime ltLedgersdatefrom = tdTransactiondate.AddDays(Convert.ToDouble(tnTotaldays3 * -1));
-				DateTime ltLedgerdateto = tdTransactiondate.AddDays(Convert.ToDouble(tnTotaldays4 * -1));
-				DateTime ltTransactiondatefromnext = tdTransactiondate.AddDays(Convert.ToDouble(tnTotaldays1 * -1)).AddDays(1);
-				DateTime ltTransactiondatetonext = tdTransactiondate.AddDays(Convert.ToDouble(tnTotaldays2 * -1)).AddDays(1);
-				DateTime ltLedgersdatefromnext = tdTransactiondate.AddDays(Convert.ToDouble(tnTotaldays3 * -1)).AddDays(1);
-				DateTime ltLedgerdatetonext = tdTransactiondate.AddDays(Convert.ToDouble(tnTotaldays4 * -1)).AddDays(1);
+				DateTime ltTransactionplusone = tdTransactiondate.AddDays(1);
+				DateTime ltTransactiondatefrom = tdTransactiondate.AddDays(tnTotaldays1 * -1);
+				DateTime ltTransactiondateto = tdTransactiondate.AddDays(tnTotaldays2 * -1);
+				DateTime ltLedgersdatefrom = tdTransactiondate.AddDays(tnTotaldays3 * -1);
+				DateTime ltLedgerdateto = tdTransactiondate.AddDays(tnTotaldays4 * -1);
+				DateTime ltTransactiondatefromnext = tdTransactiondate.AddDays(tnTotaldays1 * -1).AddDays(1);
+				DateTime ltTransactiondatetonext = tdTransactiondate.AddDays(tnTotaldays2 * -1).AddDays(1);
+				DateTime ltLedgersdatefromnext = tdTransactiondate.AddDays(tnTotaldays3 * -1).AddDays(1);
+				DateTime ltLedgerdatetonext = tdTransactiondate.AddDays(tnTotaldays4 * -1).AddDays(1);
 				
 				tcSebiageingdate = ltTransactiondatefrom.ToString("dd/MMM/yyyy") + "--" + ltTransactiondateto.ToString("dd/MMM/yyyy") + "--" + ltLedgersdatefrom.ToString("dd/MMM/yyyy") + "--" + ltLedgerdateto.ToString("dd/MMM/yyyy");
 				
@@ -531,7 +531,7 @@ namespace Inspection
 				
 				
 				loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlcmd, loLdcommon.gcConn);
-				int i = loLdcommon.moDataadapter.Fill(loDatatable);
+				loLdcommon.moDataadapter.Fill(loDatatable);
 				
 				
 				loLdcommon.gcErrormessage = "Returning " + loDatatable.Rows.Count.ToString();
