@@ -1,11 +1,8 @@
 using System;
-using System.Linq;
-using System.Text;
 using Oracle.ManagedDataAccess.Client;
 using System.Data;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using Microsoft.VisualBasic;
 
 namespace Inspection
 {
@@ -163,7 +160,7 @@ namespace Inspection
                 {
                     loLdcommon.moDataadapter.SelectCommand.Parameters.Add("1", loLdcommon.gcFirmnumber);
                 }
-                int renamed = loLdcommon.moDataadapter.Fill(loTable);
+                loLdcommon.moDataadapter.Fill(loTable);
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();
@@ -177,7 +174,7 @@ namespace Inspection
                 int liErl = 0;
                 if ((Regex.IsMatch(ex.StackTrace, @":line [0-9]+")))
                 {
-                    if ((Conversion.Val(Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0))
+                    if ((Regex.Match(ex.StackTrace, @":line [0-9]+").Index > 0))
                     {
                         liErl = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
