@@ -1,9 +1,7 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.Text.RegularExpressions;
 using System.Reflection;
-using System.Linq;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.VisualBasic;
 using Resources;
@@ -14,7 +12,7 @@ namespace Inspection
     {
         public DataTable getTop25Clients(DateTime tdStartdate, DateTime tdEnddate, Ldcommon.ldclasslibrary loLdcommon)
         {
-            DataTable dt = new DataTable();
+            DataTable loDatatable = new DataTable();
 
             string lcSqlcommand = string.Empty;
             try
@@ -41,8 +39,8 @@ namespace Inspection
                     }
                 }
                 //***END - to make sure that app is running in 64-bit
-                string tcSubbranch = "";
-                string tcWhere = "";
+                string lcSubbranch = "";
+                string lcWhere = "";
 
                 if (loLdcommon.gcBranchid.Substring(0, 1) == "F")
                 {
@@ -53,78 +51,78 @@ namespace Inspection
                             int i = 0;
                             if (loLdcommon.gaSubbranchho.Length <= 75 || loLdcommon.gnIndividuallogin == 1)
                             {
-                                tcSubbranch = " AND " + "L_ACPCODE IN(";
+                                lcSubbranch = " AND " + "L_ACPCODE IN(";
                                 for (i = 0; i <= (loLdcommon.gaSubbranchho.Length - 1); i++)
                                 {
-                                    tcSubbranch = tcSubbranch + "'" + loLdcommon.gaSubbranchho[i] + "'";
+                                    lcSubbranch = lcSubbranch + "'" + loLdcommon.gaSubbranchho[i] + "'";
                                     if ((i + 1) <= (loLdcommon.gaSubbranchho.Length - 1))
                                     {
                                         if (loLdcommon.gaSubbranchho[i + 1].Trim() != string.Empty)
                                         {
-                                            tcSubbranch += ",";
+                                            lcSubbranch += ",";
                                         }
                                         else
                                         {
-                                            tcSubbranch += ")";
+                                            lcSubbranch += ")";
                                             break;
                                         }
                                     }
                                     else
                                     {
-                                        tcSubbranch += ")";
+                                        lcSubbranch += ")";
                                     }
                                 }
 
                                 if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
                                 {
                                     i = 0;
-                                    tcWhere += " AND (";
+                                    lcWhere += " AND (";
                                     for (i = 0; i <= (loLdcommon.gaSubbranchcode.Length - 1); i++)
                                     {
                                         if (loLdcommon.gnFamilyfilter == 1)
-                                            tcWhere = tcWhere + " F_FAMILYCD = '" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcWhere = lcWhere + " F_FAMILYCD = '" + loLdcommon.gaSubbranchcode[i] + "'";
                                         else if (loLdcommon.gnSubFamilyfilter == 1)
-                                            tcWhere = tcWhere + " F_SUBFAMCD = '" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcWhere = lcWhere + " F_SUBFAMCD = '" + loLdcommon.gaSubbranchcode[i] + "'";
                                         else if (loLdcommon.gnDealerfilter == 1)
-                                            tcWhere = tcWhere + " F_PUDEALER = '" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcWhere = lcWhere + " F_PUDEALER = '" + loLdcommon.gaSubbranchcode[i] + "'";
                                         else if (loLdcommon.gnCurDealerfilter == 1)
-                                            tcWhere = tcWhere + " F_CURDEALER = '" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcWhere = lcWhere + " F_CURDEALER = '" + loLdcommon.gaSubbranchcode[i] + "'";
                                         else if (loLdcommon.gnTeamleaderfilter == 1)
-                                            tcWhere = tcWhere + " F_PUTLID = '" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcWhere = lcWhere + " F_PUTLID = '" + loLdcommon.gaSubbranchcode[i] + "'";
                                         else if (loLdcommon.gnIntroducerfilter == 1)
-                                            tcWhere = tcWhere + " F_INTRODUCER = '" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcWhere = lcWhere + " F_INTRODUCER = '" + loLdcommon.gaSubbranchcode[i] + "'";
                                         else
-                                            tcWhere = tcWhere + " F_DEALMODPDN ='" + loLdcommon.gaSubbranchcode[i] + "'";
+                                            lcWhere = lcWhere + " F_DEALMODPDN ='" + loLdcommon.gaSubbranchcode[i] + "'";
 
                                         if ((i + 1) <= (loLdcommon.gaSubbranchcode.Length - 1))
                                         {
                                             if (loLdcommon.gaSubbranchcode[i + 1].Trim() != string.Empty)
                                             {
-                                                tcWhere += " OR ";
+                                                lcWhere += " OR ";
                                             }
                                             else
                                             {
-                                                tcWhere += ")";
+                                                lcWhere += ")";
                                                 break;
                                             }
                                         }
                                         else
                                         {
-                                            tcWhere += ")";
+                                            lcWhere += ")";
                                         }
                                     }
                                 }
                             }
                             else
                             {
-                                tcSubbranch = StringTable.GetString(727);
-                                tcSubbranch = tcSubbranch + StringTable.GetString(899) + loLdcommon.gcFirmnumber + StringTable.GetString(972) + loLdcommon.gcUserid + "'";
-                                tcSubbranch += StringTable.GetString(1033);
+                                lcSubbranch = StringTable.GetString(727);
+                                lcSubbranch = lcSubbranch + StringTable.GetString(899) + loLdcommon.gcFirmnumber + StringTable.GetString(972) + loLdcommon.gcUserid + "'";
+                                lcSubbranch += StringTable.GetString(1033);
                             }
                         }
                         else
                         {
-                            tcSubbranch = StringTable.GetString(1118) + loLdcommon.gcBranchcode + StringTable.GetString(1157);
+                            lcSubbranch = StringTable.GetString(1118) + loLdcommon.gcBranchcode + StringTable.GetString(1157);
 
                         }
                     }
@@ -145,7 +143,7 @@ namespace Inspection
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(2726);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(2651);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(67971);
-                lcSqlcommand = lcSqlcommand + StringTable.GetString(2878) + tcSubbranch + tcWhere;
+                lcSqlcommand = lcSqlcommand + StringTable.GetString(2878) + lcSubbranch + lcWhere;
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(68046);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(68073);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(68124);
@@ -163,7 +161,7 @@ namespace Inspection
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(69390) + tdEnddate.ToString("dd/MM/yyyy") + "','DD/MM/YYYY')";
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(69487);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(69586);
-                lcSqlcommand = lcSqlcommand + StringTable.GetString(69693) + tcSubbranch.Replace("F_CMPCODE", "T_01ACCMST.F_CMPCODE") + tcWhere;
+                lcSqlcommand = lcSqlcommand + StringTable.GetString(69693) + lcSubbranch.Replace("F_CMPCODE", "T_01ACCMST.F_CMPCODE") + lcWhere;
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(69794);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(69879);
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(68046);
@@ -189,15 +187,15 @@ namespace Inspection
                 lcSqlcommand = lcSqlcommand + StringTable.GetString(71269);
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlcommand, loLdcommon.gcConn);
-                int li_Rownum = loLdcommon.moDataadapter.Fill(dt);
+                loLdcommon.moDataadapter.Fill(loDatatable);
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();
                 }
-                loLdcommon.gcErrormessage = "Records Successfully Loaded - total Count: " + dt.Rows.Count.ToString();
+                loLdcommon.gcErrormessage = "Records Successfully Loaded - total Count: " + loDatatable.Rows.Count.ToString();
                 lcSqlcommand = null;
 
-                return dt;
+                return loDatatable;
             }
             catch (Exception ex)
             {
