@@ -1,9 +1,6 @@
 using System;
 using System.Data;
-using System.Data.Common;
-using System.Diagnostics;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
@@ -182,7 +179,7 @@ namespace Inspection
 						// Fill Data Table
 						loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlstatement, loLdcommon.gcConn);
 						
-				int _rowsaffected = loLdcommon.moDataadapter.Fill(ldtTmp);
+				loLdcommon.moDataadapter.Fill(ldtTmp);
 
 						// After Operation Close Connection
 						if (loLdcommon.gcConn.State == ConnectionState.Open)
@@ -197,15 +194,15 @@ namespace Inspection
 				
 				catch (Exception ex)
 				{
-					int da=0;
+					int lnLineno=0;
 					if (Regex.IsMatch(ex.StackTrace,":line [0-9]+"))
 					{ 
-						if (Convert.ToDouble(Microsoft.VisualBasic.Conversion.Val(Regex.Match(ex.StackTrace,":line [0-9]+").Index))>0)
+						if (Microsoft.VisualBasic.Conversion.Val(Regex.Match(ex.StackTrace,":line [0-9]+").Index)>0)
 						{ 
-							da=Convert.ToInt32(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
+							lnLineno=Convert.ToInt32(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
 						}
 					}
-					loLdcommon.gcErrormessage = "13J_Error While Loading Inspection. - " + ex.Message + System.Environment.NewLine + "Inspectionofbooksofaccounts-" + MethodBase.GetCurrentMethod().Name + "_" + da;
+					loLdcommon.gcErrormessage = "13J_Error While Loading Inspection. - " + ex.Message + System.Environment.NewLine + "Inspectionofbooksofaccounts-" + MethodBase.GetCurrentMethod().Name + "_" + lnLineno;
 					// After Operation Close Connection
 					if (loLdcommon.gcConn.State == ConnectionState.Open)
 					{
