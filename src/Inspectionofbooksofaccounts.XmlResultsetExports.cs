@@ -18,7 +18,7 @@ namespace Inspection
             var loResultsetdataset01 = new DataTable();
             StreamWriter loTextstreamwriter = null;
             string lcFilepath, lcSQLselectcomand, lcTransorgcode, lcTextstringvariable;
-            int lcExportorimport;
+            int lnExportorimport;
             string lcExchangepath;
             DataTable loExchparaspmsresults;
             string lcReturn;
@@ -49,7 +49,7 @@ namespace Inspection
                     loResultsetdataset01 = null;
                     return (null);
                 }
-                var lcReadxmlschemaresult = loResultsetdataset01.ReadXml(tcXmlfilename);
+                loResultsetdataset01.ReadXml(tcXmlfilename);
                 if (tcFilepath.Trim() == "") lcFilepath = Path.GetTempPath();
                 else lcFilepath = tcFilepath.Trim();
                 var loDataExportparameters = new DataTable();
@@ -64,7 +64,7 @@ namespace Inspection
                 loSelectcommand.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
                 loSelectcommand.Parameters.Add("financialyear", loLdcommon.gcFinancialyear);
                 loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(loSelectcommand);
-                { var withBlock = loLdcommon.moDataadapter; var liResult = withBlock.Fill(loDataExportparameters); }
+                loLdcommon.moDataadapter.Fill(loDataExportparameters);
                 if (loDataExportparameters.Rows.Count == 0)
                 {
                     loLdcommon.gcErrormessage = "Can not find the transfer code." +
@@ -82,10 +82,10 @@ namespace Inspection
                 lcSQLselectcomand = "count(_id) as countofid from xpmsframwork where exchangecode = " +
                                     (char)39 + tcExchangecode?.Replace("'", "''") + (char)39 +
                                     " and financialyear = " + (char)39 + loLdcommon.gcFinancialyear + (char)39;
-                lcExportorimport = 1;
+                lnExportorimport = 1;
                 lcTextstringvariable = string.Empty;
                 loExchparaspmsresults = new DataTable();
-                loExchparaspmsresults = loLdAddon.getExchangeparameter(lcExportorimport, 1, lcSQLselectcomand, lcTextstringvariable, "pmsbookaccountbig", "pmsbook", tcExchangecode, "", loLdcommon);
+                loExchparaspmsresults = loLdAddon.getExchangeparameter(lnExportorimport, 1, lcSQLselectcomand, lcTextstringvariable, "pmsbookaccountbig", "pmsbook", tcExchangecode, "", loLdcommon);
                 if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
@@ -179,7 +179,7 @@ namespace Inspection
                     loResultsetdataset01 = null;
                     return (null);
                 }
-                var lcReadxmlschemaresult = loResultsetdataset01.ReadXml(tcXmlfilename);
+                loResultsetdataset01.ReadXml(tcXmlfilename);
                 if (tcFilepath.Trim() == "") lcFilepath = Path.GetTempPath();
                 else lcFilepath = tcFilepath.Trim();
 
