@@ -13,7 +13,7 @@ namespace Inspection
         public DataTable getUccmodificationinformation(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon, Int32 tnAngleselection)
         {
             DataTable loDatatable = new DataTable();
-            string gcSSql = String.Empty;
+            string lcSql = String.Empty;
             try
             {
                 if (loLdcommon.gcConn.State != ConnectionState.Open)
@@ -34,8 +34,8 @@ namespace Inspection
                         return null;
                     }
                 }
-                string gcSubsql2 = "";
-                string gcSubsql3 = "";
+                string lcSubsql2 = "";
+                string lcSubsql3 = "";
                 if (loLdcommon.gcBranchid.Substring(0, 1) == "^")
                 {
                     if (loLdcommon.gcBranchid != StringTable.GetString(329))
@@ -44,140 +44,140 @@ namespace Inspection
                         {
                             if (loLdcommon.gaSubbranchho.Length <= 75 || loLdcommon.gnIndividuallogin == 1)
                             {
-                                gcSubsql2 = "AND (a.ucm_opn_br_cde IN (";
+                                lcSubsql2 = "AND (a.ucm_opn_br_cde IN (";
                                 for (int lni = 0; lni <= loLdcommon.gaSubbranchho.Length - 1; lni++) //하위지점
                                 {
-                                    gcSubsql2 = gcSubsql2 + "' '|| TRIM(asc_hex('" + loLdcommon.gaSubbranchho[lni] + StringTable.GetString(386);
+                                    lcSubsql2 = lcSubsql2 + "' '|| TRIM(asc_hex('" + loLdcommon.gaSubbranchho[lni] + StringTable.GetString(386);
                                     if (lni + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                     {
                                         if (loLdcommon.gaSubbranchho[lni + 1].Trim() != String.Empty)
                                         {
-                                            gcSubsql2 += ",";
+                                            lcSubsql2 += ",";
                                         }
                                         else
                                         {
-                                            gcSubsql2 += StringTable.GetString(400);
+                                            lcSubsql2 += StringTable.GetString(400);
                                             break;
                                         }
                                     }
                                     else
                                     {
-                                        gcSubsql2 += StringTable.GetString(400);
+                                        lcSubsql2 += StringTable.GetString(400);
                                     }
                                 }
                                 if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1
                                         || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1) //직원계좌 조회,영업가족 조회
                                 {
-                                    gcSubsql3 = "AND nvl(loan.ln_sph_no,loan.ln_bp_stf_no)  IN ('0_'"; //자기 계좌일 경우 조회 가능
+                                    lcSubsql3 = "AND nvl(loan.ln_sph_no,loan.ln_bp_stf_no)  IN ('0_'"; //자기 계좌일 경우 조회 가능
                                     for (int lni = 0; lni <= loLdcommon.gaSubbranchcode.Length - 1; lni++) //HO지정점의 하위지점
                                     {
                                         if (loLdcommon.gnFamilyfilter == 1) //영업가족일 경우
                                         {
-                                            gcSubsql3 = gcSubsql3 + "||' '' ''||asc_hex(' "
+                                            lcSubsql3 = lcSubsql3 + "||' '' ''||asc_hex(' "
                                                             + loLdcommon.gaSubbranchcode[lni] + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnSubFamilyfilter == 1) //소속조직계좌일 경우
                                         {
-                                            gcSubsql3 = gcSubsql3 + "||' '' ''||asc_hex(' _"
+                                            lcSubsql3 = lcSubsql3 + "||' '' ''||asc_hex(' _"
                                                             + loLdcommon.gaSubbranchcode[lni] + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnDealerfilter == 1) //딜러 계좌일 경우
                                         {
-                                            gcSubsql3 = gcSubsql3 + "||' '' ''||asc_hex('"
+                                            lcSubsql3 = lcSubsql3 + "||' '' ''||asc_hex('"
                                                             + loLdcommon.gaSubbranchcode[lni] + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnCurDealerfilter == 1) //소속딜러계좌일 경우
                                         {
-                                            gcSubsql3 = gcSubsql3 + "||' '' ''||asc_hex('_"
+                                            lcSubsql3 = lcSubsql3 + "||' '' ''||asc_hex('_"
                                                             + loLdcommon.gaSubbranchcode[lni] + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnTeamleaderfilter == 1) //팀장 계좌일 경우
                                         {
-                                            gcSubsql3 = gcSubsql3 + "||' '' ''||asc_hex('_ _"
+                                            lcSubsql3 = lcSubsql3 + "||' '' ''||asc_hex('_ _"
                                                             + loLdcommon.gaSubbranchcode[lni] + StringTable.GetString(386);
                                         }
                                         else if (loLdcommon.gnIntroducerfilter == 1) //영업가족 계좌일 경우
                                         {
-                                            gcSubsql3 = gcSubsql3 + "||' '' ''||asc_hex(' "
+                                            lcSubsql3 = lcSubsql3 + "||' '' ''||asc_hex(' "
                                                             + loLdcommon.gaSubbranchcode[lni] + StringTable.GetString(386);
                                         }
                                         else //협조딜러 계좌일 경우
                                         {
-                                            gcSubsql3 = gcSubsql3 + "||' '' ''||asc_hex('"
+                                            lcSubsql3 = lcSubsql3 + "||' '' ''||asc_hex('"
                                                             + loLdcommon.gaSubbranchcode[lni] + StringTable.GetString(386);
                                         }
                                         if (lni + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                         {
                                             if (loLdcommon.gaSubbranchcode[lni + 1].Trim() != String.Empty)
                                             {
-                                                gcSubsql3 += ",";
+                                                lcSubsql3 += ",";
                                             }
                                             else
                                             {
-                                                gcSubsql3 += StringTable.GetString(400);
+                                                lcSubsql3 += StringTable.GetString(400);
                                                 break;
                                             }
                                         }
                                         else
                                         {
-                                            gcSubsql3 += StringTable.GetString(400);
+                                            lcSubsql3 += StringTable.GetString(400);
                                         }
                                     }
                                 }
                             }
                             else
                             {
-                                gcSubsql2 = "AND (lt2.lntbrnchtrnsctn2_branch_cde IN (";
-                                gcSubsql2 = gcSubsql2 + "RJUST(rtrim(ltrim(RAWCONCAT('" + loLdcommon.gcFirmnumber + "', ";
-                                gcSubsql2 = gcSubsql2 + "asc_hex('" + loLdcommon.gcUserid + StringTable.GetString(386);
+                                lcSubsql2 = "AND (lt2.lntbrnchtrnsctn2_branch_cde IN (";
+                                lcSubsql2 = lcSubsql2 + "RJUST(rtrim(ltrim(RAWCONCAT('" + loLdcommon.gcFirmnumber + "', ";
+                                lcSubsql2 = lcSubsql2 + "asc_hex('" + loLdcommon.gcUserid + StringTable.GetString(386);
 
-                                gcSubsql2 += "'') ";
+                                lcSubsql2 += "'') ";
                             }
                         }
                         else
                         {
-                            gcSubsql2 = "AND (lt2.lntbrnchtrnsctn2_branch_cde IN ('" + loLdcommon.gcBranchcode + "','') ";
+                            lcSubsql2 = "AND (lt2.lntbrnchtrnsctn2_branch_cde IN ('" + loLdcommon.gcBranchcode + "','') ";
                         }
                     }
                 }
-                gcSSql = String.Empty;
-                gcSSql = AppendSql(gcSSql, 624519, 624570, 624710, 624850, 624947, 625079, 625211, 625288, 625383, 625488, 625613);
-                gcSSql = gcSSql + StringTable.GetString(625696) + tdStartdate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
-                gcSSql = gcSSql + StringTable.GetString(625828) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(75756);
-                gcSSql = gcSSql + StringTable.GetString(625960) + loLdcommon.gcFirmnumber + StringTable.GetString(386) + gcSubsql2 + gcSubsql3;
-                gcSSql = AppendSql(gcSSql, 626075, 626227, 626371, 626392, 626441, 626502, 626708, 626771, 626822,
+                lcSql = String.Empty;
+                lcSql = AppendSql(lcSql, 624519, 624570, 624710, 624850, 624947, 625079, 625211, 625288, 625383, 625488, 625613);
+                lcSql = lcSql + StringTable.GetString(625696) + tdStartdate.ToString(StringTable.GetString(2174)) + StringTable.GetString(2195);
+                lcSql = lcSql + StringTable.GetString(625828) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(75756);
+                lcSql = lcSql + StringTable.GetString(625960) + loLdcommon.gcFirmnumber + StringTable.GetString(386) + lcSubsql2 + lcSubsql3;
+                lcSql = AppendSql(lcSql, 626075, 626227, 626371, 626392, 626441, 626502, 626708, 626771, 626822,
                                    626877, 626946, 627005, 627118, 627231, 627403, 627518, 627621, 627728);
                 if (tnAngleselection == 1)
                 {
-                    gcSSql += StringTable.GetString(627841);
+                    lcSql += StringTable.GetString(627841);
                 }
                 else
                 {
-                    gcSSql += StringTable.GetString(627968);
+                    lcSql += StringTable.GetString(627968);
                 }
-                gcSSql = AppendSql(gcSSql, 628134, 628209, 628294, 628377, 628476, 628664, 628779, 628890, 628985,
+                lcSql = AppendSql(lcSql, 628134, 628209, 628294, 628377, 628476, 628664, 628779, 628890, 628985,
                                    629072, 629177, 629325, 629446, 629545, 629644, 629767, 629866, 630026,
                                    630125, 630244, 630321, 630398, 630530, 630657, 630762, 630922, 631078,
                                    631179, 631337, 631495, 631584, 631730, 631900);
                 if (tnAngleselection == 1)
                 {
-                    gcSSql += StringTable.GetString(632042);
+                    lcSql += StringTable.GetString(632042);
                 }
                 else
                 {
-                    gcSSql += StringTable.GetString(632169);
+                    lcSql += StringTable.GetString(632169);
                 }
-                gcSSql = AppendSql(gcSSql, 632337, 632491, 632645, 632815, 163495, 632989, 633022);
+                lcSql = AppendSql(lcSql, 632337, 632491, 632645, 632815, 163495, 632989, 633022);
 
-                loLdcommon.moDataadapter = new OracleDataAdapter(gcSSql, loLdcommon.gcConn);
-                Int32 nCnt = loLdcommon.moDataadapter.Fill(loDatatable);
+                loLdcommon.moDataadapter = new OracleDataAdapter(lcSql, loLdcommon.gcConn);
+                loLdcommon.moDataadapter.Fill(loDatatable);
 
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();
                 }
                 loLdcommon.gcErrormessage = StringTable.GetString(13626) + loDatatable.Rows.Count.ToString();
-                gcSSql = null;
+                lcSql = null;
                 return loDatatable;
             }
             catch (Exception ex)
@@ -198,7 +198,7 @@ namespace Inspection
                     loLdcommon.gcConn.Close();
                 }
                 loLdcommon.WriteToErrorLog(System.Reflection.MethodInfo.GetCurrentMethod().Name, ex.StackTrace,
-                                           loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid + loLdcommon.gcLoginipaddress, gcSSql);
+                                           loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid + loLdcommon.gcLoginipaddress, lcSql);
                 return null;
             }
             finally
