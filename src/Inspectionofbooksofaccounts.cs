@@ -10,12 +10,9 @@
  * query text, and returns null.
  */
 using System;
-using System.Linq;
-using System.Text;
 using System.Reflection;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
-using Microsoft.VisualBasic;
 
 using BLL;
 
@@ -359,7 +356,7 @@ namespace Inspection
                 // past the first occurrence of another table string, up to the end of the trace.
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, StringTable.GetString(13633)))
                 {
-                    if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, StringTable.GetString(13633)).Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, StringTable.GetString(13633)).Index > 0)
                     {
                         lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6));
                     }
