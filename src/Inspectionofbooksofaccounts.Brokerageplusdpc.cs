@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.Reflection;
-using System.Text.RegularExpressions;
-using Ldcommon;
 
 namespace Inspection
 {
@@ -36,8 +34,8 @@ namespace Inspection
                 string lcWhere = string.Empty;
                 string lcBranchcode = string.Empty;
                 DataTable loDatatable = new DataTable();
-                string dStartdate = "/* #fromdate#* */";
-                string dEnddate = "/* #todate#* */";
+                string lcStartdatemarker = "/* #fromdate#* */";
+                string lcEnddatemarker = "/* #todate#* */";
                 lcWhere = "";
                 if (Convert.ToString(tdStartdate) != string.Empty)
                 {
@@ -197,9 +195,9 @@ namespace Inspection
                 lcStrsql += " /* #brokerage#* */ ";
                 lcStrsql = lcStrsql + " " + lcWhere + lcBranchcode + lcBranchlimit + lcBranchlimit1;
                 lcStrsql += " ";
-                lcStrsql = lcStrsql + " " + dStartdate + " ";
+                lcStrsql = lcStrsql + " " + lcStartdatemarker + " ";
                 lcStrsql += " ";
-                lcStrsql = lcStrsql + " " + dEnddate + " ";
+                lcStrsql = lcStrsql + " " + lcEnddatemarker + " ";
                 lcStrsql = lcStrsql + " AND trmhed_vw.type NOT IN (SELECT type FROM " + lcTablename + ") " + lcStrsql1;
                 lcStrsql += " AND trmhed_vw.brokamt <> 0 ";
                 lcStrsql += " AND trmhed_vw.billno IS NOT NULL ";
@@ -375,8 +373,8 @@ namespace Inspection
                 lcStrsql += " AND trmhed_vw.ErrorField IN ('FUELF', 'ServiceChrgs') ";
                 lcStrsql += " AND trnhed_vw.SEGMENTC = trmhed_vw.SEGMENTC ";
                 lcStrsql = lcStrsql + " " + lcWhere + lcBranchcode + lcBranchlimit + lcBranchlimit1 + lcBranchlimit2;
-                lcStrsql = lcStrsql + " " + dStartdate + " ";
-                lcStrsql = lcStrsql + " " + dEnddate + " ";
+                lcStrsql = lcStrsql + " " + lcStartdatemarker + " ";
+                lcStrsql = lcStrsql + " " + lcEnddatemarker + " ";
                 lcStrsql = lcStrsql + " AND trmhed_vw.type NOT IN (SELECT type FROM " + lcTablename + ") ";
                 lcStrsql += " AND trmhed_vw.PARTICULARS = trnhed_vw.PARTICULARS ";
                 lcStrsql = lcStrsql + " AND trmhed_vw.itemc IN (SELECT itemc FROM trn_fed1_vw WHERE 1 = 1 " + lcStrsql1 + ") ";
