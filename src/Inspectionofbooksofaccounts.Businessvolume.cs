@@ -1,6 +1,4 @@
 using System;
-using System.Linq;
-using System.Text;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using Resources;
@@ -9,7 +7,7 @@ public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
 {
     public DataTable getBusinessvolume(int tnEntiredates, DateTime tdStartdate, DateTime tdEnddate, string tcExchangefilter, string tcProductfilter, Ldcommon.ldclasslibrary loLdcommon)
     {
-        DataTable dtTemp = new DataTable();
+        DataTable loDatatable = new DataTable();
         string tcQuery = "";
         try
         {
@@ -261,16 +259,16 @@ public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
             if (!string.IsNullOrEmpty(tcExchangefilter))
             {
                 //if debtor code filter is registered in debtor filter syntax 
-                string debtorcode = "";
-                debtorcode = StringTable.GetString(160013) + tcExchangefilter.Replace("'", StringTable.GetString(160065)) + StringTable.GetString(138991);
-                tcQuery = tcQuery + debtorcode;
+                string lcExchangecondition = "";
+                lcExchangecondition = StringTable.GetString(160013) + tcExchangefilter.Replace("'", StringTable.GetString(160065)) + StringTable.GetString(138991);
+                tcQuery = tcQuery + lcExchangecondition;
             }
             if (!string.IsNullOrWhiteSpace(tcProductfilter))
             {
                 //if debtor code filter is registered in debtor filter syntax 
-                string prodcode = "";
-                prodcode = StringTable.GetString(160108) + tcProductfilter.Replace("'", StringTable.GetString(160165)) + StringTable.GetString(138991);
-                tcQuery = tcQuery + prodcode;
+                string lcProductcondition = "";
+                lcProductcondition = StringTable.GetString(160108) + tcProductfilter.Replace("'", StringTable.GetString(160165)) + StringTable.GetString(138991);
+                tcQuery = tcQuery + lcProductcondition;
             }
             tcQuery += StringTable.GetString(150252);
             tcQuery += StringTable.GetString(160216);
@@ -391,16 +389,16 @@ public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
             if (!string.IsNullOrEmpty(tcExchangefilter))
             {
                 //if debtor code filter is registered in debtor filter syntax 
-                string debtorcode = "";
-                debtorcode = StringTable.GetString(163279) + tcExchangefilter.Replace("'", StringTable.GetString(163332)) + StringTable.GetString(138991);
-                tcQuery = tcQuery + debtorcode;
+                string lcExchangecondition = "";
+                lcExchangecondition = StringTable.GetString(163279) + tcExchangefilter.Replace("'", StringTable.GetString(163332)) + StringTable.GetString(138991);
+                tcQuery = tcQuery + lcExchangecondition;
             }
             if (!string.IsNullOrWhiteSpace(tcProductfilter))
             {
                 //if debtor code filter is registered in debtor filter syntax 
-                string prodcode = "";
-                prodcode = StringTable.GetString(163379) + tcProductfilter.Replace("'", StringTable.GetString(163440)) + StringTable.GetString(138991);
-                tcQuery = tcQuery + prodcode;
+                string lcProductcondition = "";
+                lcProductcondition = StringTable.GetString(163379) + tcProductfilter.Replace("'", StringTable.GetString(163440)) + StringTable.GetString(138991);
+                tcQuery = tcQuery + lcProductcondition;
             }
             tcQuery += StringTable.GetString(150252);
             tcQuery += StringTable.GetString(160216);
@@ -409,25 +407,25 @@ public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
             tcQuery += StringTable.GetString(163516);
             tcQuery += StringTable.GetString(163537);
             loLdcommon.moDataadapter = new OracleDataAdapter(tcQuery, loLdcommon.gcConn);
-            loLdcommon.moDataadapter.Fill(dtTemp);
-            loLdcommon.gcErrormessage = "Number of rows retrieved: " + dtTemp.Rows.Count.ToString();
+            loLdcommon.moDataadapter.Fill(loDatatable);
+            loLdcommon.gcErrormessage = "Number of rows retrieved: " + loDatatable.Rows.Count.ToString();
             if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open)
             {
                 loLdcommon.gcConn.Close();
             }
-            return dtTemp;
+            return loDatatable;
         }
         catch (Exception ex)
         {
-            int nLine = 0;
+            int lnLinenumber = 0;
             if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
             {
-                if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0)
+                if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line [0-9]+").Index > 0)
                 {
-                    nLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
+                    lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                 }
             }
-            loLdcommon.gcErrormessage = "BLL; Error Number: " + ex.Message + Environment.NewLine + "Procedure: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Line: " + nLine.ToString();
+            loLdcommon.gcErrormessage = "BLL; Error Number: " + ex.Message + Environment.NewLine + "Procedure: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Line: " + lnLinenumber.ToString();
             if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open)
             {
                 loLdcommon.gcConn.Close();
