@@ -9,18 +9,11 @@
  * callers must supply a fresh open connection before each call.
  */
 using System;
-using System.Diagnostics;
 using System.Data;
-using System.Linq;
 using System.Text.RegularExpressions;
-using Oracle.ManagedDataAccess.Client;
-using VB = Microsoft.VisualBasic;
-using Microsoft.VisualBasic;
 using System.Reflection;
 using BLL;
 using Ldcommon;
-using Microsoft.Win32;
-using System.Data.Common;
 using Resources;
 
 namespace Inspection
@@ -38,11 +31,11 @@ namespace Inspection
         /// </summary>
         public DataTable getturnoverofall(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
         {
-            System.Data.DataTable ltbTable = new System.Data.DataTable();
+            System.Data.DataTable loDatatable = new System.Data.DataTable();
             string lcCmdtxt = string.Empty;
             // Holds the line number read from an exception's stack trace; it stays 0 when none can
             // be read.
-            int lthdcankeyno = 0;
+            int lnLinenumber = 0;
             try
             {
                 // Fill is never reached without an open connection; this early return still passes
@@ -312,7 +305,7 @@ namespace Inspection
                 loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcCmdtxt, loLdcommon.gcConn);
                 // The connection was checked open at entry, so Fill runs on it as it is, and the
                 // explicit close below is what ends it.
-                loLdcommon.moDataadapter.Fill(ltbTable);
+                loLdcommon.moDataadapter.Fill(loDatatable);
 
                 if ((loLdcommon.gcConn.State == ConnectionState.Open))
                 {
@@ -321,28 +314,28 @@ namespace Inspection
 
                 // gcErrormessage also carries the success status; a table of 42 rows leaves "Total
                 // Records : 42".
-                loLdcommon.gcErrormessage = "Total Records : " + ltbTable.Rows.Count.ToString();
+                loLdcommon.gcErrormessage = "Total Records : " + loDatatable.Rows.Count.ToString();
                 lcCmdtxt = null;
 
-                return ltbTable;
+                return loDatatable;
             }
             catch (Exception ex)
             {
-                lthdcankeyno = 0;
+                lnLinenumber = 0;
                 // The line number is read from the digits of the first ":line N" marker in the
                 // stack trace. It is attempted only when such a marker occurs beyond the very
-                // first character; otherwise lthdcankeyno stays 0.
+                // first character; otherwise lnLinenumber stays 0.
                 if (Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
                 {
-                    if (VB.Conversion.Val(Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0)
+                    if (Regex.Match(ex.StackTrace, @":line [0-9]+").Index > 0)
                     {
-                        lthdcankeyno = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
+                        lnLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
                 }
 
                 // The message combines the exception text, this method's name and the parsed line
                 // number, and it is what the caller sees in gcErrormessage.
-                loLdcommon.gcErrormessage = "System Message : " + ex.Message + Environment.NewLine + " Program : " + MethodBase.GetCurrentMethod().Name + " Program Line : " + lthdcankeyno.ToString();
+                loLdcommon.gcErrormessage = "System Message : " + ex.Message + Environment.NewLine + " Program : " + MethodBase.GetCurrentMethod().Name + " Program Line : " + lnLinenumber.ToString();
                 if ((loLdcommon.gcConn.State == ConnectionState.Open))
                 {
                     loLdcommon.gcConn.Close();
