@@ -1,11 +1,8 @@
 using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Data;
-using System.Diagnostics;
-using System.Linq;
 using System.Reflection;
 using Ldcommon;
-using Microsoft.VisualBasic;
 using Resources;
 
 namespace Inspection
@@ -14,9 +11,9 @@ namespace Inspection
     {
         public DataSet getSegmentwisedet(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon, bool tbcashsegment, bool tbderivativesegment)
         {
-            DataTable dt = new DataTable();
-            DataTable dt1 = new DataTable();
-            DataSet ds = new DataSet();
+            DataTable loCashtable = new DataTable();
+            DataTable loDerivativetable = new DataTable();
+            DataSet loDataset = new DataSet();
             String lcQuery = string.Empty;
             try
             {
@@ -235,7 +232,7 @@ namespace Inspection
                     lcQuery = lcQuery + StringTable.GetString(55820);
 
                     loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, loLdcommon.gcConn);
-                    loLdcommon.moDataadapter.Fill(dt);
+                    loLdcommon.moDataadapter.Fill(loCashtable);
                 }
 
                 //Cash Segment Query End
@@ -339,7 +336,7 @@ namespace Inspection
                     lcQuery = lcQuery + StringTable.GetString(64428);
 
                     loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, loLdcommon.gcConn);
-                    int i = loLdcommon.moDataadapter.Fill(dt1);
+                    loLdcommon.moDataadapter.Fill(loDerivativetable);
                 }
                 //Derivative Segment Query End
 
@@ -347,19 +344,19 @@ namespace Inspection
                 {
                     loLdcommon.gcConn.Close();
                 }
-                dt.TableName = "Cash";
-                dt1.TableName = "Derivative";
-                ds.Tables.Add(dt);
-                ds.Tables.Add(dt1);
+                loCashtable.TableName = "Cash";
+                loDerivativetable.TableName = "Derivative";
+                loDataset.Tables.Add(loCashtable);
+                loDataset.Tables.Add(loDerivativetable);
                 lcQuery = null;
-                return ds;
+                return loDataset;
             }
             catch (Exception Excep)
             {
                 int lnErrline = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(Excep.StackTrace, @":line [0-9]+"))
                 {
-                    if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(Excep.StackTrace, @":line [0-9]+").Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(Excep.StackTrace, @":line [0-9]+").Index > 0)
                     {
                         lnErrline = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(Excep.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
