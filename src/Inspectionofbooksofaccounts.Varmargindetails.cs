@@ -9,10 +9,8 @@
  */
 using System;
 using System.Data;
-using System.Data.Common;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using Microsoft.VisualBasic;
 using Oracle.ManagedDataAccess.Client;
 using Resources;
 
@@ -31,7 +29,7 @@ namespace Inspection
         /// </summary>
         public DataTable getVarmargindetails(DateTime tdStartdate, DateTime tdEnddate, Ldcommon.ldclasslibrary loLdcommon, string tcClientcode)
         {
-            DataTable dt = new DataTable();
+            DataTable loDatatable = new DataTable();
             string strsql = string.Empty;
             try
             {
@@ -57,10 +55,10 @@ namespace Inspection
                         return null;
                     }
                 }
-                // strbranch stays empty unless the branch rules below apply, and then the query
+                // lcBranchfilter stays empty unless the branch rules below apply, and then the query
                 // gets no extra branch restriction.
-                string strbranch = "";
-                string strcode = "";
+                string lcBranchfilter = "";
+                string lcCodefilter = "";
                 // Branch filtering happens only when the first character of gcBranchid matches
                 // resource 326 and the whole id differs from resource 329.
                 if (loLdcommon.gcBranchid.Substring(0, 1) == StringTable.GetString(326) && loLdcommon.gcBranchid != StringTable.GetString(329))
@@ -74,23 +72,23 @@ namespace Inspection
                         // number and user id instead.
                         if (loLdcommon.gaSubbranchho.Length <= 75 || loLdcommon.gnIndividuallogin == 1)
                         {
-                            strbranch = StringTable.GetString(340);
+                            lcBranchfilter = StringTable.GetString(340);
                             // Each branch is wrapped in fragments 13738 and 386. A following
                             // non-blank entry adds separator 391. The first blank entry closes the
                             // list with fragment 400 and stops the loop. For example, ["A","B",""]
                             // gives A, separator, B, closing fragment, and the loop ends.
                             for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                             {
-                                strbranch += StringTable.GetString(13738) + EscapeSqlLiteral(loLdcommon.gaSubbranchho[i]) + StringTable.GetString(386);
+                                lcBranchfilter += StringTable.GetString(13738) + EscapeSqlLiteral(loLdcommon.gaSubbranchho[i]) + StringTable.GetString(386);
                                 if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                 {
                                     if (loLdcommon.gaSubbranchho[i + 1].Trim() != string.Empty)
                                     {
-                                        strbranch += StringTable.GetString(391);
+                                        lcBranchfilter += StringTable.GetString(391);
                                     }
                                     else
                                     {
-                                        strbranch += StringTable.GetString(400);
+                                        lcBranchfilter += StringTable.GetString(400);
                                         break;
                                     }
                                 }
@@ -107,7 +105,7 @@ namespace Inspection
                                 loLdcommon.gnCurDealerfilter == 1)
                             {
                                 i = 0;
-                                strcode += StringTable.GetString(403);
+                                lcCodefilter += StringTable.GetString(403);
                                 for (i = 0; i <= loLdcommon.gaSubbranchcode.Length - 1; i++)
                                 {
                                     // If several flags are set, the first match in this chain
@@ -116,31 +114,31 @@ namespace Inspection
                                     // relationship flag is the one set.
                                     if (loLdcommon.gnFamilyfilter == 1)
                                     {
-                                        strcode += StringTable.GetString(416) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        lcCodefilter += StringTable.GetString(416) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     else if (loLdcommon.gnSubFamilyfilter == 1)
                                     {
-                                        strcode += StringTable.GetString(449) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        lcCodefilter += StringTable.GetString(449) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     else if (loLdcommon.gnDealerfilter == 1)
                                     {
-                                        strcode += StringTable.GetString(488) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        lcCodefilter += StringTable.GetString(488) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     else if (loLdcommon.gnCurDealerfilter == 1)
                                     {
-                                        strcode += StringTable.GetString(529) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        lcCodefilter += StringTable.GetString(529) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     else if (loLdcommon.gnTeamleaderfilter == 1)
                                     {
-                                        strcode += StringTable.GetString(578) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        lcCodefilter += StringTable.GetString(578) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     else if (loLdcommon.gnIntroducerfilter == 1)
                                     {
-                                        strcode += StringTable.GetString(621) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        lcCodefilter += StringTable.GetString(621) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     else
                                     {
-                                        strcode += StringTable.GetString(672) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
+                                        lcCodefilter += StringTable.GetString(672) + EscapeSqlLiteral(loLdcommon.gaSubbranchcode[i]) + StringTable.GetString(386);
                                     }
                                     // Uses the same separator and blank-entry stop rule as the
                                     // branch list above, applied to gaSubbranchcode.
@@ -148,11 +146,11 @@ namespace Inspection
                                     {
                                         if (loLdcommon.gaSubbranchcode[i + 1].Trim() != string.Empty)
                                         {
-                                            strcode += StringTable.GetString(391);
+                                            lcCodefilter += StringTable.GetString(391);
                                         }
                                         else
                                         {
-                                            strcode += StringTable.GetString(400);
+                                            lcCodefilter += StringTable.GetString(400);
                                             break;
                                         }
                                     }
@@ -163,15 +161,15 @@ namespace Inspection
                         {
                             // Builds the branch restriction from the firm number and user id
                             // rather than from the gaSubbranchho entries.
-                            strbranch = StringTable.GetString(13771);
-                            strbranch += StringTable.GetString(899) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeSqlLiteral(loLdcommon.gcUserid) + StringTable.GetString(386);
-                            strbranch += StringTable.GetString(1033);
+                            lcBranchfilter = StringTable.GetString(13771);
+                            lcBranchfilter += StringTable.GetString(899) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeSqlLiteral(loLdcommon.gcUserid) + StringTable.GetString(386);
+                            lcBranchfilter += StringTable.GetString(1033);
                         }
                     }
                     else
                     {
                         // A user without sub-branch access is limited to their own gcBranchcode.
-                        strbranch = StringTable.GetString(13945) + EscapeSqlLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
+                        lcBranchfilter = StringTable.GetString(13945) + EscapeSqlLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
                     }
                 }
 
@@ -301,9 +299,9 @@ namespace Inspection
                 // are used; nothing else about the DateTime values reaches the query.
                 strsql += StringTable.GetString(264585) + tdStartdate.ToString(StringTable.GetString(2174)) + StringTable.GetString(159907);
                 // The branch restriction is appended directly after the end-date fragment. When
-                // strbranch is empty, the end-date clause is followed straight by the fragments
+                // lcBranchfilter is empty, the end-date clause is followed straight by the fragments
                 // below.
-                strsql += StringTable.GetString(264694) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(264803) + strbranch;
+                strsql += StringTable.GetString(264694) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(264803) + lcBranchfilter;
                 if (!string.IsNullOrEmpty(tcClientcode))
                 {
                     // The client filter is added only for a non-empty client code. This mirrors
@@ -317,37 +315,37 @@ namespace Inspection
                 // The adapter is stored on loLdcommon so the finally block can dispose it even
                 // when Fill throws.
                 loLdcommon.moDataadapter = new OracleDataAdapter(strsql, loLdcommon.gcConn);
-                int rowsAffected = loLdcommon.moDataadapter.Fill(dt);
+                loLdcommon.moDataadapter.Fill(loDatatable);
                 // On success gcErrormessage carries a status text followed by the row count, for
                 // example a suffix of 12 for twelve rows. Callers read this field for both results
                 // and errors.
-                loLdcommon.gcErrormessage = StringTable.GetString(13626) + dt.Rows.Count;
+                loLdcommon.gcErrormessage = StringTable.GetString(13626) + loDatatable.Rows.Count;
                 // The connection is closed here as well as disposed in finally.
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();
                 }
                 strsql = null;
-                return dt;
+                return loDatatable;
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                // linestr stays 0 unless the stack trace matches pattern 13633 at a position
+                // lnLinenumber stays 0 unless the stack trace matches pattern 13633 at a position
                 // greater than zero.
-                int linestr = 0;
-                if ((Regex.IsMatch(e1.StackTrace, StringTable.GetString(13633))))
+                int lnLinenumber = 0;
+                if ((Regex.IsMatch(ex.StackTrace, StringTable.GetString(13633))))
                 {
-                    if (Convert.ToDouble(Regex.Match(e1.StackTrace, StringTable.GetString(13633)).Index) > 0)
+                    if (Regex.Match(ex.StackTrace, StringTable.GetString(13633)).Index > 0)
                     {
                         // The line number is read as everything after marker 13644 plus six
                         // characters. It is converted to an integer from that remaining tail of
                         // the stack trace.
-                        linestr = Convert.ToInt32((e1.StackTrace.Substring((e1.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6))));
+                        lnLinenumber = Convert.ToInt32((ex.StackTrace.Substring((ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6))));
                     }
                 }
                 // The message combines the exception text, this method's name and the line number
                 // found above, or 0.
-                loLdcommon.gcErrormessage = StringTable.GetString(13657) + e1.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + linestr;
+                loLdcommon.gcErrormessage = StringTable.GetString(13657) + ex.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + lnLinenumber;
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();
@@ -356,7 +354,7 @@ namespace Inspection
                 // number, user id joined with login IP, and the SQL text built so far. The SQL
                 // text is partial or empty when the failure happened before the query was
                 // complete.
-                loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, e1.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid + loLdcommon.gcLoginipaddress, strsql);
+                loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid + loLdcommon.gcLoginipaddress, strsql);
                 return null;
             }
             finally
