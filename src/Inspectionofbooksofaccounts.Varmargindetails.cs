@@ -55,8 +55,8 @@ namespace Inspection
                         return null;
                     }
                 }
-                // lcBranchfilter stays empty unless the branch rules below apply, and then the query
-                // gets no extra branch restriction.
+                // lcBranchfilter stays empty unless the branch rules below apply, and then the
+                // query gets no extra branch restriction.
                 string lcBranchfilter = "";
                 string lcCodefilter = "";
                 // Branch filtering happens only when the first character of gcBranchid matches
@@ -299,8 +299,8 @@ namespace Inspection
                 // are used; nothing else about the DateTime values reaches the query.
                 strsql += StringTable.GetString(264585) + tdStartdate.ToString(StringTable.GetString(2174)) + StringTable.GetString(159907);
                 // The branch restriction is appended directly after the end-date fragment. When
-                // lcBranchfilter is empty, the end-date clause is followed straight by the fragments
-                // below.
+                // lcBranchfilter is empty, the end-date clause is followed straight by the
+                // fragments below.
                 strsql += StringTable.GetString(264694) + tdEnddate.ToString(StringTable.GetString(2174)) + StringTable.GetString(264803) + lcBranchfilter;
                 if (!string.IsNullOrEmpty(tcClientcode))
                 {
