@@ -1,23 +1,17 @@
 using System;
 using System.Data;
-using System.Diagnostics;
-using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Text.RegularExpressions;
 using Ldcommon;
 using BLL;
 using Resources;
 using Oracle.ManagedDataAccess.Client;
-using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 namespace Inspection
 {
 	public partial class Inspectionofbooksofaccounts : BllDisposable
 	{
 		public DataTable getcldetailswithdpandbank(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
 		{
-			DataTable result;
 			DataTable loResult = new DataTable();
 			string lcSqLquery = string.Empty;
 			try
@@ -25,8 +19,7 @@ namespace Inspection
 				if (loLdcommon.gcConn.State != ConnectionState.Open)
 				{
 					loLdcommon.gcErrormessage = StringTable.GetString(1);
-					result = null;
-					return result;
+					return null;
 				}
 				if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
 				{
@@ -35,8 +28,7 @@ namespace Inspection
 					{
 						loLdcommon.gcConn.Close();
 					}
-					result = null;
-					return result;
+					return null;
 				}
 				string lcdatabranch = "";
 				string lcfilter = "";
@@ -51,14 +43,7 @@ namespace Inspection
 							i = 0;
 							while (i <= loLdcommon.gaSubbranchho.Length - 1)
 							{
-								string text = lcdatabranch;
-								lcdatabranch = string.Concat(new string[]
-								{
-									text,
-									StringTable.GetString(355),
-									loLdcommon.gaSubbranchho[i],
-									StringTable.GetString(386)
-								});
+								lcdatabranch = lcdatabranch + StringTable.GetString(355) + loLdcommon.gaSubbranchho[i] + StringTable.GetString(386);
 								if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1)
 								{
 									if (loLdcommon.gaSubbranchho[i + 1].Trim() != string.Empty)
@@ -87,80 +72,31 @@ namespace Inspection
 								{
 									if (loLdcommon.gnFamilyfilter == 1)
 									{
-										string text = lcfilter;
-										lcfilter = string.Concat(new string[]
-										{
-											text,
-											StringTable.GetString(416),
-											loLdcommon.gaSubbranchcode[j],
-											StringTable.GetString(386)
-										});
+										lcfilter = lcfilter + StringTable.GetString(416) + loLdcommon.gaSubbranchcode[j] + StringTable.GetString(386);
 									}
 									else if (loLdcommon.gnSubFamilyfilter == 1)
 									{
-										string text = lcfilter;
-										lcfilter = string.Concat(new string[]
-										{
-											text,
-											StringTable.GetString(449),
-											loLdcommon.gaSubbranchcode[j],
-											StringTable.GetString(386)
-										});
+										lcfilter = lcfilter + StringTable.GetString(449) + loLdcommon.gaSubbranchcode[j] + StringTable.GetString(386);
 									}
 									else if (loLdcommon.gnDealerfilter == 1)
 									{
-										string text = lcfilter;
-										lcfilter = string.Concat(new string[]
-										{
-											text,
-											StringTable.GetString(488),
-											loLdcommon.gaSubbranchcode[j],
-											StringTable.GetString(386)
-										});
+										lcfilter = lcfilter + StringTable.GetString(488) + loLdcommon.gaSubbranchcode[j] + StringTable.GetString(386);
 									}
 									else if (loLdcommon.gnCurDealerfilter == 1)
 									{
-										string text = lcfilter;
-										lcfilter = string.Concat(new string[]
-										{
-											text,
-											StringTable.GetString(529),
-											loLdcommon.gaSubbranchcode[j],
-											StringTable.GetString(386)
-										});
+										lcfilter = lcfilter + StringTable.GetString(529) + loLdcommon.gaSubbranchcode[j] + StringTable.GetString(386);
 									}
 									else if (loLdcommon.gnTeamleaderfilter == 1)
 									{
-										string text = lcfilter;
-										lcfilter = string.Concat(new string[]
-										{
-											text,
-											StringTable.GetString(578),
-											loLdcommon.gaSubbranchcode[j],
-											StringTable.GetString(386)
-										});
+										lcfilter = lcfilter + StringTable.GetString(578) + loLdcommon.gaSubbranchcode[j] + StringTable.GetString(386);
 									}
 									else if (loLdcommon.gnIntroducerfilter == 1)
 									{
-										string text = lcfilter;
-										lcfilter = string.Concat(new string[]
-										{
-											text,
-											StringTable.GetString(621),
-											loLdcommon.gaSubbranchcode[j],
-											StringTable.GetString(386)
-										});
+										lcfilter = lcfilter + StringTable.GetString(621) + loLdcommon.gaSubbranchcode[j] + StringTable.GetString(386);
 									}
 									else
 									{
-										string text = lcfilter;
-										lcfilter = string.Concat(new string[]
-										{
-											text,
-											StringTable.GetString(672),
-											loLdcommon.gaSubbranchcode[j],
-											StringTable.GetString(386)
-										});
+										lcfilter = lcfilter + StringTable.GetString(672) + loLdcommon.gaSubbranchcode[j] + StringTable.GetString(386);
 									}
 									if (j + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
 									{
@@ -330,28 +266,25 @@ namespace Inspection
 				}
 				loLdcommon.gcErrormessage = StringTable.GetString(13626) + loResult.Rows.Count.ToString();
 				lcSqLquery = null;
-				result = loResult;
-				return result;
+				return loResult;
 			}
 			catch (Exception ex)
 			{
-				Exception sqlEx = ex;
-				int line = 0;
-				if (Regex.IsMatch(sqlEx.StackTrace, StringTable.GetString(13633)))
+				int lnLinenumber = 0;
+				if (Regex.IsMatch(ex.StackTrace, StringTable.GetString(13633)))
 				{
-					if (Conversion.Val((object)Regex.Match(sqlEx.StackTrace, StringTable.GetString(13633)).Index) > 0.0)
+					if (Regex.Match(ex.StackTrace, StringTable.GetString(13633)).Index > 0)
 					{
-						line = Convert.ToInt32(Regex.Match(sqlEx.StackTrace.Substring(sqlEx.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
+						lnLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
 					}
 				}
-				loLdcommon.gcErrormessage = StringTable.GetString(13657) + sqlEx.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + line.ToString();
+				loLdcommon.gcErrormessage = StringTable.GetString(13657) + ex.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + lnLinenumber.ToString();
 				if (loLdcommon.gcConn.State == ConnectionState.Open)
 				{
 					loLdcommon.gcConn.Close();
 				}
-				loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, sqlEx.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid + loLdcommon.gcLoginipaddress, lcSqLquery);
-				result = null;
-				return result;
+				loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid + loLdcommon.gcLoginipaddress, lcSqLquery);
+				return null;
 			}
 			finally
 			{
