@@ -3,14 +3,13 @@
  * connection for a start and end date, and returns the rows as a DataTable. Before the query is
  * assembled, the user's branch settings on the shared ldclasslibrary object choose an access
  * filter, and that filter goes into both halves of the query. Every value placed in the filter
- * passes through EscapeDvpSqlValue. Every outcome is reported through gcErrormessage on that same
+ * passes through EscapeSqlLiteral. Every outcome is reported through gcErrormessage on that same
  * object, and failures also go to its error log. On every path the method disposes the object's
  * adapter and connection and sets both to null, so each call needs a fresh open connection.
  */
 using System;
 using System.Data;
 using Ldcommon;
-using Microsoft.VisualBasic;
 using Oracle.ManagedDataAccess.Client;
 using Resources;
 using static System.Reflection.MethodBase;
@@ -27,7 +26,7 @@ namespace Inspection
         /// </summary>
         public DataTable getDVPtradedetails(DateTime tdStartdate, DateTime tdEnddate, Ldcommon.ldclasslibrary loLdcommon)
         {
-            var loDataset = new DataTable();
+            var loDatatable = new DataTable();
             // Declared outside the try so the catch block can pass the query built so far to the
             // error log; it is still empty if the failure came before assembly began.
             var lcStrsqlquery = string.Empty;
@@ -294,7 +293,7 @@ namespace Inspection
                 // the connection is already open, Fill uses it and leaves it open, so it is closed
                 // explicitly afterwards.
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcStrsqlquery, loLdcommon.gcConn);
-                int recordsAffected = loLdcommon.moDataadapter.Fill(loDataset);
+                loLdcommon.moDataadapter.Fill(loDatatable);
 
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
@@ -303,9 +302,9 @@ namespace Inspection
 
                 // Success also writes gcErrormessage as fragment 13626 followed by the row count;
                 // for example, a 12-row result appends 12.
-                loLdcommon.gcErrormessage = StringTable.GetString(13626) + loDataset.Rows.Count;
+                loLdcommon.gcErrormessage = StringTable.GetString(13626) + loDatatable.Rows.Count;
                 lcStrsqlquery = null;
-                return loDataset;
+                return loDatatable;
             }
             catch (Exception exp)
             {
@@ -314,7 +313,7 @@ namespace Inspection
                 // above 0. The number is then read from the first digits after marker 13644.
                 if (IsMatch(exp.StackTrace, StringTable.GetString(13633)))
                 {
-                    if (Conversion.Val(Match(exp.StackTrace, StringTable.GetString(13633)).Index) > 0d)
+                    if (Match(exp.StackTrace, StringTable.GetString(13633)).Index > 0)
                     {
                         lnerrlineno = Convert.ToInt32(Match(exp.StackTrace.Substring(exp.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                     }
