@@ -11,7 +11,6 @@
 using System;
 using BLL;
 using System.Text.RegularExpressions;
-using Microsoft.VisualBasic;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using Resources;
@@ -657,9 +656,8 @@ namespace Inspection
                 // leading digits become the line number. If nothing parses, TryParse leaves 0.
                 if (Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
                 {
-                    // Conversion.Val turns the integer match index into a number, so a match at
-                    // index 0 is skipped and any later position passes.
-                    if (Conversion.Val(Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0)
+                    // A match at index 0 is skipped and any later position passes.
+                    if (Regex.Match(ex.StackTrace, @":line [0-9]+").Index > 0)
                     {
                         string lcLinetext = ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6);
                         int.TryParse(Regex.Match(lcLinetext, @"^\s*\d+").Value, out lnerrorline);

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using System.Text.RegularExpressions;
-using Microsoft.VisualBasic;
 namespace Inspection
 {
     public partial class Inspectionofbooksofaccounts : BLL.BllDisposable
@@ -171,7 +170,7 @@ namespace Inspection
                 int lnlinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @":line\s\d+$"))
                 {
-                    if (Conversion.Val(Regex.Match(ex.StackTrace, @":line\s\d+$").Index) > 0)
+                    if (Regex.Match(ex.StackTrace, @":line\s\d+$").Index > 0)
                     {
                         lnlinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }

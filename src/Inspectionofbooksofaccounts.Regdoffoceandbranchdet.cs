@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
-using Microsoft.VisualBasic;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Resources;
@@ -157,7 +156,7 @@ namespace Inspection
                 Int32 lnLinenumber = 0;
                 if ((Regex.IsMatch(loError.StackTrace, ":line [0-9]+")))
                 {
-                    if (Conversion.Val(Regex.Match(loError.StackTrace, ":line [0-9]+").Index) > 0)
+                    if (Regex.Match(loError.StackTrace, ":line [0-9]+").Index > 0)
                     {
                         lnLinenumber = Convert.ToInt32(Regex.Match(loError.StackTrace, ":line ([0-9]+)").Groups[1].Value);
                     };

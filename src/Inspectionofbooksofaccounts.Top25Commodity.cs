@@ -197,7 +197,7 @@ namespace Inspection
 					int lnLineno=0;
 					if (Regex.IsMatch(ex.StackTrace,":line [0-9]+"))
 					{ 
-						if (Microsoft.VisualBasic.Conversion.Val(Regex.Match(ex.StackTrace,":line [0-9]+").Index)>0)
+						if (Regex.Match(ex.StackTrace,":line [0-9]+").Index>0)
 						{ 
 							lnLineno=Convert.ToInt32(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
 						}

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Text.RegularExpressions;
-using Microsoft.VisualBasic;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
 using Resources;
@@ -185,7 +184,7 @@ namespace Inspection
                 Int32 lnLine = 0;
                 if (Regex.IsMatch(ex.StackTrace, StringTable.GetString(13633)))
                 {
-                    if (Conversion.Val(Regex.Match(ex.StackTrace, StringTable.GetString(13633)).Index) > 0)
+                    if (Regex.Match(ex.StackTrace, StringTable.GetString(13633)).Index > 0)
                     {
                         lnLine = Convert.ToInt32(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                     }

@@ -3,7 +3,6 @@ using System.Data;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Ldcommon;
-using Microsoft.VisualBasic;
 using Oracle.ManagedDataAccess.Client;
 using Resources;
 
@@ -640,7 +639,7 @@ namespace Inspection
                 int lnLine = 0;
                 if ((Regex.IsMatch(loException.StackTrace, StringTable.GetString(13633))))
                 {
-                    if ((Conversion.Val(Regex.Match(loException.StackTrace, StringTable.GetString(13633)).Index) > 0))
+                    if ((Regex.Match(loException.StackTrace, StringTable.GetString(13633)).Index > 0))
                     {
                         lnLine = Convert.ToInt32(Regex.Match(loException.StackTrace.Substring(loException.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                     }

@@ -15,7 +15,6 @@ using Oracle.ManagedDataAccess.Client;
 using BLL;
 using Ldcommon;
 using System.Text.RegularExpressions;
-using Microsoft.VisualBasic;
 using Resources;
 
 namespace Inspection
@@ -672,7 +671,7 @@ namespace Inspection
                 if (Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
                 {
                     // The first digits after marker 13644 give the line number.
-                    if (Conversion.Val(Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0)
+                    if (Regex.Match(ex.StackTrace, @":line [0-9]+").Index > 0)
                         lnLineNo = Convert.ToInt32(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.GetString(13644), 0) + 6), "[0-9]+").Value);
                 }
 
