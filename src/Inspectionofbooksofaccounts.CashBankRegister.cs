@@ -111,7 +111,7 @@ namespace Inspection
 
     private string fnCorrectname(
       string lcstring,
-      int llConvertToPropercase,
+      int lnConvertToPropercase,
       Ldcommon.ldclasslibrary loLdcommon)
     {
       try
