@@ -12,7 +12,6 @@ using BLL;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
 using System;
-using System.Linq;
 using System.Data;
 namespace Inspection
 {
@@ -218,7 +217,7 @@ namespace Inspection
                     }
                 }
                 #endregion
-                DataTable dt = new DataTable();
+                DataTable loDatatable = new DataTable();
                 lcSQLString = "";
                 // The clientsource CTE joins client_master to one contact-detail row per client,
                 // selected by a fixed ccno. That lets ledger rows fall back to the master client
@@ -285,10 +284,10 @@ namespace Inspection
                 // The adapter is stored on the shared ldclasslibrary, which is why the finally
                 // block disposes it there.
                 loLdcommon.moDataadapter = new OracleDataAdapter(loCommand);
-                loLdcommon.moDataadapter.Fill(dt);
+                loLdcommon.moDataadapter.Fill(loDatatable);
                 // The row count is appended with no space, so a 12-row result reads "Successfully
                 // fetched record property12".
-                loLdcommon.gcErrormessage = "Successfully fetched record property" + dt.Rows.Count.ToString();
+                loLdcommon.gcErrormessage = "Successfully fetched record property" + loDatatable.Rows.Count.ToString();
 
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
@@ -297,7 +296,7 @@ namespace Inspection
                 // Cleared only on success; the catch block logs whatever query text had been built
                 // before the failure.
                 lcSQLString = null;
-                return dt;
+                return loDatatable;
             }
             catch (Exception Ex)
             {
