@@ -3,8 +3,6 @@ using System.Data;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using Ldcommon;
-using LdAddon;
 using BLL;
 using Oracle.ManagedDataAccess.Client;
 using Resources;
@@ -20,7 +18,7 @@ namespace Inspection
             tcClearExportfile = null;
 
             DataTable loData=new DataTable();
-            StreamWriter Sw = null;
+            StreamWriter loStreamwriter = null;
             try
             {
                 string lcFilepath = string.Empty;
@@ -98,8 +96,8 @@ namespace Inspection
 
                 short lnWithcompanycode = 1;
                 String lcNoofzero = string.Empty;
-                DataTable loDt = new DataTable();
-                loDt = loLdAddon.getExchangeparameter(lnWithcompanycode, 1, lcWhere, lcNoofzero, StringTable.GetString(391366), StringTable.GetString(391379), tcExchangecode, "", loLdcommon);
+                DataTable loExchangeparameter = new DataTable();
+                loExchangeparameter = loLdAddon.getExchangeparameter(lnWithcompanycode, 1, lcWhere, lcNoofzero, StringTable.GetString(391366), StringTable.GetString(391379), tcExchangecode, "", loLdcommon);
 
                 if (loLdcommon.gcErrormessage.Substring(0, 2)!= StringTable.GetString(391392))
                 {
@@ -113,11 +111,11 @@ namespace Inspection
                         loData = null;
                     }
 
-                    if (loDt != null)
+                    if (loExchangeparameter != null)
                     {
-                        loDt.Rows.Clear();
-                        loDt.Dispose();
-                        loDt = null;
+                        loExchangeparameter.Rows.Clear();
+                        loExchangeparameter.Dispose();
+                        loExchangeparameter = null;
                     }
 
                     if (loDatafirm != null)
@@ -137,20 +135,20 @@ namespace Inspection
                     else
                         lcExportfile = lcFilepath + StringTable.GetString(391397) + lcCustvendcode.Trim() + StringTable.GetString(391400) + tdTransactiondate.ToString(StringTable.GetString(391409)) + StringTable.GetString(391435);
                     
-                    Sw = new StreamWriter(lcExportfile);
+                    loStreamwriter = new StreamWriter(lcExportfile);
                     if (tcOperation.Trim() == StringTable.GetString(332300) || tcOperation.Trim() == StringTable.GetString(391450))
-                        Sw.WriteLine(StringTable.GetString(391453));
+                        loStreamwriter.WriteLine(StringTable.GetString(391453));
                     else
-                        Sw.WriteLine(StringTable.GetString(391849));
+                        loStreamwriter.WriteLine(StringTable.GetString(391849));
                     
                     for (int lnCnt = 0; lnCnt <= loData.Rows.Count - 1; lnCnt++)
                     {
                         if (tcOperation.Trim() == StringTable.GetString(391450))
-                            Sw.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) + (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ? StringTable.GetString(392286) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) :  Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim() + StringTable.GetString(392498));
+                            loStreamwriter.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) + (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ? StringTable.GetString(392286) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) :  Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim() + StringTable.GetString(392498));
                         else  if (tcOperation.Trim() == StringTable.GetString(332300) )
-                            Sw.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) + (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ? StringTable.GetString(392286) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) : Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim() + StringTable.GetString(392498));
+                            loStreamwriter.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) + (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ? StringTable.GetString(392286) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) : Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim() + StringTable.GetString(392498));
                         else
-                            Sw.WriteLine(StringTable.GetString(392286) + lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(392503) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392508) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392513)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim());
+                            loStreamwriter.WriteLine(StringTable.GetString(392286) + lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(392503) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392508) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392513)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim());
                     }
                     
 
@@ -162,44 +160,44 @@ namespace Inspection
                     else
                         lcExportfile = lcFilepath + StringTable.GetString(391397) + lcCustvendcode.Trim() + StringTable.GetString(391400) + tdTransactiondate.ToString(StringTable.GetString(391409)) + StringTable.GetString(391435);
 
-                    Sw = new StreamWriter(lcExportfile);
+                    loStreamwriter = new StreamWriter(lcExportfile);
                     if (tcOperation.Trim() == StringTable.GetString(332300) || tcOperation.Trim() == StringTable.GetString(391450))
-                        Sw.WriteLine(StringTable.GetString(392532));
+                        loStreamwriter.WriteLine(StringTable.GetString(392532));
                     else
-                        Sw.WriteLine(StringTable.GetString(392532));
+                        loStreamwriter.WriteLine(StringTable.GetString(392532));
                     
                     for (int lnCnt = 0; lnCnt <= loData.Rows.Count - 1; lnCnt++)
                     {
                         if (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() != StringTable.GetString(392998))
                         {
                             if (tcOperation.Trim() == StringTable.GetString(391450))
-                                Sw.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) + (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ? StringTable.GetString(392286) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) : Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(393017) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim());
+                                loStreamwriter.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) + (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ? StringTable.GetString(392286) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) : Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(393017) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim());
                             else if (tcOperation.Trim() == StringTable.GetString(332300))
-                                Sw.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) +  (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ? StringTable.GetString(392286) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) : Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(393017) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim());
+                                loStreamwriter.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) +  (Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ? StringTable.GetString(392286) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) : Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(393017) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim());
                             else
-                                Sw.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(392503) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392508) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392513)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(393032) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim());
+                                loStreamwriter.WriteLine(lcCustvendcode.Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392231)]).Trim() + StringTable.GetString(392503) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392508) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392289)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392513)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lnCnt][StringTable.GetString(392404)]).Trim() + StringTable.GetString(393032) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lnCnt][StringTable.GetString(392479)]).ToString().Trim());
                         }
                     }
                     
                 }
 
-                if (Sw != null)
-                    Sw.Close();
+                if (loStreamwriter != null)
+                    loStreamwriter.Close();
 
                 tcExportfile = lcExportfile;
                   //CM file 
                 lcExportfile = lcFilepath + StringTable.GetString(391397) + lcCustvendcode.Trim() + StringTable.GetString(393041) + tdTransactiondate.ToString(StringTable.GetString(391409)) + StringTable.GetString(393064);
-                Sw = new StreamWriter(lcExportfile);
+                loStreamwriter = new StreamWriter(lcExportfile);
 
-                Sw.WriteLine(StringTable.GetString(393071));
+                loStreamwriter.WriteLine(StringTable.GetString(393071));
                 for (int lncntr = 0; lncntr <= loData.Rows.Count -1; lncntr++)
                 {
                     if (Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392289)]).Trim() == StringTable.GetString(393431))
-                        Sw.WriteLine((Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ?StringTable.GetString(392286) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) :Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(393446) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lncntr][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lncntr][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lncntr][StringTable.GetString(392479)]).ToString().Trim() + StringTable.GetString(392498));
+                        loStreamwriter.WriteLine((Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392264)]).Trim().PadRight(2, ' ').Substring(0, 2) != StringTable.GetString(392281) ?StringTable.GetString(392286) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392264)]).Trim() + StringTable.GetString(392286) :Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392264)]).Trim()) + StringTable.GetString(393446) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392341)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lncntr][StringTable.GetString(392431)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lncntr][StringTable.GetString(392462)]).ToString().Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lncntr][StringTable.GetString(392479)]).ToString().Trim() + StringTable.GetString(392498));
                 }
 
-                if (Sw != null)
-                    Sw.Close();
+                if (loStreamwriter != null)
+                    loStreamwriter.Close();
 
                 tcCmExportFile = lcExportfile;
                 
@@ -222,8 +220,8 @@ namespace Inspection
                         loLdcommon.gcConn.Close();
 
                     loLdcommon.gcErrormessage = StringTable.GetString(393813);
-                    if (Sw != null)
-                       Sw.Dispose();
+                    if (loStreamwriter != null)
+                       loStreamwriter.Dispose();
                     if (loData != null)
                     {
                         loData.Rows.Clear();
@@ -232,11 +230,11 @@ namespace Inspection
                     }
 
 
-                    if (loDt != null)
+                    if (loExchangeparameter != null)
                     {
-                        loDt.Rows.Clear();
-                        loDt.Dispose();
-                        loDt = null;
+                        loExchangeparameter.Rows.Clear();
+                        loExchangeparameter.Dispose();
+                        loExchangeparameter = null;
                     }
 
                     if (loDatafirmclear != null)
@@ -257,20 +255,20 @@ namespace Inspection
 
 
                 lcExportfile = lcFilepath + StringTable.GetString(391397) + lcCustvendcode.Trim() + StringTable.GetString(393957) + tdTransactiondate.ToString(StringTable.GetString(391409)) + StringTable.GetString(393064);
-                Sw = new StreamWriter(lcExportfile);
+                loStreamwriter = new StreamWriter(lcExportfile);
 
-                Sw.WriteLine(StringTable.GetString(394000));
+                loStreamwriter.WriteLine(StringTable.GetString(394000));
                 for (int lncntr = 0; lncntr <= loData.Rows.Count -1; lncntr++)
                 {
                     if (Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392289)]).Trim() == StringTable.GetString(394486) || Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392289)]).Trim() == StringTable.GetString(392998))
-                        Sw.WriteLine(Convert.ToString(loDt.Rows[0][StringTable.GetString(394495)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loDt.Rows[0][StringTable.GetString(394516)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loDt.Rows[0][StringTable.GetString(394533)]).Trim() + StringTable.GetString(394560) + Convert.ToString(loDatafirmclear.Rows[0][StringTable.GetString(394573)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loDt.Rows[0][StringTable.GetString(394592)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lncntr][StringTable.GetString(392479)]).ToString().Trim() + StringTable.GetString(392498));
+                        loStreamwriter.WriteLine(Convert.ToString(loExchangeparameter.Rows[0][StringTable.GetString(394495)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loExchangeparameter.Rows[0][StringTable.GetString(394516)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392231)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loExchangeparameter.Rows[0][StringTable.GetString(394533)]).Trim() + StringTable.GetString(394560) + Convert.ToString(loDatafirmclear.Rows[0][StringTable.GetString(394573)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loExchangeparameter.Rows[0][StringTable.GetString(394592)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392314)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392364)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392385)]).Trim() + StringTable.GetString(160062) + Convert.ToString(loData.Rows[lncntr][StringTable.GetString(392404)]).Trim() + StringTable.GetString(160062) + Convert.ToDouble(loData.Rows[lncntr][StringTable.GetString(392479)]).ToString().Trim() + StringTable.GetString(392498));
                 }
-                if (Sw != null)
-                    Sw.Close();
+                if (loStreamwriter != null)
+                    loStreamwriter.Close();
                 tcClearExportfile = lcExportfile;
 
-                if (Sw != null)
-                    Sw.Dispose();
+                if (loStreamwriter != null)
+                    loStreamwriter.Dispose();
 
                 if (loData != null)
                 {
@@ -279,11 +277,11 @@ namespace Inspection
                     loData = null;
                 }
 
-                if (loDt != null)
+                if (loExchangeparameter != null)
                 {
-                    loDt.Rows.Clear();
-                    loDt.Dispose();
-                    loDt = null;
+                    loExchangeparameter.Rows.Clear();
+                    loExchangeparameter.Dispose();
+                    loExchangeparameter = null;
                 }
 
                 if (loDatafirmclear != null)
@@ -304,15 +302,15 @@ namespace Inspection
             }
             catch (Exception lo_Err)
             {
-                int lnRetVal = 0;
+                int lnLinenumber = 0;
 
 
                 if (Regex.IsMatch(lo_Err.StackTrace, StringTable.GetString(13633)))
                 {
                     if (Regex.Match(lo_Err.StackTrace, StringTable.GetString(13633)).Index > 0)
-                        lnRetVal = Convert.ToInt32(Regex.Match(lo_Err.StackTrace.Substring((lo_Err.StackTrace.IndexOf(StringTable.GetString(13644), 0)) + 6), "[0-9]+").Value);
+                        lnLinenumber = Convert.ToInt32(Regex.Match(lo_Err.StackTrace.Substring((lo_Err.StackTrace.IndexOf(StringTable.GetString(13644), 0)) + 6), "[0-9]+").Value);
                 }
-                loLdcommon.gcErrormessage = StringTable.GetString(13657) + lo_Err.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + lnRetVal.ToString();
+                loLdcommon.gcErrormessage = StringTable.GetString(13657) + lo_Err.Message + Environment.NewLine + StringTable.GetString(13704) + MethodBase.GetCurrentMethod().Name + StringTable.GetString(13723) + lnLinenumber.ToString();
                 loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, lo_Err.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid, "");
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                     loLdcommon.gcConn.Close();
@@ -320,8 +318,8 @@ namespace Inspection
             }
             finally
             {
-                if (Sw != null)
-                    Sw.Dispose();
+                if (loStreamwriter != null)
+                    loStreamwriter.Dispose();
 
                 if (loLdcommon.moDataadapter != null)
                     loLdcommon.moDataadapter.Dispose();
