@@ -9,10 +9,7 @@
  */
 using System;
 using System.Data;
-using System.Linq;
 using System.Reflection;
-using Ldcommon;
-using Microsoft.VisualBasic;
 using Oracle.ManagedDataAccess.Client;
 using Resources;
 
@@ -239,7 +236,7 @@ namespace Inspection
                 lcSqlstr += StringTable.GetString(21138);
                 lcSqlstr += StringTable.GetString(21294);
                 lcSqlstr += StringTable.GetString(21462);
-                // This run of fragments, 18014 through 19431, repeats 148–162 exactly.
+                // This run of fragments, 18014 through 19431, repeats the earlier run exactly.
                 lcSqlstr += StringTable.GetString(18014);
                 lcSqlstr += StringTable.GetString(18061);
                 lcSqlstr += StringTable.GetString(18146);
@@ -278,7 +275,7 @@ namespace Inspection
                 // The adapter is kept on loLdcommon so the finally block can dispose it whatever
                 // path is taken.
                 loLdcommon.moDataadapter = new OracleDataAdapter(loCommand);
-                int lnResult = loLdcommon.moDataadapter.Fill(loDatatable);
+                loLdcommon.moDataadapter.Fill(loDatatable);
                 // Closed here, then disposed in the finally block; the returned table stays usable
                 // because Fill has already copied the rows.
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
@@ -297,7 +294,7 @@ namespace Inspection
                 // position after the start. The digits of the first ":line N" are then converted.
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line [0-9]+"))
                 {
-                    if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line [0-9]+").Index) > 0)
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line [0-9]+").Index > 0)
                     {
                         lnErrorLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                     }
