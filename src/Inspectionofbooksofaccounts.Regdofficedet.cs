@@ -9,8 +9,6 @@
  * the caller must set up a new open connection before calling again.
  */
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Data;
 using System.Reflection;
 using Oracle.ManagedDataAccess.Client;
@@ -31,7 +29,7 @@ namespace Inspection
   public DataTable getRegdofficedet(DateTime tdStartdate, DateTime tdEnddate, Ldcommon.ldclasslibrary loLdcommon)
      {
       DataTable loTbl = new DataTable();
-      String loSQL = string.Empty;
+      String lcSQL = string.Empty;
       try
       {
        // The early return still runs the finally block, so even this path leaves gcConn disposed
@@ -178,106 +176,106 @@ namespace Inspection
         
  // The outer query adds up the union rows per office description and sub-branch code. The branch
  // description is looked up from refsubbrho using the smallest sub-branch code in each group.
- loSQL = " select (select rlbr_desc from refsubbrho where firmnumber=:firmnumber  "; 
- loSQL = loSQL + " and on_subbrhono=min(t.on_subbrhono)) br_desc,t.regd_offc_desc r_o_name,t.on_subbrhono,   ";
- loSQL = loSQL + " sum(t.non_tra_dea_vou) non_tra_dea_vou,  sum(t.non_bal_sheet_tr_lo_vou) non_bal_sheet_tr_lo_vou,sum(t.non_bal_sheet_tr_lo_vou_amt) non_bal_sheet_tr_lo_vou_amt,  ";
- loSQL = loSQL + " sum(t.no_of_five_lak_cash_ent) no_of_five_lak_cash_ent,    sum(t.no_of_five_lak_cash_ent_amt) no_of_five_lak_cash_ent_amt,   ";
- loSQL = loSQL + " sum(t.no_of_two_lak_loans_disb) no_of_two_lak_loans_disb,   sum(t.no_of_two_lak_loans_disb_amt) no_of_two_lak_loans_disb_amt,   ";
- loSQL = loSQL + " sum(t.one_same_pers_dif_comp) one_same_pers_dif_comp,   ";
- loSQL = loSQL + " sum(t.dep_anometry_trans) dep_anometry_trans,   sum(t.dep_anometry_trans_amt) dep_anometry_trans_amt,   ";
- loSQL = loSQL + " sum(t.lar_num_dep_in_a_day) lar_num_dep_in_a_day,   sum(t.lar_amt_dep_in_a_day) lar_amt_dep_in_a_day,   ";
- loSQL = loSQL + " sum(t.non_sent_ack_bank) non_sent_ack_bank,  sum(t.dep_anometry_trans_other_rel) dep_anometry_trans_other_rel,   sum(t.samedebcredamt) samedebcredamt,  ";
- loSQL = loSQL + " sum(t.tot_num_of_stock) tot_num_of_stock,   ";
- loSQL = loSQL + " sum(t.tot_amt_of_stock) tot_amt_of_stock,   ";
- loSQL = loSQL + " sum(t.tot_num_co_entr_made_in_his_bal) tot_num_co_entr_made_in_his_bal,  ";
- loSQL = loSQL + " sum(t.tot_num_Loi_noc) tot_num_Loi_noc,   ";
- loSQL = loSQL + " sum(t.mem_bank_facility_vou) mem_bank_facility_vou,   ";
- loSQL = loSQL + " sum(t.rece_from_outside_d_l_e) rece_from_outside_d_l_e,  ";
- loSQL = loSQL + " sum(t.sales_outside_d_l) sales_outside_d_l,   ";
- loSQL = loSQL + " sum(t.rel_vou_paid_from_open_secu) rel_vou_paid_from_open_secu,   ";
- loSQL = loSQL + " sum(t.rece_amt_from_agri_y_n) rece_amt_from_agri_y_n,   ";
- loSQL = loSQL + " sum(t.unk_inc) unk_inc,   ";
- loSQL = loSQL + " sum(t.prop_no) prop_no,sum(t.pan_no) pan_no,   ";
- loSQL = loSQL + " sum(t.dif_add) dif_add,   ";
- loSQL = loSQL + " sum(t.add_not_avail) add_not_avail,   ";
- loSQL = loSQL + " sum(t.dif_mobno) dif_mobno,   ";
- loSQL = loSQL + " sum(t.mobno_not_avail) mobno_not_avail,   ";
- loSQL = loSQL + " sum(t.pen_no) pen_no,   ";
- loSQL = loSQL + " sum(t.paied_up_cap_of_com) paied_up_cap_of_com,   ";
- loSQL = loSQL + " sum(t.remarks) remarks  ";
- loSQL = loSQL + " from (";
+ lcSQL = " select (select rlbr_desc from refsubbrho where firmnumber=:firmnumber  "; 
+ lcSQL = lcSQL + " and on_subbrhono=min(t.on_subbrhono)) br_desc,t.regd_offc_desc r_o_name,t.on_subbrhono,   ";
+ lcSQL = lcSQL + " sum(t.non_tra_dea_vou) non_tra_dea_vou,  sum(t.non_bal_sheet_tr_lo_vou) non_bal_sheet_tr_lo_vou,sum(t.non_bal_sheet_tr_lo_vou_amt) non_bal_sheet_tr_lo_vou_amt,  ";
+ lcSQL = lcSQL + " sum(t.no_of_five_lak_cash_ent) no_of_five_lak_cash_ent,    sum(t.no_of_five_lak_cash_ent_amt) no_of_five_lak_cash_ent_amt,   ";
+ lcSQL = lcSQL + " sum(t.no_of_two_lak_loans_disb) no_of_two_lak_loans_disb,   sum(t.no_of_two_lak_loans_disb_amt) no_of_two_lak_loans_disb_amt,   ";
+ lcSQL = lcSQL + " sum(t.one_same_pers_dif_comp) one_same_pers_dif_comp,   ";
+ lcSQL = lcSQL + " sum(t.dep_anometry_trans) dep_anometry_trans,   sum(t.dep_anometry_trans_amt) dep_anometry_trans_amt,   ";
+ lcSQL = lcSQL + " sum(t.lar_num_dep_in_a_day) lar_num_dep_in_a_day,   sum(t.lar_amt_dep_in_a_day) lar_amt_dep_in_a_day,   ";
+ lcSQL = lcSQL + " sum(t.non_sent_ack_bank) non_sent_ack_bank,  sum(t.dep_anometry_trans_other_rel) dep_anometry_trans_other_rel,   sum(t.samedebcredamt) samedebcredamt,  ";
+ lcSQL = lcSQL + " sum(t.tot_num_of_stock) tot_num_of_stock,   ";
+ lcSQL = lcSQL + " sum(t.tot_amt_of_stock) tot_amt_of_stock,   ";
+ lcSQL = lcSQL + " sum(t.tot_num_co_entr_made_in_his_bal) tot_num_co_entr_made_in_his_bal,  ";
+ lcSQL = lcSQL + " sum(t.tot_num_Loi_noc) tot_num_Loi_noc,   ";
+ lcSQL = lcSQL + " sum(t.mem_bank_facility_vou) mem_bank_facility_vou,   ";
+ lcSQL = lcSQL + " sum(t.rece_from_outside_d_l_e) rece_from_outside_d_l_e,  ";
+ lcSQL = lcSQL + " sum(t.sales_outside_d_l) sales_outside_d_l,   ";
+ lcSQL = lcSQL + " sum(t.rel_vou_paid_from_open_secu) rel_vou_paid_from_open_secu,   ";
+ lcSQL = lcSQL + " sum(t.rece_amt_from_agri_y_n) rece_amt_from_agri_y_n,   ";
+ lcSQL = lcSQL + " sum(t.unk_inc) unk_inc,   ";
+ lcSQL = lcSQL + " sum(t.prop_no) prop_no,sum(t.pan_no) pan_no,   ";
+ lcSQL = lcSQL + " sum(t.dif_add) dif_add,   ";
+ lcSQL = lcSQL + " sum(t.add_not_avail) add_not_avail,   ";
+ lcSQL = lcSQL + " sum(t.dif_mobno) dif_mobno,   ";
+ lcSQL = lcSQL + " sum(t.mobno_not_avail) mobno_not_avail,   ";
+ lcSQL = lcSQL + " sum(t.pen_no) pen_no,   ";
+ lcSQL = lcSQL + " sum(t.paied_up_cap_of_com) paied_up_cap_of_com,   ";
+ lcSQL = lcSQL + " sum(t.remarks) remarks  ";
+ lcSQL = lcSQL + " from (";
  // The first part yields one all-zero row for each ONROLEDTR entry in the range. This lets an
  // office with ledger entries but no demat counters still appear in the result, with zero totals.
- loSQL = loSQL + "  select b.rlbr_desc br_desc ,on_brh_desc regd_offc_desc, on_dealerbrhono  on_subbrhono,  onroledtr.firmnumber , 0 non_tra_dea_vou,0 non_bal_sheet_tr_lo_vou,  "; 
- loSQL = loSQL + " 0 non_bal_sheet_tr_lo_vou_amt ,0 no_of_five_lak_cash_ent,0 no_of_five_lak_cash_ent_amt,  0 no_of_two_lak_loans_disb, "; 
- loSQL = loSQL + " 0 no_of_two_lak_loans_disb_amt,0 one_same_pers_dif_comp,0 dep_anometry_trans,  0 dep_anometry_trans_amt,  "; 
- loSQL = loSQL + " 0 lar_num_dep_in_a_day,0 lar_amt_dep_in_a_day,  0 non_sent_ack_bank,  0 dep_anometry_trans_other_rel ,  0 samedebcredamt ,  "; 
- loSQL = loSQL + " 0 tot_num_of_stock, 0  tot_amt_of_stock ,0 tot_num_co_entr_made_in_his_bal, 0 tot_num_Loi_noc ,  0 mem_bank_facility_vou ,  "; 
- loSQL = loSQL + " 0 rece_from_outside_d_l_e,0 sales_outside_d_l ,  0 rel_vou_paid_from_open_secu ,0 rece_amt_from_agri_y_n, 0 unk_inc,  0 prop_no,0 pan_no,0 dif_add,  "; 
- loSQL = loSQL + " 0 add_not_avail,0 dif_mobno,0 mobno_not_avail,  0 pen_no,0 paied_up_cap_of_com, 0 remarks from ONROLEDTR left join refsubbrho b on b.on_subbrhono=onroledtr.on_dealerbrhono "; 
- loSQL = loSQL + " and onroledtr.firmnumber=b.firmnumber where onroledtr.firmnumber=:firmnumber  and ents_Date  "; 
+ lcSQL = lcSQL + "  select b.rlbr_desc br_desc ,on_brh_desc regd_offc_desc, on_dealerbrhono  on_subbrhono,  onroledtr.firmnumber , 0 non_tra_dea_vou,0 non_bal_sheet_tr_lo_vou,  "; 
+ lcSQL = lcSQL + " 0 non_bal_sheet_tr_lo_vou_amt ,0 no_of_five_lak_cash_ent,0 no_of_five_lak_cash_ent_amt,  0 no_of_two_lak_loans_disb, "; 
+ lcSQL = lcSQL + " 0 no_of_two_lak_loans_disb_amt,0 one_same_pers_dif_comp,0 dep_anometry_trans,  0 dep_anometry_trans_amt,  "; 
+ lcSQL = lcSQL + " 0 lar_num_dep_in_a_day,0 lar_amt_dep_in_a_day,  0 non_sent_ack_bank,  0 dep_anometry_trans_other_rel ,  0 samedebcredamt ,  "; 
+ lcSQL = lcSQL + " 0 tot_num_of_stock, 0  tot_amt_of_stock ,0 tot_num_co_entr_made_in_his_bal, 0 tot_num_Loi_noc ,  0 mem_bank_facility_vou ,  "; 
+ lcSQL = lcSQL + " 0 rece_from_outside_d_l_e,0 sales_outside_d_l ,  0 rel_vou_paid_from_open_secu ,0 rece_amt_from_agri_y_n, 0 unk_inc,  0 prop_no,0 pan_no,0 dif_add,  "; 
+ lcSQL = lcSQL + " 0 add_not_avail,0 dif_mobno,0 mobno_not_avail,  0 pen_no,0 paied_up_cap_of_com, 0 remarks from ONROLEDTR left join refsubbrho b on b.on_subbrhono=onroledtr.on_dealerbrhono "; 
+ lcSQL = lcSQL + " and onroledtr.firmnumber=b.firmnumber where onroledtr.firmnumber=:firmnumber  and ents_Date  "; 
  // The dates are formatted as dd-MMM-yyyy with English month abbreviations whatever the current
  // culture, and To_date parses them with DD-MON-YYYY. BETWEEN includes both end days.
- loSQL = loSQL + " between To_date('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') And  To_date('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY')  "; 
- loSQL = loSQL + lcSubbranchhosql.Replace("dealermaster.on_subbrhono", "onroledtr.on_dealerbrhono") + "";
- loSQL = loSQL + " union all ";
+ lcSQL = lcSQL + " between To_date('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') And  To_date('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY')  "; 
+ lcSQL = lcSQL + lcSubbranchhosql.Replace("dealermaster.on_subbrhono", "onroledtr.on_dealerbrhono") + "";
+ lcSQL = lcSQL + " union all ";
  // The second part supplies the actual counters, summed per branch from dematonroledtr over its
  // trans_date range.
- loSQL = loSQL + " select b.rlbr_desc br_desc,on_demt_brh_desc regd_offc_desc, on_demtsubbrhono  on_subbrhono, dematonroledtr.firmnumber ,sum(non_tra_dea_vou) non_tra_dea_vou,  ";
- loSQL = loSQL + " sum(non_bal_sheet_tr_lo_vou) non_bal_sheet_tr_lo_vou,   ";
- loSQL = loSQL + " sum(non_bal_sheet_tr_lo_vou_amt) non_bal_sheet_tr_lo_vou_amt,  ";
- loSQL = loSQL + " sum(no_of_five_lak_cash_ent) no_of_five_lak_cash_ent,  ";
- loSQL = loSQL + " sum(no_of_five_lak_cash_ent_amt) no_of_five_lak_cash_ent_amt,  ";
- loSQL = loSQL + " sum(no_of_two_lak_loans_disb) no_of_two_lak_loans_disb,  ";
- loSQL = loSQL + " sum(no_of_two_lak_loans_disb_amt) no_of_two_lak_loans_disb_amt,   ";
- loSQL = loSQL + " sum(one_same_pers_dif_comp) one_same_pers_dif_comp,  ";
- loSQL = loSQL + " sum(dep_anometry_trans) dep_anometry_trans,  ";
- loSQL = loSQL + " sum(dep_anometry_trans_amt) dep_anometry_trans_amt,  ";
- loSQL = loSQL + " sum(lar_num_dep_in_a_day) lar_num_dep_in_a_day,  ";
- loSQL = loSQL + " sum(lar_amt_dep_in_a_day) lar_amt_dep_in_a_day,   ";
- loSQL = loSQL + " sum(non_sent_ack_bank) non_sent_ack_bank,  ";
- loSQL = loSQL + " sum(dep_anometry_trans_other_rel) dep_anometry_trans_other_rel ,sum(samedebcredamt) samedebcredamt,  ";
- loSQL = loSQL + " sum(tot_num_of_stock) tot_num_of_stock,   ";
- loSQL = loSQL + " sum(tot_amt_of_stock) tot_amt_of_stock,  ";
- loSQL = loSQL + " sum(tot_num_co_entr_made_in_his_bal) tot_num_co_entr_made_in_his_bal,  ";
- loSQL = loSQL + " sum(tot_num_Loi_noc) tot_num_Loi_noc,   ";
- loSQL = loSQL + " sum(mem_bank_facility_vou) mem_bank_facility_vou,  ";
- loSQL = loSQL + " sum(rece_from_outside_d_l_e) rece_from_outside_d_l_e,   ";
- loSQL = loSQL + " sum(sales_outside_d_l) sales_outside_d_l,   ";
- loSQL = loSQL + " sum(rel_vou_paid_from_open_secu) rel_vou_paid_from_open_secu,  ";
- loSQL = loSQL + " sum(rece_amt_from_agri_y_n) rece_amt_from_agri_y_n,  ";
- loSQL = loSQL + " sum(unk_inc) unk_inc, ";
- loSQL = loSQL + " sum(prop_no) prop_no,sum(pan_no) pan_no,  ";
- loSQL = loSQL + " sum(dif_add) dif_add, ";
- loSQL = loSQL + " sum(add_not_avail) add_not_avail,  ";
- loSQL = loSQL + " sum(dif_mobno) dif_mobno,  ";
- loSQL = loSQL + " sum(mobno_not_avail) mobno_not_avail, ";
- loSQL = loSQL + " sum(pen_no) pen_no,  ";
- loSQL = loSQL + " sum(paied_up_cap_of_com) paied_up_cap_of_com,  ";
- loSQL = loSQL + " sum(remarks) remarks  ";
- loSQL = loSQL + " from dematonroledtr left join refsubbrho b  ";
- loSQL = loSQL + " on dematonroledtr.on_demtsubbrhono=b.on_subbrhono and  ";
- loSQL = loSQL + " dematonroledtr.firmnumber=b.firmnumber where dematonroledtr.firmnumber=:firmnumber  and  trans_date  ";
- loSQL = loSQL + " between To_date('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') And  To_date('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY')  ";
+ lcSQL = lcSQL + " select b.rlbr_desc br_desc,on_demt_brh_desc regd_offc_desc, on_demtsubbrhono  on_subbrhono, dematonroledtr.firmnumber ,sum(non_tra_dea_vou) non_tra_dea_vou,  ";
+ lcSQL = lcSQL + " sum(non_bal_sheet_tr_lo_vou) non_bal_sheet_tr_lo_vou,   ";
+ lcSQL = lcSQL + " sum(non_bal_sheet_tr_lo_vou_amt) non_bal_sheet_tr_lo_vou_amt,  ";
+ lcSQL = lcSQL + " sum(no_of_five_lak_cash_ent) no_of_five_lak_cash_ent,  ";
+ lcSQL = lcSQL + " sum(no_of_five_lak_cash_ent_amt) no_of_five_lak_cash_ent_amt,  ";
+ lcSQL = lcSQL + " sum(no_of_two_lak_loans_disb) no_of_two_lak_loans_disb,  ";
+ lcSQL = lcSQL + " sum(no_of_two_lak_loans_disb_amt) no_of_two_lak_loans_disb_amt,   ";
+ lcSQL = lcSQL + " sum(one_same_pers_dif_comp) one_same_pers_dif_comp,  ";
+ lcSQL = lcSQL + " sum(dep_anometry_trans) dep_anometry_trans,  ";
+ lcSQL = lcSQL + " sum(dep_anometry_trans_amt) dep_anometry_trans_amt,  ";
+ lcSQL = lcSQL + " sum(lar_num_dep_in_a_day) lar_num_dep_in_a_day,  ";
+ lcSQL = lcSQL + " sum(lar_amt_dep_in_a_day) lar_amt_dep_in_a_day,   ";
+ lcSQL = lcSQL + " sum(non_sent_ack_bank) non_sent_ack_bank,  ";
+ lcSQL = lcSQL + " sum(dep_anometry_trans_other_rel) dep_anometry_trans_other_rel ,sum(samedebcredamt) samedebcredamt,  ";
+ lcSQL = lcSQL + " sum(tot_num_of_stock) tot_num_of_stock,   ";
+ lcSQL = lcSQL + " sum(tot_amt_of_stock) tot_amt_of_stock,  ";
+ lcSQL = lcSQL + " sum(tot_num_co_entr_made_in_his_bal) tot_num_co_entr_made_in_his_bal,  ";
+ lcSQL = lcSQL + " sum(tot_num_Loi_noc) tot_num_Loi_noc,   ";
+ lcSQL = lcSQL + " sum(mem_bank_facility_vou) mem_bank_facility_vou,  ";
+ lcSQL = lcSQL + " sum(rece_from_outside_d_l_e) rece_from_outside_d_l_e,   ";
+ lcSQL = lcSQL + " sum(sales_outside_d_l) sales_outside_d_l,   ";
+ lcSQL = lcSQL + " sum(rel_vou_paid_from_open_secu) rel_vou_paid_from_open_secu,  ";
+ lcSQL = lcSQL + " sum(rece_amt_from_agri_y_n) rece_amt_from_agri_y_n,  ";
+ lcSQL = lcSQL + " sum(unk_inc) unk_inc, ";
+ lcSQL = lcSQL + " sum(prop_no) prop_no,sum(pan_no) pan_no,  ";
+ lcSQL = lcSQL + " sum(dif_add) dif_add, ";
+ lcSQL = lcSQL + " sum(add_not_avail) add_not_avail,  ";
+ lcSQL = lcSQL + " sum(dif_mobno) dif_mobno,  ";
+ lcSQL = lcSQL + " sum(mobno_not_avail) mobno_not_avail, ";
+ lcSQL = lcSQL + " sum(pen_no) pen_no,  ";
+ lcSQL = lcSQL + " sum(paied_up_cap_of_com) paied_up_cap_of_com,  ";
+ lcSQL = lcSQL + " sum(remarks) remarks  ";
+ lcSQL = lcSQL + " from dematonroledtr left join refsubbrho b  ";
+ lcSQL = lcSQL + " on dematonroledtr.on_demtsubbrhono=b.on_subbrhono and  ";
+ lcSQL = lcSQL + " dematonroledtr.firmnumber=b.firmnumber where dematonroledtr.firmnumber=:firmnumber  and  trans_date  ";
+ lcSQL = lcSQL + " between To_date('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') And  To_date('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY')  ";
  // The same sub-branch filter is reused here with the column name rewritten to the demat table's
  // sub-branch column.
- loSQL = loSQL + lcSubbranchhosql.Replace("dealermaster.on_subbrhono", "dematonroledtr.on_demtsubbrhono") + " group by b.rlbr_desc ,on_demt_brh_desc, on_demtsubbrhono , dematonroledtr.firmnumber ";
- loSQL = loSQL + " )t";
- loSQL = loSQL + "  group by t.regd_offc_desc,t.on_subbrhono ";
+ lcSQL = lcSQL + lcSubbranchhosql.Replace("dealermaster.on_subbrhono", "dematonroledtr.on_demtsubbrhono") + " group by b.rlbr_desc ,on_demt_brh_desc, on_demtsubbrhono , dematonroledtr.firmnumber ";
+ lcSQL = lcSQL + " )t";
+ lcSQL = lcSQL + "  group by t.regd_offc_desc,t.on_subbrhono ";
       
    // The adapter is stored on the shared context object, and the finally block disposes it and
    // clears it.
-   loLdcommon.moDataadapter = new OracleDataAdapter(loSQL, loLdcommon.gcConn);
+   loLdcommon.moDataadapter = new OracleDataAdapter(lcSQL, loLdcommon.gcConn);
        // Binding by name lets the single firmnumber parameter serve every :firmnumber placeholder
        // in the query, including the ones in both union parts and in the subqueries.
        loLdcommon.moDataadapter.SelectCommand.BindByName = true;
        loLdcommon.moDataadapter.SelectCommand.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
        // The branchcode parameter is added only when its placeholder was written into the SQL.
-       if (loSQL.Contains(":branchcode"))
+       if (lcSQL.Contains(":branchcode"))
        {
         loLdcommon.moDataadapter.SelectCommand.Parameters.Add("branchcode", loLdcommon.gcBranchcode);
        }
-       Int32 lnRwcount = loLdcommon.moDataadapter.Fill(loTbl);
+       loLdcommon.moDataadapter.Fill(loTbl);
        if (loLdcommon.gcConn.State == ConnectionState.Open)
        {
         loLdcommon.gcConn.Close();
@@ -287,7 +285,7 @@ namespace Inspection
        // an error.
        loLdcommon.gcErrormessage = "Cash Ledger Schedule Successfully Fetched. Count:" + loTbl.Rows.Count.ToString();
 
-       loSQL = null;
+       lcSQL = null;
 
        return loTbl;
       }
@@ -298,7 +296,7 @@ namespace Inspection
        // the digits of the first ":line N" in the trace are converted to a number.
        if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line [0-9]+$"))
        {
-        if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line [0-9]+$").Index) > 0)
+        if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line [0-9]+$").Index > 0)
         {
          lnErrLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
         }
@@ -310,7 +308,7 @@ namespace Inspection
        }
        // The log entry joins the user id and login IP address into a single field and also records
        // the SQL text built so far.
-       loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid + loLdcommon.gcLoginipaddress, loSQL);
+       loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid + loLdcommon.gcLoginipaddress, lcSQL);
        return null;
       }      finally
       {
