@@ -1,11 +1,8 @@
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Data;
 using System.Reflection;
-using System.Text.RegularExpressions;
-using Ldcommon;
 
 namespace Inspection
 {
@@ -90,8 +87,8 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "     AND A.CFIRMID = B.CFIRMID(+) ";
                 lcSQLQuery = lcSQLQuery + "     AND A.CYEARMONTH = B.CYEARMONTH(+) ";
                 lcSQLQuery = lcSQLQuery + "     AND A.CFIRMID = B.CFIRMID(+) ";
-                lcSQLQuery = lcSQLQuery + Convert.ToString(clclientcondition == "" ? "" : clclientcondition);
-                lcSQLQuery = lcSQLQuery + Convert.ToString(tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + (clclientcondition == "" ? "" : clclientcondition);
+                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
                 lcSQLQuery = lcSQLQuery + "     GROUP BY   B.CCLIENTCODE,A.CCLIENTNAME,cchequenumber,CFUNDSCRIPTYPE,CBRANCHCODE,A.CPROCESSTYPE,DTRANSTRANDATE, ";
                 lcSQLQuery = lcSQLQuery + "     CVCHNUMBER  ,CVCHRDESCRIPTION,CFUNDSCRIPTYPE,C.CNAME,c.corderby,c.ctype,dchequedate,corder,dtranstrandate,ctranstrancode ";
                 lcSQLQuery = lcSQLQuery + " UNION ";
@@ -110,8 +107,8 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "     AND A.CFIRMID = B.CFIRMID(+) ";
                 lcSQLQuery = lcSQLQuery + "     AND A.CYEARMONTH = B.CYEARMONTH(+) ";
                 lcSQLQuery = lcSQLQuery + "     AND A.CFIRMID = B.CFIRMID(+) ";
-                lcSQLQuery = lcSQLQuery + Convert.ToString(clclientcondition == "" ? "" : clclientcondition);
-                lcSQLQuery = lcSQLQuery + Convert.ToString(tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + (clclientcondition == "" ? "" : clclientcondition);
+                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
                 lcSQLQuery = lcSQLQuery + "     GROUP BY   B.CCLIENTCODE,A.CCLIENTNAME,cchequenumber,CFUNDSCRIPTYPE,CBRANCHCODE,A.CPROCESSTYPE,DTRANSTRANDATE, ";
                 lcSQLQuery = lcSQLQuery + "     CVCHNUMBER  ,CVCHRDESCRIPTION,CFUNDSCRIPTYPE,C.CNAME,c.corderby,c.ctype,dchequedate,corder,dtranstrandate,ctranstrancode ";
                 lcSQLQuery = lcSQLQuery + "     UNION ";
@@ -137,8 +134,8 @@ namespace Inspection
                     lcSQLQuery = lcSQLQuery + "     AND  B.CCTRLCODE <> (select ccharacter from dataset where cfirmid = '" + loLdcommon.gcFirmnumber + "' and cparameter = 'RMSMARGIN') ";
                 }
 
-                lcSQLQuery = lcSQLQuery + Convert.ToString(clclientcondition == "" ? "" : clclientcondition);
-                lcSQLQuery = lcSQLQuery + Convert.ToString(tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + (clclientcondition == "" ? "" : clclientcondition);
+                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
                 lcSQLQuery = lcSQLQuery + "     GROUP BY   B.CCLIENTCODE,B.CNAME,cchequenumber,CFUNDSCRIPTYPE,CBRANCHCODE,A.CPROCESSTYPE,DTRANSTRANDATE, ";
                 lcSQLQuery = lcSQLQuery + "     CVCHNUMBER  ,CVCHRDESCRIPTION,CFUNDSCRIPTYPE,C.CNAME,c.corderby,c.ctype,dchequedate,corder,dtranstrandate,ctranstrancode ";
                 lcSQLQuery = lcSQLQuery + "  UNION ALL";
@@ -165,11 +162,11 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  AND   A.ISTAX = 0 AND A.CBROKTAXCODE = '0' ";
                 lcSQLQuery = lcSQLQuery + "  AND   B.IQTY <> 0 AND   NVL(B.INETAMOUNT,0) <> 0 AND B.NTRDRATE + NVL(B.IBROKRATE,0) <> 0    and b.cdrcr='C'  ";
                 lcSQLQuery = lcSQLQuery + "  AND   B.CLEDGERSNAP IN ('TACs','BEXP','BAC',";
-                lcSQLQuery = lcSQLQuery + Convert.ToString(tnEpn80 == 1 ? "'ACS','EBC','LACS','BDE','EBH','BIR','STC','SEC','ATC','EBH1','EBU','EBU1','LEBU','BSTT','LSTT','LEBS1','LEBS2','LEBS','LEBH1','LSTC','LSERV','KKCESS','SERV','BLFC','BFSC'" : "'ACS','BSI','SI','EBC','LACS','BDE','EBH','BIR','STC','SEC','ATC','SCHARGE','BSERV','LEBU1','BLFC','BFSC'");
+                lcSQLQuery = lcSQLQuery + (tnEpn80 == 1 ? "'ACS','EBC','LACS','BDE','EBH','BIR','STC','SEC','ATC','EBH1','EBU','EBU1','LEBU','BSTT','LSTT','LEBS1','LEBS2','LEBS','LEBH1','LSTC','LSERV','KKCESS','SERV','BLFC','BFSC'" : "'ACS','BSI','SI','EBC','LACS','BDE','EBH','BIR','STC','SEC','ATC','SCHARGE','BSERV','LEBU1','BLFC','BFSC'");
                 lcSQLQuery = lcSQLQuery + "  ) ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CFIRMID = '" + loLdcommon.gcFirmnumber + "' AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
                 lcSQLQuery = lcSQLQuery + "  AND A.CLEDGERCODE = :clientcode";
-                lcSQLQuery = lcSQLQuery + Convert.ToString(tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
                 lcSQLQuery = lcSQLQuery + "  GROUP BY A.cscripname , B.CINVNO , B.CPARTYNAME , B.DDATE,B.cmltclientcode,A.CSCRIPTYPE  ";
                 lcSQLQuery = lcSQLQuery + "  ,CASE WHEN SUBSTR(CVARIETYCODE,1,2) = 'DP' AND CVCHRDESCRIPTION LIKE '%CHARGE%' THEN CSCRIPCODE ";
                 lcSQLQuery = lcSQLQuery + "  WHEN (SUBSTR(CVARIETYCODE,1,2) IN ('ON','OT','MT') OR SUBSTR(CVCHNUMBER,3,2) = 'CU') AND CVCHRDESCRIPTION LIKE '%BROKERAGE%' THEN CSCRIPCODE ";
@@ -203,7 +200,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  AND   A.CBROKTAXCODE = (SELECT CCHARACTER FROM DATASET WHERE CPARAMETER = 'BLOCKLTN_TAX' AND  CFIRMID = '" + loLdcommon.gcFirmnumber + "')   ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CFIRMID = '" + loLdcommon.gcFirmnumber + "' AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
                 lcSQLQuery = lcSQLQuery + "  AND A.CLEDGERCODE = :clientcode";
-                lcSQLQuery = lcSQLQuery + Convert.ToString(tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
                 lcSQLQuery = lcSQLQuery + "  GROUP BY A.cscripname , B.CINVNO , B.CPARTYNAME , B.DDATE,B.cmltclientcode,A.CSCRIPTYPE  ";
                 lcSQLQuery = lcSQLQuery + "  ,CASE WHEN SUBSTR(CVARIETYCODE,1,2) = 'DP' AND CVCHRDESCRIPTION LIKE '%CHARGE%' THEN CSCRIPCODE ";
                 lcSQLQuery = lcSQLQuery + "  WHEN (SUBSTR(CVARIETYCODE,1,2) IN ('ON','OT','MT') OR SUBSTR(CVCHNUMBER,3,2) = 'CU') AND CVCHRDESCRIPTION LIKE '%BROKERAGE%' THEN CSCRIPCODE ";
@@ -230,7 +227,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  AND   B.CLEDGERSNAP IN ('BIND')  ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CFIRMID = '" + loLdcommon.gcFirmnumber + "' AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
                 lcSQLQuery = lcSQLQuery + "  AND B.CLEDGERCODE = :clientcode";
-                lcSQLQuery = lcSQLQuery + Convert.ToString(tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
                 lcSQLQuery = lcSQLQuery + "  GROUP BY A.cscripname , B.CINVNO ,B.CPARTYNAME , B.DDATE,B.cmltclientcode,A.CSCRIPTYPE  ";
                 lcSQLQuery = lcSQLQuery + "  ,CDRCR,dtranstrandate  ";
                 lcSQLQuery = lcSQLQuery + "  UNION ALL ";
@@ -249,7 +246,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + " AND   A.CBROKTAXCODE <> '0' ";
                 lcSQLQuery = lcSQLQuery + " AND   A.CFIRMID = '" + loLdcommon.gcFirmnumber + "' AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
                 lcSQLQuery = lcSQLQuery + " AND A.CLEDGERCODE = :clientcode";
-                lcSQLQuery = lcSQLQuery + Convert.ToString(tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
                 lcSQLQuery = lcSQLQuery + " GROUP BY A.cscripname , B.CINVNO ,B.CPARTYNAME , B.DDATE ,B.cmltclientcode,A.CSCRIPTYPE , ";
                 lcSQLQuery = lcSQLQuery + " A.CSCRIPCODE ,CDRCR,dtranstrandate ";
                 lcSQLQuery = lcSQLQuery + financialsorting + ";";
@@ -268,7 +265,7 @@ namespace Inspection
                 loLdcommon.moDataadapter.SelectCommand.Parameters.Add("clientcode", (object)tcClientCode ?? DBNull.Value);
                 for (int lnIndex = 0; lnIndex < laClientfilter.Length; lnIndex++)
                     loLdcommon.moDataadapter.SelectCommand.Parameters.Add("clientfilter" + lnIndex, laClientfilter[lnIndex].Trim().Trim('\''));
-                int lnFill = loLdcommon.moDataadapter.Fill(loDatatable);
+                loLdcommon.moDataadapter.Fill(loDatatable);
                 string lcChequenumber = string.Empty;
                 string lcBank = string.Empty;
                 string lcType = string.Empty;
