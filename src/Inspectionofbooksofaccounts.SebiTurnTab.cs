@@ -1,9 +1,6 @@
 using System;
-using System.Linq;
 using System.Data;
-using Ldcommon;
 using System.Text.RegularExpressions;
-using Microsoft.VisualBasic;
 using Oracle.ManagedDataAccess.Client;
 namespace Inspection
 {
@@ -304,7 +301,7 @@ namespace Inspection
                     Int32 lnLineNo = 0;
                     if (Regex.IsMatch(loError.StackTrace, ":line [0-9]+"))
                     {
-                       if (Conversion.Val(Regex.Match(loError.StackTrace, ":line [0-9]+").Index) > 0)
+                       if (Regex.Match(loError.StackTrace, ":line [0-9]+").Index > 0)
                        {
                            lnLineNo = Convert.ToInt32(Regex.Match(loError.StackTrace, ":line ([0-9]+)").Groups[1].Value);
                        }
