@@ -10,11 +10,8 @@
  * connection.
  */
 using System;
-using System.Linq;
-using System.Text;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
-using System.Diagnostics;
 using System.Reflection;
 using Ldcommon;
 using Resources;
@@ -66,11 +63,11 @@ namespace Inspection
                     }
                 }
 
-                // loSubeBrokers holds a SQL fragment that starts with " and". It stays empty, so
+                // lcSubeBrokers holds a SQL fragment that starts with " and". It stays empty, so
                 // no branch filter applies, when the branch id does not start with "2" or equals
                 // "2I1".
-                string loSubeBrokers = "";
-                string loSubqueryin = "";
+                string lcSubeBrokers = "";
+                string lcSubqueryin = "";
                 // Substring(0, 1) needs a non-empty gcBranchid, and an empty one throws into the
                 // catch block. For example, "2AB" enters this block, "1AB" skips it, and "2I1"
                 // enters but then skips the inner block.
@@ -82,78 +79,78 @@ namespace Inspection
                         // is a single equality on gcBranchcode.
                         if (loLdcommon.gnSubho == 1)
                         {
-                            int ln = 0;
+                            int lnIndex = 0;
                             // Up to 75 codes, or any number for an individual login, are written
                             // out inline as an IN list. Longer lists take the else branch, which
                             // filters by firm number and user id instead of listing codes.
                             if (loLdcommon.gaSubbranchho.Length <= 75 || loLdcommon.gnIndividuallogin == 1)
                             {
-                                loSubeBrokers = " and gub_usparent_cd IN (" + " ";
+                                lcSubeBrokers = " and gub_usparent_cd IN (" + " ";
 
-                                for (ln = 0; ln <= loLdcommon.gaSubbranchho.Length - 1; ln++)
+                                for (lnIndex = 0; lnIndex <= loLdcommon.gaSubbranchho.Length - 1; lnIndex++)
                                 {
-                                    // Each code has its quotes doubled by QuoteSafe and is closed
+                                    // Each code has its quotes doubled by EscapeSqlLiteral and is closed
                                     // with a quote. The opening text comes from StringTable.
-                                    loSubeBrokers += StringTable.GetString(355) + EscapeSqlLiteral(loLdcommon.gaSubbranchho[ln]) + "'";
+                                    lcSubeBrokers += StringTable.GetString(355) + EscapeSqlLiteral(loLdcommon.gaSubbranchho[lnIndex]) + "'";
                                     // A comma is added only when a next element exists and is not
                                     // blank. A blank next element, or none, appends StringTable text
                                     // 400 and ends the loop. Example: {"A","B","",""} and {"A","B"}
                                     // both write A, then a comma, then B, then the closing text.
-                                    if (ln + 1 <= loLdcommon.gaSubbranchho.Length - 1)
+                                    if (lnIndex + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                     {
-                                        if (loLdcommon.gaSubbranchho[ln + 1].Trim() != string.Empty)
-                                            loSubeBrokers += ", ";
+                                        if (loLdcommon.gaSubbranchho[lnIndex + 1].Trim() != string.Empty)
+                                            lcSubeBrokers += ", ";
                                         else
                                         {
-                                            loSubeBrokers += StringTable.GetString(400);
+                                            lcSubeBrokers += StringTable.GetString(400);
                                             break;  // break functionality added to handle the rare condition when somehow we are expecting more items in array but first blank element in array can be found in the middle of array
                                         }
                                     }
                                     else
-                                        loSubeBrokers += StringTable.GetString(400);
+                                        lcSubeBrokers += StringTable.GetString(400);
                                 }
 
                                 // Code added to avoid the errors when sub broker logs in
                                 if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
                                 {
                                     // Reset before reusing the counter for the second list.
-                                    ln = 0;
-                                    loSubqueryin += " and entity_cd IN (";
+                                    lnIndex = 0;
+                                    lcSubqueryin += " and entity_cd IN (";
 
                                     // Each entry follows the same comma and early-stop rule as the
                                     // list above. The prefix each code gets depends on the first
                                     // filter flag set, in this order: family, sub-family, dealer,
                                     // current dealer, team leader, introducer, and otherwise
                                     // relationship.
-                                    for (ln = 0; ln <= loLdcommon.gaSubbranchcode.Length - 1; ln++)
+                                    for (lnIndex = 0; lnIndex <= loLdcommon.gaSubbranchcode.Length - 1; lnIndex++)
                                     {
                                         if (loLdcommon.gnFamilyfilter == 1)
-                                            loSubqueryin = loSubqueryin + StringTable.GetString(416) + loLdcommon.gaSubbranchcode[ln] + "'";
+                                            lcSubqueryin = lcSubqueryin + StringTable.GetString(416) + loLdcommon.gaSubbranchcode[lnIndex] + "'";
                                         else if (loLdcommon.gnSubFamilyfilter == 1)
-                                            loSubqueryin = loSubqueryin + StringTable.GetString(449) + loLdcommon.gaSubbranchcode[ln] + "'";
+                                            lcSubqueryin = lcSubqueryin + StringTable.GetString(449) + loLdcommon.gaSubbranchcode[lnIndex] + "'";
                                         else if (loLdcommon.gnDealerfilter == 1)
-                                            loSubqueryin = loSubqueryin + StringTable.GetString(488) + loLdcommon.gaSubbranchcode[ln] + "'";
+                                            lcSubqueryin = lcSubqueryin + StringTable.GetString(488) + loLdcommon.gaSubbranchcode[lnIndex] + "'";
                                         else if (loLdcommon.gnCurDealerfilter == 1)
-                                            loSubqueryin = loSubqueryin + StringTable.GetString(529) + loLdcommon.gaSubbranchcode[ln] + "'";
+                                            lcSubqueryin = lcSubqueryin + StringTable.GetString(529) + loLdcommon.gaSubbranchcode[lnIndex] + "'";
                                         else if (loLdcommon.gnTeamleaderfilter == 1)
-                                            loSubqueryin = loSubqueryin + StringTable.GetString(578) + loLdcommon.gaSubbranchcode[ln] + "'";
+                                            lcSubqueryin = lcSubqueryin + StringTable.GetString(578) + loLdcommon.gaSubbranchcode[lnIndex] + "'";
                                         else if (loLdcommon.gnIntroducerfilter == 1)
-                                            loSubqueryin = loSubqueryin + StringTable.GetString(621) + loLdcommon.gaSubbranchcode[ln] + "'";
+                                            lcSubqueryin = lcSubqueryin + StringTable.GetString(621) + loLdcommon.gaSubbranchcode[lnIndex] + "'";
                                         else
-                                            loSubqueryin = loSubqueryin + StringTable.GetString(672) + loLdcommon.gaSubbranchcode[ln] + "'";
+                                            lcSubqueryin = lcSubqueryin + StringTable.GetString(672) + loLdcommon.gaSubbranchcode[lnIndex] + "'";
 
-                                        if (ln + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
+                                        if (lnIndex + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                         {
-                                            if (loLdcommon.gaSubbranchcode[ln + 1].Trim() != string.Empty)
-                                                loSubqueryin += ", ";
+                                            if (loLdcommon.gaSubbranchcode[lnIndex + 1].Trim() != string.Empty)
+                                                lcSubqueryin += ", ";
                                             else
                                             {
-                                                loSubqueryin += StringTable.GetString(400);
+                                                lcSubqueryin += StringTable.GetString(400);
                                                 break;  // break functionality added to handle the rare condition when somehow we are expecting more items in array but first blank element in array can be found in the middle of array
                                             }
                                         }
                                         else
-                                            loSubqueryin += StringTable.GetString(400);
+                                            lcSubqueryin += StringTable.GetString(400);
                                     }
                                 }
                             }
@@ -162,13 +159,13 @@ namespace Inspection
                                 // Built from three StringTable pieces with the quoted firm number
                                 // and user id, so its length does not grow with the sub-branch
                                 // list.
-                                loSubeBrokers = StringTable.GetString(727);
-                                loSubeBrokers = loSubeBrokers + StringTable.GetString(899) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeSqlLiteral(loLdcommon.gcUserid) + "'";
-                                loSubeBrokers += StringTable.GetString(1033);
+                                lcSubeBrokers = StringTable.GetString(727);
+                                lcSubeBrokers = lcSubeBrokers + StringTable.GetString(899) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + StringTable.GetString(972) + EscapeSqlLiteral(loLdcommon.gcUserid) + "'";
+                                lcSubeBrokers += StringTable.GetString(1033);
                             }
                         }
                         else
-                            loSubeBrokers = " and gub_usparent_cd ='" + EscapeSqlLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
+                            lcSubeBrokers = " and gub_usparent_cd ='" + EscapeSqlLiteral(loLdcommon.gcBranchcode) + StringTable.GetString(1157);
                     }
                 }
 
@@ -196,7 +193,7 @@ namespace Inspection
                 lcCommand += StringTable.GetString(613964);
                 // The first splice uses the branch filter, followed by the staff filter, exactly as
                 // built; when they are empty, nothing is added.
-                lcCommand = lcCommand + StringTable.GetString(614049) + loSubeBrokers + loSubqueryin;
+                lcCommand = lcCommand + StringTable.GetString(614049) + lcSubeBrokers + lcSubqueryin;
                 lcCommand += StringTable.GetString(614134);
                 lcCommand += StringTable.GetString(614181);
                 lcCommand += StringTable.GetString(614252);
@@ -213,7 +210,7 @@ namespace Inspection
                 lcCommand = lcCommand + StringTable.GetString(614883) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 // Every occurrence of one StringTable text in the filters is swapped for another
                 // before this second splice. An empty filter passes through unchanged.
-                lcCommand = lcCommand + StringTable.GetString(614970) + (loSubeBrokers + loSubqueryin).Replace(StringTable.GetString(181184), StringTable.GetString(609087));
+                lcCommand = lcCommand + StringTable.GetString(614970) + (lcSubeBrokers + lcSubqueryin).Replace(StringTable.GetString(181184), StringTable.GetString(609087));
                 lcCommand += StringTable.GetString(615061);
                 lcCommand += StringTable.GetString(615106);
                 lcCommand += StringTable.GetString(615179);
@@ -253,7 +250,7 @@ namespace Inspection
                 lcCommand += StringTable.GetString(618457);
                 lcCommand += StringTable.GetString(618599);
                 // The third splice swaps the same text as before, but for a different replacement.
-                lcCommand = lcCommand + StringTable.GetString(618733) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'" + (loSubeBrokers + loSubqueryin).Replace(StringTable.GetString(181184), StringTable.GetString(618788));
+                lcCommand = lcCommand + StringTable.GetString(618733) + EscapeSqlLiteral(loLdcommon.gcFirmnumber) + "'" + (lcSubeBrokers + lcSubqueryin).Replace(StringTable.GetString(181184), StringTable.GetString(618788));
                 // The extra clause is added when settled assets are not considered, that is for 0.
                 // Any other value, including 1, leaves it out.
                 if (tnConsiderassettle == 0)
@@ -286,16 +283,16 @@ namespace Inspection
             {
                 // Stays 0 unless the stack trace ends with ":line" and a number; the number is then
                 // read from the first ":line N" marker.
-                int ErrLine = 0;
+                int lnErrLine = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(Ex.StackTrace, @":line \d+$"))
                 {
-                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(Ex.StackTrace, @":line \d+$").Index) > 0)
-                        ErrLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(Ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
+                    if (System.Text.RegularExpressions.Regex.Match(Ex.StackTrace, @":line \d+$").Index > 0)
+                        lnErrLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(Ex.StackTrace, @":line ([0-9]+)").Groups[1].Value);
                 }
 
                 // Includes the method name and the parsed line number, which is 0 when none was
                 // found.
-                loLdcommon.gcErrormessage = "Unable to execute client balance amount. Error: " + Ex.Message + Environment.NewLine + " at " + MethodBase.GetCurrentMethod().Name + " - " + ErrLine.ToString();
+                loLdcommon.gcErrormessage = "Unable to execute client balance amount. Error: " + Ex.Message + Environment.NewLine + " at " + MethodBase.GetCurrentMethod().Name + " - " + lnErrLine.ToString();
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                     loLdcommon.gcConn.Close();
 
