@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
-using Microsoft.VisualBasic;
 using BLL;
 
 namespace Inspection
@@ -39,22 +38,22 @@ namespace Inspection
 
                 //--Day-wise
                 DateTime ldSubstractDate = tdEnddate.AddDays(-5);
-                string SubstractDate = ldSubstractDate.ToString("dd");
+                string lcSubstractDate = ldSubstractDate.ToString("dd");
 
                 DateTime ldSubstractDate4 = tdEnddate.AddDays(-4);
-                string SubstractDate4 = ldSubstractDate4.ToString("dd");
+                string lcSubstractDate4 = ldSubstractDate4.ToString("dd");
 
                 DateTime ldSubstractDate3 = tdEnddate.AddDays(-3);
-                string SubstractDate3 = ldSubstractDate3.ToString("dd");
+                string lcSubstractDate3 = ldSubstractDate3.ToString("dd");
 
                 DateTime ldSubstractDate2 = tdEnddate.AddDays(-2);
-                string SubstractDate2 = ldSubstractDate2.ToString("dd");
+                string lcSubstractDate2 = ldSubstractDate2.ToString("dd");
 
                 DateTime ldSubstractDate1 = tdEnddate.AddDays(-1);
-                string SubstractDate1 = ldSubstractDate1.ToString("dd");
+                string lcSubstractDate1 = ldSubstractDate1.ToString("dd");
 
                 DateTime ldSubstractDate0 = tdEnddate;
-                string SubstractDate0 = ldSubstractDate0.ToString("dd");
+                string lcSubstractDate0 = ldSubstractDate0.ToString("dd");
 
                 #endregion Date settings
 
@@ -66,22 +65,22 @@ namespace Inspection
                 lcSql += " SELECT ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate4 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate4 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='71' AND to_char(day,'DD')='" + SubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
+                             FILETYPE='71' AND to_char(day,'DD')='" + lcSubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
                 ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='91' AND to_char(day,'DD')='" + SubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
+                             FILETYPE='91' AND to_char(day,'DD')='" + lcSubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
                 ";
                 lcSql += @" FROM DUAL
                                                UNION ALL
@@ -90,22 +89,22 @@ namespace Inspection
                                              ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate4 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate4 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='71' AND to_char(day,'DD')='" + SubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
+                             FILETYPE='71' AND to_char(day,'DD')='" + lcSubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
                 ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='91' AND to_char(day,'DD')='" + SubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
+                             FILETYPE='91' AND to_char(day,'DD')='" + lcSubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
                 ";
                 lcSql += @" FROM DUAL
                                                UNION ALL
@@ -114,22 +113,22 @@ namespace Inspection
                                             ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate4 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate4 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='71' AND to_char(day,'DD')='" + SubstractDate1 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
+                             FILETYPE='71' AND to_char(day,'DD')='" + lcSubstractDate1 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
                 ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='91' AND to_char(day,'DD')='" + SubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
+                             FILETYPE='91' AND to_char(day,'DD')='" + lcSubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
                 ";
                 lcSql += @" FROM DUAL
                                                UNION ALL
@@ -138,22 +137,22 @@ namespace Inspection
                                             ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate3 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate4 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate4 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='71' AND to_char(day,'DD')='" + SubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
+                             FILETYPE='71' AND to_char(day,'DD')='" + lcSubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
                 ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='91' AND to_char(day,'DD')='" + SubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
+                             FILETYPE='91' AND to_char(day,'DD')='" + lcSubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
                 ";
                 lcSql += @" FROM DUAL
                                                UNION ALL
@@ -162,22 +161,22 @@ namespace Inspection
                                                ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate1 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate1 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='71' AND to_char(day,'DD')='" + SubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
+                             FILETYPE='71' AND to_char(day,'DD')='" + lcSubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
                 ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='91' AND to_char(day,'DD')='" + SubstractDate1 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
+                             FILETYPE='91' AND to_char(day,'DD')='" + lcSubstractDate1 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
                 ";
                 lcSql += @" FROM DUAL
                                                UNION ALL
@@ -186,22 +185,22 @@ namespace Inspection
                                            ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate1 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate1 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='71' AND to_char(day,'DD')='" + SubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
+                             FILETYPE='71' AND to_char(day,'DD')='" + lcSubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
                 ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='91' AND to_char(day,'DD')='" + SubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
+                             FILETYPE='91' AND to_char(day,'DD')='" + lcSubstractDate2 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
                 ";
                 lcSql += @" FROM DUAL
                                                UNION ALL
@@ -210,22 +209,22 @@ namespace Inspection
                                               ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate1 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate1 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='71' AND to_char(day,'DD')='" + SubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
+                             FILETYPE='71' AND to_char(day,'DD')='" + lcSubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
                 ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='91' AND to_char(day,'DD')='" + SubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
+                             FILETYPE='91' AND to_char(day,'DD')='" + lcSubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
                 ";
                 lcSql += @" FROM DUAL
                                                UNION ALL
@@ -234,22 +233,22 @@ namespace Inspection
                                            ";
                 lcSql += @"(SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) OPEN_BALANCE,";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='11' AND to_char(day,'DD')='" + SubstractDate1 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
+                             FILETYPE='11' AND to_char(day,'DD')='" + lcSubstractDate1 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSITE,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='71' AND to_char(day,'DD')='" + SubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
+                             FILETYPE='71' AND to_char(day,'DD')='" + lcSubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) DEPOSIT_3RD,
                 ";
                 lcSql += @" (SELECT (OPENING+C-D) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                             FILETYPE='91' AND to_char(day,'DD')='" + SubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
+                             FILETYPE='91' AND to_char(day,'DD')='" + lcSubstractDate + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR) WITHDRAWAL_3RD 
                 ";
                 lcSql += @" FROM DUAL
                                            ";
@@ -268,7 +267,7 @@ namespace Inspection
                 ";
                 lcSql += @"(SELECT (CLOSING) FROM FINANCIAL_DTL WHERE  
                                               ACCOUNT_CODE = '50212' and to_number(totalamount)!=0 and 
-                                              FILETYPE='91' AND to_char(day,'DD')='" + SubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR)               
+                                              FILETYPE='91' AND to_char(day,'DD')='" + lcSubstractDate0 + @"' AND FIRMNUMBER=:FIRMNUMBER AND YEAR=:FINYEAR)               
                 ";
                 lcSql += @"FROM DUAL";
                 lcSql += @" ) ";
@@ -278,9 +277,9 @@ namespace Inspection
                 lcSql += @" ORDER BY DEPOSITE";
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSql, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.SelectCommand.BindByName = true;
-                loLdcommon.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("FIRMNUMBER", Convert.ToString(loLdcommon.gcFirmnumber)));
+                loLdcommon.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("FIRMNUMBER", loLdcommon.gcFirmnumber));
                 loLdcommon.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("FINYEAR", loLdcommon.gnFinancialyear.ToString()));
-                int liresult = loLdcommon.moDataadapter.Fill(loDatatable);
+                loLdcommon.moDataadapter.Fill(loDatatable);
                 if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();
