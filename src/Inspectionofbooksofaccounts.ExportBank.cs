@@ -1,6 +1,4 @@
 using System;
-using System.Linq;
-using System.Runtime.InteropServices;
 
 namespace Inspection
 {
@@ -64,7 +62,7 @@ namespace Inspection
                 System.Data.DataTable dtExchange = new System.Data.DataTable();
                 string sExchange = "select exchange_federal, exchange_employeecls from pisysbd.exchangecode where code_type = '9' and code_value = '15' ";
                 loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(sExchange, loLdcommon.gcConn);
-                int nTotalrow = loLdcommon.moDataadapter.Fill(dtExchange);
+                loLdcommon.moDataadapter.Fill(dtExchange);
                 dtExchange.Columns.Add("FILEPATH");
 
 
