@@ -264,7 +264,7 @@ namespace Inspection
                 SQL += StringTable.GetString(200114);
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(SQL, loLdcommon.gcConn);
-                int lnRowcount = loLdcommon.moDataadapter.Fill(dtSubInfo);
+                loLdcommon.moDataadapter.Fill(dtSubInfo);
 
 
                 loLdcommon.gcErrormessage = StringTable.GetString(13626) + dtSubInfo.Rows.Count.ToString();
