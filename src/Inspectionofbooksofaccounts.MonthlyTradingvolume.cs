@@ -34,7 +34,7 @@ namespace Inspection
                     }
                 }
 
-                string lcSortcondition = "";
+                string lcBranchcondition = "";
                 string lcFilterstring = "";
                 if (loLdcommon.gcBranchid.Substring(0, 1) == StringTable.GetString(326))
                 {
@@ -45,19 +45,19 @@ namespace Inspection
                             int i = 0;
                             if (loLdcommon.gaSubbranchho.Length <= 75 || loLdcommon.gnIndividuallogin == 1)
                             {
-                                lcSortcondition = StringTable.GetString(340);
+                                lcBranchcondition = StringTable.GetString(340);
                                 for (i = 0; i <= (loLdcommon.gaSubbranchho.Length) - 1; i++)
                                 {
-                                    lcSortcondition = lcSortcondition + StringTable.GetString(355) + loLdcommon.gaSubbranchho[i] + StringTable.GetString(386);
+                                    lcBranchcondition = lcBranchcondition + StringTable.GetString(355) + loLdcommon.gaSubbranchho[i] + StringTable.GetString(386);
                                     if ((i + 1) <= (loLdcommon.gaSubbranchho.Length) - 1)
                                     {
                                         if (loLdcommon.gaSubbranchho[i + 1].Trim() != string.Empty)
                                         {
-                                            lcSortcondition = lcSortcondition + StringTable.GetString(391);
+                                            lcBranchcondition = lcBranchcondition + StringTable.GetString(391);
                                         }
                                         else
                                         {
-                                            lcSortcondition = lcSortcondition + StringTable.GetString(400);
+                                            lcBranchcondition = lcBranchcondition + StringTable.GetString(400);
                                             break;
                                         }
                                     }
@@ -116,14 +116,14 @@ namespace Inspection
                             }
                             else
                             {
-                                lcSortcondition = StringTable.GetString(727);
-                                lcSortcondition = lcSortcondition + StringTable.GetString(899) + loLdcommon.gcFirmnumber + StringTable.GetString(972) + loLdcommon.gcUserid + StringTable.GetString(386);
-                                lcSortcondition = lcSortcondition + StringTable.GetString(1033);
+                                lcBranchcondition = StringTable.GetString(727);
+                                lcBranchcondition = lcBranchcondition + StringTable.GetString(899) + loLdcommon.gcFirmnumber + StringTable.GetString(972) + loLdcommon.gcUserid + StringTable.GetString(386);
+                                lcBranchcondition = lcBranchcondition + StringTable.GetString(1033);
                             }
                         }
                         else
                         {
-                            lcSortcondition = StringTable.GetString(1118) + loLdcommon.gcBranchcode + StringTable.GetString(1157);
+                            lcBranchcondition = StringTable.GetString(1118) + loLdcommon.gcBranchcode + StringTable.GetString(1157);
                         }
 
                     }
@@ -146,7 +146,7 @@ namespace Inspection
                 SQL = SQL + StringTable.GetString(197662) + loLdcommon.gcFirmnumber + StringTable.GetString(386);
                 SQL += StringTable.GetString(168243);
                 SQL += StringTable.GetString(168330);
-                SQL = SQL + StringTable.GetString(197741) + lcSortcondition;
+                SQL = SQL + StringTable.GetString(197741) + lcBranchcondition;
                 SQL += StringTable.GetString(168704);
                 SQL += StringTable.GetString(168783);
 
@@ -177,7 +177,7 @@ namespace Inspection
                 SQL = SQL + StringTable.GetString(198376) + loLdcommon.gcFirmnumber + StringTable.GetString(386);
                 SQL += StringTable.GetString(198457);
                 SQL += StringTable.GetString(178193);
-                SQL = SQL + StringTable.GetString(198546) + lcSortcondition.Replace(StringTable.GetString(5026), StringTable.GetString(5039));
+                SQL = SQL + StringTable.GetString(198546) + lcBranchcondition.Replace(StringTable.GetString(5026), StringTable.GetString(5039));
                 SQL += StringTable.GetString(178430);
                 SQL += StringTable.GetString(178511);
 
@@ -202,7 +202,7 @@ namespace Inspection
                 SQL = SQL + StringTable.GetString(197662) + loLdcommon.gcFirmnumber + StringTable.GetString(386);
                 SQL += StringTable.GetString(168243);
                 SQL += StringTable.GetString(168330);
-                SQL = SQL + StringTable.GetString(197741) + lcSortcondition;
+                SQL = SQL + StringTable.GetString(197741) + lcBranchcondition;
                 SQL += StringTable.GetString(168704);
                 SQL += StringTable.GetString(168783);
 
@@ -234,7 +234,7 @@ namespace Inspection
                 SQL = SQL + StringTable.GetString(198376) + loLdcommon.gcFirmnumber + StringTable.GetString(386);
                 SQL += StringTable.GetString(198457);
                 SQL += StringTable.GetString(178193);
-                SQL = SQL + StringTable.GetString(198546) + lcSortcondition.Replace(StringTable.GetString(5026), StringTable.GetString(5039));
+                SQL = SQL + StringTable.GetString(198546) + lcBranchcondition.Replace(StringTable.GetString(5026), StringTable.GetString(5039));
                 SQL += StringTable.GetString(178430);
                 SQL += StringTable.GetString(178511);
 
