@@ -87,8 +87,8 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "     AND A.CFIRMID = B.CFIRMID(+) ";
                 lcSQLQuery = lcSQLQuery + "     AND A.CYEARMONTH = B.CYEARMONTH(+) ";
                 lcSQLQuery = lcSQLQuery + "     AND A.CFIRMID = B.CFIRMID(+) ";
-                lcSQLQuery = lcSQLQuery + (clclientcondition == "" ? "" : clclientcondition);
-                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + clclientcondition;
+                lcSQLQuery = lcSQLQuery + tcProductfilter;
                 lcSQLQuery = lcSQLQuery + "     GROUP BY   B.CCLIENTCODE,A.CCLIENTNAME,cchequenumber,CFUNDSCRIPTYPE,CBRANCHCODE,A.CPROCESSTYPE,DTRANSTRANDATE, ";
                 lcSQLQuery = lcSQLQuery + "     CVCHNUMBER  ,CVCHRDESCRIPTION,CFUNDSCRIPTYPE,C.CNAME,c.corderby,c.ctype,dchequedate,corder,dtranstrandate,ctranstrancode ";
                 lcSQLQuery = lcSQLQuery + " UNION ";
@@ -107,8 +107,8 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "     AND A.CFIRMID = B.CFIRMID(+) ";
                 lcSQLQuery = lcSQLQuery + "     AND A.CYEARMONTH = B.CYEARMONTH(+) ";
                 lcSQLQuery = lcSQLQuery + "     AND A.CFIRMID = B.CFIRMID(+) ";
-                lcSQLQuery = lcSQLQuery + (clclientcondition == "" ? "" : clclientcondition);
-                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + clclientcondition;
+                lcSQLQuery = lcSQLQuery + tcProductfilter;
                 lcSQLQuery = lcSQLQuery + "     GROUP BY   B.CCLIENTCODE,A.CCLIENTNAME,cchequenumber,CFUNDSCRIPTYPE,CBRANCHCODE,A.CPROCESSTYPE,DTRANSTRANDATE, ";
                 lcSQLQuery = lcSQLQuery + "     CVCHNUMBER  ,CVCHRDESCRIPTION,CFUNDSCRIPTYPE,C.CNAME,c.corderby,c.ctype,dchequedate,corder,dtranstrandate,ctranstrancode ";
                 lcSQLQuery = lcSQLQuery + "     UNION ";
@@ -134,8 +134,8 @@ namespace Inspection
                     lcSQLQuery = lcSQLQuery + "     AND  B.CCTRLCODE <> (select ccharacter from dataset where cfirmid = '" + loLdcommon.gcFirmnumber + "' and cparameter = 'RMSMARGIN') ";
                 }
 
-                lcSQLQuery = lcSQLQuery + (clclientcondition == "" ? "" : clclientcondition);
-                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + clclientcondition;
+                lcSQLQuery = lcSQLQuery + tcProductfilter;
                 lcSQLQuery = lcSQLQuery + "     GROUP BY   B.CCLIENTCODE,B.CNAME,cchequenumber,CFUNDSCRIPTYPE,CBRANCHCODE,A.CPROCESSTYPE,DTRANSTRANDATE, ";
                 lcSQLQuery = lcSQLQuery + "     CVCHNUMBER  ,CVCHRDESCRIPTION,CFUNDSCRIPTYPE,C.CNAME,c.corderby,c.ctype,dchequedate,corder,dtranstrandate,ctranstrancode ";
                 lcSQLQuery = lcSQLQuery + "  UNION ALL";
@@ -166,7 +166,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  ) ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CFIRMID = '" + loLdcommon.gcFirmnumber + "' AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
                 lcSQLQuery = lcSQLQuery + "  AND A.CLEDGERCODE = :clientcode";
-                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + tcProductfilter;
                 lcSQLQuery = lcSQLQuery + "  GROUP BY A.cscripname , B.CINVNO , B.CPARTYNAME , B.DDATE,B.cmltclientcode,A.CSCRIPTYPE  ";
                 lcSQLQuery = lcSQLQuery + "  ,CASE WHEN SUBSTR(CVARIETYCODE,1,2) = 'DP' AND CVCHRDESCRIPTION LIKE '%CHARGE%' THEN CSCRIPCODE ";
                 lcSQLQuery = lcSQLQuery + "  WHEN (SUBSTR(CVARIETYCODE,1,2) IN ('ON','OT','MT') OR SUBSTR(CVCHNUMBER,3,2) = 'CU') AND CVCHRDESCRIPTION LIKE '%BROKERAGE%' THEN CSCRIPCODE ";
@@ -200,7 +200,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  AND   A.CBROKTAXCODE = (SELECT CCHARACTER FROM DATASET WHERE CPARAMETER = 'BLOCKLTN_TAX' AND  CFIRMID = '" + loLdcommon.gcFirmnumber + "')   ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CFIRMID = '" + loLdcommon.gcFirmnumber + "' AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
                 lcSQLQuery = lcSQLQuery + "  AND A.CLEDGERCODE = :clientcode";
-                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + tcProductfilter;
                 lcSQLQuery = lcSQLQuery + "  GROUP BY A.cscripname , B.CINVNO , B.CPARTYNAME , B.DDATE,B.cmltclientcode,A.CSCRIPTYPE  ";
                 lcSQLQuery = lcSQLQuery + "  ,CASE WHEN SUBSTR(CVARIETYCODE,1,2) = 'DP' AND CVCHRDESCRIPTION LIKE '%CHARGE%' THEN CSCRIPCODE ";
                 lcSQLQuery = lcSQLQuery + "  WHEN (SUBSTR(CVARIETYCODE,1,2) IN ('ON','OT','MT') OR SUBSTR(CVCHNUMBER,3,2) = 'CU') AND CVCHRDESCRIPTION LIKE '%BROKERAGE%' THEN CSCRIPCODE ";
@@ -227,7 +227,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + "  AND   B.CLEDGERSNAP IN ('BIND')  ";
                 lcSQLQuery = lcSQLQuery + "  AND   A.CFIRMID = '" + loLdcommon.gcFirmnumber + "' AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
                 lcSQLQuery = lcSQLQuery + "  AND B.CLEDGERCODE = :clientcode";
-                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + tcProductfilter;
                 lcSQLQuery = lcSQLQuery + "  GROUP BY A.cscripname , B.CINVNO ,B.CPARTYNAME , B.DDATE,B.cmltclientcode,A.CSCRIPTYPE  ";
                 lcSQLQuery = lcSQLQuery + "  ,CDRCR,dtranstrandate  ";
                 lcSQLQuery = lcSQLQuery + "  UNION ALL ";
@@ -246,7 +246,7 @@ namespace Inspection
                 lcSQLQuery = lcSQLQuery + " AND   A.CBROKTAXCODE <> '0' ";
                 lcSQLQuery = lcSQLQuery + " AND   A.CFIRMID = '" + loLdcommon.gcFirmnumber + "' AND A.CYEARMONTH = '" + loLdcommon.gnFinancialyear.ToString() + "'";
                 lcSQLQuery = lcSQLQuery + " AND A.CLEDGERCODE = :clientcode";
-                lcSQLQuery = lcSQLQuery + (tcProductfilter == "" ? "" : tcProductfilter);
+                lcSQLQuery = lcSQLQuery + tcProductfilter;
                 lcSQLQuery = lcSQLQuery + " GROUP BY A.cscripname , B.CINVNO ,B.CPARTYNAME , B.DDATE ,B.cmltclientcode,A.CSCRIPTYPE , ";
                 lcSQLQuery = lcSQLQuery + " A.CSCRIPCODE ,CDRCR,dtranstrandate ";
                 lcSQLQuery = lcSQLQuery + financialsorting + ";";
